@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// None is 0, so an unset field reads as None.
+/// </summary>
+public enum AchivementType
+{
+	None,
+    Once,
+    Progress
+}

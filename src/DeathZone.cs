@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class DeathZone : MonoBehaviour {
+	/// <summary>
+	/// Any object tagged Player that enters is given damage high enough to kill it.
+	/// </summary>
+	void OnTriggerEnter (Collider col)
+	{
+		if (col.CompareTag("Player")) 
+		{
+			if (Virtual.inNetwork) 
+			{
+				// Buffered, so players joining later also receive the damage call.
+				col.GetComponent<NetworkView>().RPC("ApplyDamage", RPCMode.AllBuffered, 1000);
+			}
+			else 
+			{
+				col.SendMessage("ApplyDamage", 10000);
+			}
+		}
+	}
+}

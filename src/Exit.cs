@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Exit : MonoBehaviour
+{
+	void DoEdit()
+	{
+		Application.Quit();
+	}
+}

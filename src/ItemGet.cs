@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class ItemGet : MonoBehaviour
+{
+	public Inventory inv;
+	public Switcher Switch;
+	public Mobile mobile;
+
+	public SpearHeadSync HeadSyncer;
+
+	RaycastHit hit;
+
+	public LayerMask Mask;
+
+	bool InNetwork;
+
+	void Start()
+	{
+		InNetwork = Virtual.InNetwork();
+
+		if (InNetwork)
+		{
+			enabled = GetComponent<PhotonView>().isMine;
+		}
+	}
+
+	void Update()
+	{
+		if (mobile.InputNaw == InputNaw.Metallic && Input.GetMouseButtonDown(0) && inv.curMenu == "Game")
+		{
+			if (Physics.Raycast(Switch.CurCam.ScreenPointToRay(Input.mousePosition), out hit, 15f, Mask))
+			{
+				Collider h = hit.collider;
+
+				if (h.CompareTag("Item") && inv.FindEmpty() > -1)
+				{
+					ItemInfer inf = h.GetComponent<ItemInfer>();
+
+					Item item = (Item)inv.FindItemBase(inf.Name);
+
+					if (item.ItemType == ItemType.Fuel)
+					{
+						Virtual.SaveSystem.GarantedSave.Fuel = new SafeFloat(100f);
+					}
+					else if(item.ItemType == ItemType.Head)
+					{
+						HeadSyncer.AddItem(item);
+					}
+					else
+					{
+						inv.AddItem(inf.Name, inf.howMuch, inf.Health);
+						inv.MissionControl.MissionEndByKey(inf.Name);
+					}
+
+					
+			
+					if (h.GetComponent<PhotonView>() && Virtual.inNetwork)
+					{
+						if (!PhotonNetwork.isMasterClient)
+						{
+							h.GetComponent<PhotonView>().RPC("DoDestroy", PhotonTargets.MasterClient);
+						}
+						else
+						{
+							Virtual.Destroy(h.gameObject);
+						}
+					}
+					else
+					{
+						Destroy(h.gameObject);
+					}
+
+				}
+			}
+		}
+	}
+}

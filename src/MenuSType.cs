@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MenuSType{
+	public Material GroundMaterial;
+	public Material SkyMaterial;
+	public GameObject Background;
+}

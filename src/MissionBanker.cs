@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MissionBanker : MonoBehaviour
+{
+    public MissionBank[] Bank;
+    void Start()
+    {
+        Virtual.bank = this;
+    }
+}

@@ -1,0 +1,269 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+public class Mission
+{
+
+    #region Contsructoros
+    public Mission(string Name, MissionBank bank)
+    {
+        this.Name = Name;
+        MyBank = bank;
+    }
+    #endregion
+
+    public string Name;
+    public bool Ended;
+    public  MissionBank MyBank;
+    public int MobKilled;
+    public bool CoinGeted;
+}
+public class MissionControl : MonoBehaviour {
+    public MissionCell[] MissionCells;
+    public List<Mission> MissionEnded = new List<Mission>(0);
+    public List<Mission> MissionNaw = new List<Mission>(0);
+    SaveSystem Save;
+    public bool Showed;
+    public Mobile mobile;
+    public GameObject All;
+    MissionBanker Bank;
+    public Transform Player;
+    public MissionBank[] MissionList
+    {
+        get
+        {
+            return Bank.Bank;
+        }
+    }
+
+    private void CheckBugs()
+    {
+        if (Save.SI.MissionNaw != null)
+            foreach (var item in Save.SI.MissionNaw)
+            {
+                if (item.Name == "FIND P-40")
+                {
+                    item.Name = "FIND PM-40";
+                }
+                else if (item.Name == "FIND P-40 Military")
+                {
+                    item.Name = "FIND PM-40";
+                }
+            }
+    }
+
+    void Start ()
+    {
+        Bank = FindObjectOfType<MissionBanker>();
+        Save = Virtual.SaveSystem;
+        CheckBugs();
+        if (Save.HasLastSave)
+        {
+            if (Save.SI.MissionEnded!=null)
+            MissionEnded.AddRange(Save.SI.MissionEnded);
+            if (Save.SI.MissionNaw!=null)
+            MissionNaw.AddRange(Save.SI.MissionNaw);
+            for (int i = 0; i < MissionNaw.Count; i++)
+            {
+                MissionNaw[i].MyBank = GetBankByName(MissionNaw[i].Name);
+            }
+
+            if(Save.SI.MissionNaw == null || Save.SI.MissionNaw.Length == 0)
+            AddMission();
+        }
+        else
+        {
+            AddMission();
+        }
+        All.SetActive(Showed);
+        NoUpdate();
+        MissionEndByGo();
+        GetCoins();
+	}
+    void GetCoins()
+    {
+        if (MissionNaw.Count > 0)
+        {
+            int n = 0;
+            for (int q = 0; q < 3; q++)
+            {
+                if (MissionNaw[q].Ended && !MissionNaw[q].CoinGeted)
+                {
+                    MissionNaw[q].CoinGeted = true;
+                    Save.SI.MissionNaw = MissionNaw.ToArray();
+                    Save.GarantedSave.Coins += MissionNaw[q].MyBank.Coins;
+                    Save.Save();
+                }
+                if (MissionNaw[q].Ended)
+                {
+                    n++;
+                }
+            }
+            if (n == MissionNaw.Count)
+            {
+                AddMission();
+            }
+        }
+            Invoke("GetCoins", 2);
+    }
+
+    public void MissionEndByKey(string WeaponName)
+    {
+        for (int i = 0; i < MissionNaw.Count; i++)
+        {
+            if (MissionNaw[i].MyBank.Key == WeaponName && !MissionNaw[i].Ended)
+            {
+                MissionNaw[i].Ended = true;
+                Save.SI.MissionNaw = MissionNaw.ToArray();
+                Save.Save();
+                break;
+            }
+        }
+        GetCoins();
+    }
+    public void MissionEndByEnemy(string EnemyName)
+    {
+        Mission mission = null;
+        for (int i = 0; i < MissionNaw.Count; i++)
+        {
+            mission = MissionNaw[i];
+            if (mission.MyBank.Key == EnemyName )
+            {
+                if(mission.MyBank.KillMob > mission.MobKilled)
+                {
+                    mission.MobKilled++;
+                }
+                else
+                {
+                    mission.Ended = true;
+                }
+                Save.SI.MissionNaw = MissionNaw.ToArray();
+                Save.Save();
+                break;
+            }
+        }
+        GetCoins();
+    }
+
+    public void MissionEndByGo()
+    {
+        MissionBank reday = null;
+        foreach (var item in MissionNaw)
+        {
+            if (item.MyBank.MissionType == MissionType.GoNearTo && Player != null && Vector3.Distance(Player.position,item.MyBank.GoHere.position) < item.MyBank.MaxDist)
+            {
+                item.Ended = true;
+                reday = GetBankByKey(item.Name);
+            }
+        }
+        GetCoins();
+        Invoke("MissionEndByGo", 5);
+    }
+    
+
+    public void Set()
+    {
+        Showed = !Showed;
+        All.SetActive(Showed);
+    }
+    void NoUpdate()
+    {
+        MissionBank abracadabra = null;
+        Mission mis = null;
+        MissionCell loc = null;
+
+        if (MissionNaw.Count > 0)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                mis = MissionNaw[i];
+                loc = MissionCells[i];
+                loc.Name.text = GetBankByName(mis.Name).Translate.LastText;
+                loc.Coins.text = "" + GetBankByName(mis.Name).Coins;
+                abracadabra = GetBankByName(mis.Name);
+                loc.Ended.enabled = mis.Ended;
+            }
+        }
+        Invoke("NoUpdate", 1);
+    }
+
+    void AddMission()
+    {
+        bool All = true;
+        if (MissionNaw.Count > 0)
+        {
+            foreach (var item in MissionNaw)
+            {
+                if (!item.Ended)
+                    All = false;
+            }
+            if (All)
+            {
+                MissionEnded.AddRange(MissionNaw.ToArray());
+                MissionNaw.Clear();
+            }
+
+        }
+
+        if (MissionNaw.Count == 0 || All)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                bool incirckle = false;
+                while (!incirckle)
+                {
+                    bool Unknown = false;
+                    MissionBank unknow = MissionList[Random.Range(0, MissionList.Length)];
+                    if (MissionEnded.Count > 0)
+                    {
+                        foreach (var item in MissionEnded)
+                        {
+                            if (item.Name == unknow.Name)
+                            {
+                                Unknown = true;
+                                break;
+                            }
+                        }
+                        foreach (var item in MissionNaw)
+                        {
+                            if (item.Name == unknow.Name)
+                            {
+                                Unknown = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (!Unknown)
+                    {
+                        incirckle = true;
+                        MissionNaw.Add(new Mission(unknow.Name, GetBankByName(unknow.Name)));
+                    }
+                }
+            }
+        }
+        Save.SI.MissionNaw = MissionNaw.ToArray();
+        Save.SI.MissionEnded = MissionEnded.ToArray();
+    }
+    MissionBank GetBankByName(string name)
+    {
+        foreach (var item in MissionList)
+        {
+            if (item.Name == name)
+            {
+               return item;
+            }
+        }
+        return new MissionBank("Null",0);
+    }
+    MissionBank GetBankByKey(string name)
+    {
+        foreach (var item in MissionList)
+        {
+            if (item.Key == name)
+            {
+                return item;
+            }
+        }
+        return new MissionBank("Null", 0);
+    }
+}

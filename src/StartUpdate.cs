@@ -1,0 +1,29 @@
+using UnityEngine; 
+
+public class StartUpdate : MonoBehaviour
+{
+	bool Started ;
+
+	static System.Action<bool> aki = (bool success) =>
+	{
+		if (success) { 
+			Debug.Log("You've successfully logged in"); 
+		} else { 
+			Debug.Log("Login failed for some reason");	
+		}
+	};
+
+	void Update () {
+		 // authenticate user:
+		if( !Started)
+		{
+			// authenticate user:
+			Social.localUser.Authenticate(aki);
+			Started = true;
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
+	}
+}

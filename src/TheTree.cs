@@ -1,0 +1,137 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TreeObject{
+        public GameObject AllHere;
+        public Transform pos;
+        public bool Destroyed;
+}
+
+/// <summary>
+/// A tree built from breakable parts; when all parts are gone it spawns the falling tree, then
+/// removes itself once no player is near.
+/// </summary>
+public class TheTree : MonoBehaviour {
+
+    public TreeObject[] TObjects;
+    public GameObject[] DisableThe;
+    public Transform SpawnHere;
+    public GameObject SpawnTree;
+    private bool spawned;
+    private float dst;
+    private float sdst;
+    private Vector3 myTransform;
+    private bool InNetwork;
+    private MSpawn mspawn;
+    /// <summary>
+    /// Player list as kept by MSpawn.
+    /// </summary>
+    private GameObject[] Players
+    {
+        get { return mspawn.players; }
+    }
+    void Start()
+    {
+        myTransform = transform.position;
+        foreach (TreeObject t in TObjects)
+        {
+            t.pos = t.AllHere.transform;
+        }
+        InNetwork = Virtual.InNetwork();
+        mspawn = FindObjectOfType<MSpawn>();
+        NoUpdate();
+    }
+
+    void NoUpdate()
+    {
+        if (!spawned)
+        {
+            int isallD = 0;
+            foreach (TreeObject t in TObjects)
+            {
+                if (t.Destroyed)
+                {
+                    isallD++;
+                }
+            }
+            // The falling tree appears only once every part has been destroyed.
+            if (isallD == TObjects.Length)
+            {
+                if (!spawned)
+                {
+                    spawned = true;
+                    foreach (GameObject ob in DisableThe) { ob.SetActive(false); }
+                    // Only the master client, or the local game when offline, spawns it, so it
+                    // appears once.
+                    if (PhotonNetwork.isMasterClient || !InNetwork)
+                        Virtual.Instantiate(SpawnTree, SpawnHere.position, SpawnHere.rotation, Where.OnServer);
+                }
+            }
+        }
+        else
+        {
+            if (!InNetwork)
+            {
+                myTransform = transform.position;
+                dst = (myTransform - Virtual.Player.transform.position).sqrMagnitude;
+                // A squared distance of 100 means the tree is removed once the nearest player is
+                // more than 10 units away.
+                if (dst > 100)
+                {
+                        Virtual.Destroy(gameObject);
+                }
+            }
+            else if(PhotonNetwork.isMasterClient && InNetwork || !InNetwork)
+            {
+                dst = Mathf.Infinity;
+                // With an empty player list the tree is kept.
+                if (Players.Length > 0)
+                {
+                    foreach (GameObject pl in Players)
+                    {
+                        sdst = (myTransform - pl.transform.position).sqrMagnitude;
+                        if (dst>sdst)
+                        {
+                            dst = sdst;
+                        }        
+                    }
+                    if (dst > 100)
+                    {
+                        Virtual.Destroy(gameObject);
+                    }
+                }
+            }
+        }
+        // Runs every 1.3 seconds rather than per frame.
+        this.Invoke("NoUpdate", 1.3f);
+    }
+    public void ApplyDamage(Vector3 pos)
+    {
+        Damage(pos);
+    }
+    [PunRPC]
+    public void Damage(Vector3 pos)
+    {
+        // The hit removes the intact part closest to the hit point.
+        float min = Mathf.Infinity;
+        int idx = 0;
+        TreeObject to = new TreeObject();
+        for (int i = 0; i < TObjects.Length; i++)
+        {
+            to = TObjects[i];
+            if (!to.Destroyed)
+            {
+                float d = (pos - TObjects[i].pos.position).sqrMagnitude;
+                if (d < min)
+                {
+                    min = d;
+                    idx = i;
+                }
+            }
+        }
+
+        // If every part is already destroyed, idx stays 0 and part 0 is disabled again.
+        TObjects[idx].AllHere.SetActive(false);
+        TObjects[idx].Destroyed = true;
+    }
+}

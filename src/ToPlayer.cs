@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ToPlayer : MonoBehaviour {
+    public Inventory inv;
+    public GameObject Player;
+    public Weapons Weapons;
+    public PhotonView View;
+    public string Name;
+    public TextMesh Text;
+
+    public void Start()
+    {
+        // Buffered via the server so players joining later also receive the name.
+        View.RPC("SYNCName", PhotonTargets.AllBufferedViaServer, Virtual.NetworkManager.advancedSettings.username);
+    }
+
+    [PunRPC]
+    void SYNCName(string Name)
+    {
+        this.Name = Name;
+        name = Name;
+        Text.text = Name;
+    }
+}

@@ -1,0 +1,450 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using UnityEngine;
+
+public class Weapons : MonoBehaviour
+{
+	public WeaponInList[] weapons;
+	public Animator anim;
+	public Inventory inv;
+	WeaponInList LastWeapon;
+	public AnimPack animPack;
+
+	public SimpleAimingSystem Aiming;
+
+	public Transform target;
+
+	bool UpdateNaw;
+	bool EndAnim;
+
+	float One;
+	float end;
+
+	Vector3 cur;
+	float leng;
+
+	public InputInterface[] Interfaces;
+	public Mobile mobile;
+
+	float timeSinceLevelLoad;
+
+	public Vector3 Up = new Vector3(0, 0, 20);
+	public Vector3 Down = new Vector3(0, -50, 20);
+
+	Item SetItem = new Item();
+
+	public Animation UpDown;
+	public PhotonView View;
+	bool InNetwork;
+
+	public Image HitedImage;
+	bool Mine;
+
+	public Text AmmoInfo;
+	public GameObject AmmoInfoAll;
+
+	void Start()
+	{
+		AmmoInfoAll.SetActive(false);
+
+		InNetwork = Virtual.InNetwork();
+		View = GetComponent<PhotonView>();
+
+		if (InNetwork)
+		{
+			Mine = View.isMine;
+		}
+
+
+		if (!InNetwork || Mine)
+		{
+			Virtual.Weapons = this;
+
+
+			foreach (var i in weapons)
+			{
+				i.AllThird.SetActive(false);
+				i.AllFirst.SetActive(false);
+
+				i.AllThird.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
+			}
+
+			foreach (var i in Interfaces)
+			{
+				i.Main.SetActive(false);
+			}
+
+			SetItem = inv.Items[0];
+			UpdateWeapon(SetItem.Name);
+
+			Aiming.OneUpdate = true;
+			UpdateInterface();
+		}
+		else
+		{
+			enabled = false;
+		}
+	}
+
+	public void Hited()
+	{
+		HitedImage.enabled = true;
+		Invoke("DisHited", 1f);
+	}
+
+	void DisHited()
+	{
+		HitedImage.enabled = false;
+	}
+
+	void Update()
+	{
+		if (SetItem.Nulled || SetItem.ItemType == ItemType.Null)
+		{
+			var q = MyInfo(inv.curSelectItem.Name);
+
+			if (q != null)
+			{
+				AmmoInfoAll.SetActive(q.NeedAmmoShow);
+			}
+			else
+			{
+				AmmoInfoAll.SetActive(false);
+			}
+		}
+
+		if (SetItem.Name != inv.curSelectItem.Name && !UpdateNaw)
+		{
+			var q = MyInfo(inv.curSelectItem.Name);
+
+			if (q != null)
+			{
+				AmmoInfoAll.SetActive(q.NeedAmmoShow);
+			}
+			else
+			{
+				AmmoInfoAll.SetActive(false);
+			}
+
+
+			SetItem = inv.curSelectItem;
+			UpdateWeapon(SetItem.Name);
+		}
+	}
+
+	IEnumerator Animation(string haw, AnimationClip clip)
+	{
+		leng = clip.length;
+
+		if (haw == "Down")
+		{
+			One = -50f / clip.length;
+			cur = Down;
+		}
+		if (haw == "Up")
+		{
+			One = 50f / clip.length;
+			cur = Up;
+			target.localPosition = Down;
+		}
+
+		end = Time.timeSinceLevelLoad + clip.length;
+
+		while (leng > 0f)
+		{
+			target.localPosition = Vector3.Lerp(target.localPosition, cur, Time.deltaTime * 5f);
+			leng -= Time.deltaTime * 5f;
+			yield return new WaitForEndOfFrame();
+		}
+
+		EndAnim = true;
+	}
+
+	void UpdateWeapon(string name)
+	{
+		if (!InNetwork)
+		{
+			StartCoroutine(updateWeapon(name));
+		}
+		else
+		{
+			View.RPC("updateWeapon", PhotonTargets.All, name);
+		}
+	}
+
+	[PunRPC]
+	IEnumerator updateWeapon(string name)
+	{
+		UpdateNaw = true;
+		EndAnim = false;
+
+		if (LastWeapon != null)
+		{
+			UpDown.Play("Down");
+			LastWeapon.AllThird.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
+
+			switch (LastWeapon.Type)
+			{
+				case WeaponType.Axe:
+					{
+						anim.SetBool("Axe", false);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+
+				case WeaponType.Grenade:
+					{
+						anim.SetBool("Grenade", false);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+
+				case WeaponType.Sword:
+					{
+						anim.SetBool("Axe", false);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+				case WeaponType.Spear:
+					{
+						anim.SetBool("Spear", false);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+				case WeaponType.PickAxe:
+					{
+						anim.SetBool("Axe", false);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+				case WeaponType.Hands:
+					{
+						anim.SetLayerWeight(1, 0f);
+						anim.SetLayerWeight(2, 0f);
+						break;
+					}
+
+				case WeaponType.Weapon:
+					{
+						anim.SetBool("Weapon", false);
+						StartCoroutine(Animation("Down", animPack.DownWeapon));
+
+						while (!EndAnim)
+						{
+							yield return new WaitForEndOfFrame();
+						}
+
+						anim.SetLayerWeight(1, 0f);
+						anim.SetLayerWeight(2, 0f);
+
+						Aiming.Updating = false;
+						break;
+					}
+
+				case WeaponType.Pistol:
+					{
+						anim.SetBool("Pistol", false);
+
+						StartCoroutine(Animation("Down", animPack.DownPistol));
+
+						while (!EndAnim)
+						{
+							yield return new WaitForEndOfFrame();
+						}
+
+						anim.SetLayerWeight(1, 0f);
+						anim.SetLayerWeight(2, 0f);
+						Aiming.Updating = false;
+						break;
+					}
+			}
+
+			LastWeapon.AllThird.SetActive(false);
+			LastWeapon.AllFirst.SetActive(false);
+		}
+
+		anim.SetLayerWeight(1, 0f);
+		anim.SetLayerWeight(2, 0f);
+
+		if (name == string.Empty)
+		{
+			name = "Hands";
+		}
+
+		bool find = false;
+
+		foreach (var i in weapons)
+		{
+			if (i.Name == name)
+			{
+				find = true;
+				break;
+			}
+		}
+
+		if (!find)
+		{
+			name = "Hands";
+		}
+
+		foreach (var i in weapons)
+		{
+			if (i.Name == name)
+			{
+				i.AllThird.SetActive(true);
+				i.AllFirst.SetActive(true);
+				LastWeapon = i;
+				find = true;
+				break;
+			}
+		}
+
+		UpDown.Play("Up");
+
+		switch (LastWeapon.Type)
+		{
+			case WeaponType.Axe:
+				{
+					anim.SetBool("Axe", true);
+					anim.SetLayerWeight(2, 1f);
+					break;
+				}
+
+			case WeaponType.Grenade:
+				{
+					anim.SetBool("Grenade", true);
+					anim.SetLayerWeight(2, 1f);
+					break;
+				}
+
+			case WeaponType.Sword:
+				{
+					anim.SetBool("Axe", true);
+					anim.SetLayerWeight(2, 1f);
+					break;
+				}
+
+			case WeaponType.Spear:
+				{
+					anim.SetBool("Spear", true);
+					anim.SetLayerWeight(2, 1f);
+					break;
+				}
+
+			case WeaponType.PickAxe:
+				{
+					anim.SetBool("Axe", true);
+					anim.SetLayerWeight(2, 1f);
+					break;
+				}
+			case WeaponType.Hands:
+				{
+					break;
+				}
+
+			case WeaponType.Weapon:
+				{
+					anim.SetLayerWeight(1, 1f);
+					anim.SetLayerWeight(2, 1f);
+
+					StartCoroutine(Animation("Up", animPack.UpWeapon));
+					Aiming.Updating = true;
+
+					while (!EndAnim)
+					{
+						yield return new WaitForEndOfFrame();
+					}
+
+
+					anim.SetBool("Weapon", true);
+					break;
+				}
+
+			case WeaponType.Pistol:
+				{
+					anim.SetLayerWeight(1, 1f);
+					anim.SetLayerWeight(2, 1f);
+
+					StartCoroutine(Animation("Up", animPack.UpPistol));
+
+					Aiming.Updating = true;
+
+					while (!EndAnim)
+					{
+						yield return new WaitForEndOfFrame();
+					}
+
+					anim.SetBool("Pistol", true);
+					break;
+				}
+		}
+
+		LastWeapon.AllThird.SendMessage("End", SendMessageOptions.DontRequireReceiver);
+		UpdateNaw = false;
+	}
+
+	public WeaponInList MyInfo(string name)
+	{
+		foreach (var i in weapons)
+		{
+			if (i.Name == name)
+			{
+				return i;
+			}
+		}
+		return null;
+	}
+
+	void UpdateInterface()
+	{
+		timeSinceLevelLoad = Time.timeSinceLevelLoad;
+
+		foreach (var i in Interfaces)
+		{
+			if ((LastWeapon.Type == i.ForWeaponType &&
+				mobile.device == i.Platform &&
+				(!i.NeedName ||
+				(i.NeedName && i.WeaponName == SetItem.Name)
+				) && i.DisableByTime < timeSinceLevelLoad &&
+				mobile.InputNaw == InputNaw.Metallic
+				) ||
+				 (mobile.InputNaw == InputNaw.Metallic && i.EnableByTime > timeSinceLevelLoad))
+			{
+				i.Main.SetActive(true);
+			}
+			else
+			{
+				i.Main.SetActive(false);
+			}
+		}
+
+		Invoke("UpdateInterface", 2f);
+	}
+
+	public void ButtonOverride(string[] Names, string To, float DisablehowMuch, float EnablehowMuch)
+	{
+		timeSinceLevelLoad = Time.timeSinceLevelLoad;
+
+		foreach (var i in Interfaces)
+		{
+			if (i.Name != To)
+			{
+				foreach (var a in Names)
+				{
+					if (a == i.Name)
+					{
+						i.DisableByTime = timeSinceLevelLoad + DisablehowMuch;
+						i.Main.SetActive(false);
+						break;
+					}
+				}
+			}
+			else
+			{
+				i.EnableByTime = timeSinceLevelLoad + EnablehowMuch;
+				i.Main.SetActive(true);
+			}
+		}
+	}
+}
