@@ -5,5 +5,6 @@ public enum AdSocialType
 {
 	AdMob,
 	Chartboost,
-	AdBuddiz
+	AdBuddiz,
+	GPadmob = AdMob
 }

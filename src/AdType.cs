@@ -8,5 +8,6 @@ public enum AdType
     /// </summary>
     Infersenal,
     Banner,
-    Video
+    Video,
+    Interstitial = Infersenal
 }

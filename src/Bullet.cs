@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Maps a texture name or tag to impact prefabs and sounds; WantBack reports the hit to the weapon.
@@ -236,7 +237,7 @@ public class Bullet : MonoBehaviour
                         Source.PlayOneShot(imp.Sound[Random.Range(0, imp.Sound.Length)]);
                         if ((NeedSendBack) && (imp.WantBack))
                         {
-                            AboutHit.SendMessage("Hit", SendMessageOptions.DontRequireReceiver);
+                            AboutHit.SendMessage("Hited", SendMessageOptions.DontRequireReceiver);
                         }
                     }
                     id2 = i;

@@ -61,7 +61,7 @@ public class ClothSync : MonoBehaviour
 					bool flag3 = true;
 					// A HairOnly custom stays hidden when any worn cloth has CantHair. The bounds
 					// check guards against out-of-range ids.
-					if (playerCustom.Custom == CustonType.HairOnly)
+					if (playerCustom.Custom == CustomType.HairOnly)
 					{
 						int[] array3 = ids;
 						foreach (int num2 in array3)
@@ -137,7 +137,7 @@ public class ClothSync : MonoBehaviour
 				if (text == playerCustom.Name)
 				{
 					bool flag2 = true;
-					if (playerCustom.Custom == CustonType.HairOnly)
+					if (playerCustom.Custom == CustomType.HairOnly)
 					{
 						int[] array2 = ids;
 						foreach (int num in array2)
@@ -201,7 +201,7 @@ public class ClothSync : MonoBehaviour
 				if (text == playerCustom.Name)
 				{
 					bool flag2 = true;
-					if (playerCustom.Custom == CustonType.HairOnly)
+					if (playerCustom.Custom == CustomType.HairOnly)
 					{
 						int[] array3 = ids;
 						foreach (int num2 in array3)
@@ -263,7 +263,7 @@ public class ClothSync : MonoBehaviour
 				if (text == playerCustom.Name)
 				{
 					bool flag2 = true;
-					if (playerCustom.Custom == CustonType.HairOnly)
+					if (playerCustom.Custom == CustomType.HairOnly)
 					{
 						int[] array2 = ids;
 						foreach (int num in array2)
@@ -308,7 +308,7 @@ public class ClothSync : MonoBehaviour
 		{
 			switcher = Virtual.Switcher;
 		}
-		if (switcher.See == SwitcherType.Third)
+		if (switcher.See == SeePack.Third)
 		{
 			TheParrent = base.transform;
 		}

@@ -773,7 +773,7 @@ public class Inventory : MonoBehaviour
         {
             if(It.Name == name)
             {
-                return It;
+                return (Item)It;
             }
         }
         return null;

@@ -26,7 +26,7 @@ public class ItemGet : MonoBehaviour
 
 	void Update()
 	{
-		if (mobile.InputNaw == InputNaw.Metallic && Input.GetMouseButtonDown(0) && inv.curMenu == "Game")
+		if (mobile.InputNaw == InputType.Metallic && Input.GetMouseButtonDown(0) && inv.curMenu == "Game")
 		{
 			if (Physics.Raycast(Switch.CurCam.ScreenPointToRay(Input.mousePosition), out hit, 15f, Mask))
 			{

@@ -252,7 +252,7 @@ public class MainHealth : MonoBehaviour
 
 
 
-			if (inv.mobile.InputNaw != InputNow.COMP) {
+			if (inv.mobile.InputNaw != InputType.COMP) {
 				inv.mobile.DoExit ();
 			}
 

@@ -1,23 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-public class Mission
-{
-
-    #region Contsructoros
-    public Mission(string Name, MissionBank bank)
-    {
-        this.Name = Name;
-        MyBank = bank;
-    }
-    #endregion
-
-    public string Name;
-    public bool Ended;
-    public  MissionBank MyBank;
-    public int MobKilled;
-    public bool CoinGeted;
-}
 public class MissionControl : MonoBehaviour {
     public MissionCell[] MissionCells;
     public List<Mission> MissionEnded = new List<Mission>(0);

@@ -20,7 +20,7 @@ public class Soldier_Main : MonoBehaviour {
         get {
             if (TargetMobile)
             {
-                if (TargetMobile.InputNaw == Mobile.Input.Mobile)
+                if (TargetMobile.InputNaw == InputType.Mobile)
                 {
                     return TargetMobile.MyCurTargetPosition;
                 }

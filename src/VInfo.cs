@@ -105,9 +105,17 @@ public class VInfo : MonoBehaviour {
 }
 public enum SeePack
 {
-    First, Third
+    First, Third,
+    // Only Switcher's starting LastSee, so the first frame always sets up the view.
+    None
 }
+/// <summary>
+/// OnScreen (0) is on foot; ForStandart is a vehicle's input, which VInfo.Input hands to
+/// Mobile.InputNaw on entering. The other names are the on-foot value as its callers call it.
+/// </summary>
 public enum InputType
 {
-    OnScreen, ForStandart
+    OnScreen, ForStandart,
+    Normal = OnScreen, None = OnScreen, Mobile = OnScreen, Touch = OnScreen, Up = OnScreen,
+    Metallic = OnScreen, COMP = OnScreen
 }

@@ -125,5 +125,6 @@ public static class Virtual
 }
 public enum Where{
 	Local,
-	Network
+	Network,
+	OnServer = Network
 }

@@ -407,9 +407,9 @@ public class Weapons : MonoBehaviour
 				(!i.NeedName ||
 				(i.NeedName && i.WeaponName == SetItem.Name)
 				) && i.DisableByTime < timeSinceLevelLoad &&
-				mobile.InputNaw == InputNaw.Metallic
+				mobile.InputNaw == InputType.Metallic
 				) ||
-				 (mobile.InputNaw == InputNaw.Metallic && i.EnableByTime > timeSinceLevelLoad))
+				 (mobile.InputNaw == InputType.Metallic && i.EnableByTime > timeSinceLevelLoad))
 			{
 				i.Main.SetActive(true);
 			}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One inventory slot. TPSA_PlayerInventory adds it to each slot object it builds and swaps the
+/// contents between slots; the slot objects themselves stay in place.
+/// </summary>
+public class TPSA_InventoryItem : MonoBehaviour
+{
+	public int Id; // Item id; for a bullet box it matches the weapon's WeaponId
+	public string Name;
+	public string Desciption;
+	public TPSA_Object.Type Type;
+	public int Qtd; // How many of the item the slot holds
+	public Text ItemQtd; // Text showing Qtd on the slot
+	public int Position; // Index of the slot in the inventory's Items or Weapons list
+	public int x; // Slot position in the grid
+	public int y;
+	public bool Empty;
+	public bool Locked;
+	public bool Active;
+	public bool isMoving;
+	public GameObject SlotItem; // The slot object
+	public RawImage SlotImage; // Slot background
+	public Texture InventoryImage; // Item picture
+	public RawImage InventoryImageObj; // Image showing InventoryImage on the slot
+	public TPSA_PlayerInventory Inventory; // The inventory that owns this slot
+}

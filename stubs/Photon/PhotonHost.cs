@@ -1,0 +1,36 @@
+// Stand-in for the Photon server's other peers, as the host or a test sets them (not part of PUN's API).
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        /// <summary>Lists a room another peer made (playerCount players in it; maxPlayers 0 means no limit).</summary>
+        public static RoomInfo AddRoom(string name, int playerCount, int maxPlayers, bool open = true, bool visible = true)
+        {
+            RoomInfo existing = PhotonNetwork.FindRoom(name);
+            if (existing != null) return existing;
+            return PhotonNetwork.AddRoom(name, playerCount, maxPlayers, open, visible, false);
+        }
+
+        /// <summary>Takes a room off the list, as when its players have all left; handed-out entries read removedFromList.</summary>
+        public static void RemoveRoom(string name)
+        {
+            Room r = PhotonNetwork.FindRoom(name);
+            if (r != null && r != PhotonNetwork.room) PhotonNetwork.RemoveRoom(r);
+        }
+
+        /// <summary>The round-trip time PhotonNetwork.GetPing reports, in milliseconds (default 50).</summary>
+        public static void SetPing(int milliseconds) { PhotonNetwork.ping = milliseconds; }
+
+        /// <summary>Another player enters the room this peer is in: OnPhotonPlayerConnected. Null when not in a room.</summary>
+        public static PhotonPlayer AddRoomPlayer(string name)
+        {
+            return PhotonNetwork.inRoom ? PhotonNetwork.AddRemotePlayer(name) : null;
+        }
+
+        /// <summary>That player leaves the room: OnPhotonPlayerDisconnected.</summary>
+        public static void RemoveRoomPlayer(PhotonPlayer player)
+        {
+            if (PhotonNetwork.inRoom && player != null && !player.isLocal) PhotonNetwork.RemoveRemotePlayer(player);
+        }
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for UnityEngine.Rigidbody and ForceMode: velocity, forces and gravity, integrated by Physics.HostStep.
+using System;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    public class Rigidbody : Component
+    {
+        internal Vector3 velocityValue, angularVelocityValue;
+        // Velocity changes waiting for the next physics step: continuous (per second) and instant.
+        internal Vector3 pendingAcceleration, pendingVelocityChange, pendingAngularAcceleration, pendingAngularChange;
+        internal int pushes;   // times the physics step pushed it out of a collider
+
+        public float mass = 1f;
+        public float drag = 0f;
+        public float angularDrag = 0.05f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public bool freezeRotation;
+        public Vector3 centerOfMass = Vector3.zero;
+
+        public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; } }
+        public Vector3 angularVelocity { get { return angularVelocityValue; } set { angularVelocityValue = value; } }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+
+        float InvMass { get { return mass > 0f ? 1f / mass : 0f; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingAcceleration += force * InvMass; break;
+                case ForceMode.Acceleration: pendingAcceleration += force; break;
+                case ForceMode.Impulse: pendingVelocityChange += force * InvMass; break;
+                default: pendingVelocityChange += force; break;
+            }
+        }
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
+        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+
+        // Torque turns the body as if its inertia were its mass.
+        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingAngularAcceleration += torque * InvMass; break;
+                case ForceMode.Acceleration: pendingAngularAcceleration += torque; break;
+                case ForceMode.Impulse: pendingAngularChange += torque * InvMass; break;
+                default: pendingAngularChange += torque; break;
+            }
+        }
+        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
+
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
+        {
+            AddForce(force, mode);
+            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
+        }
+
+        /// <summary>Pushes away from the explosion (its center lowered by upwardsModifier), fading linearly to
+        /// nothing at explosionRadius (0: no fading); bodies beyond the radius are not pushed.</summary>
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+        {
+            Vector3 body = worldCenterOfMass;
+            float distance = Vector3.Distance(body, explosionPosition);
+            if (explosionRadius > 0f && distance > explosionRadius) return;
+            Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
+            Vector3 dir = (body - from).normalized;
+            if (dir == Vector3.zero) dir = Vector3.up;
+            float scale = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+            AddForce(dir * (explosionForce * scale), mode);
+        }
+
+        /// <summary>One physics step: forces, gravity and drag into velocity, velocity into the transform.</summary>
+        internal void Integrate(float dt)
+        {
+            if (isKinematic)
+            {
+                pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = pendingAngularChange = Vector3.zero;
+                return;
+            }
+            Vector3 v = velocityValue + pendingVelocityChange + pendingAcceleration * dt;
+            if (useGravity) v += Physics.gravity * dt;
+            v *= Mathf.Clamp01(1f - drag * dt);
+            velocityValue = v;
+            Vector3 w = angularVelocityValue + pendingAngularChange + pendingAngularAcceleration * dt;
+            w *= Mathf.Clamp01(1f - angularDrag * dt);
+            if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
+            if (freezeRotation) w = Vector3.zero;
+            angularVelocityValue = w;
+            pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = pendingAngularChange = Vector3.zero;
+
+            transform.position += v * dt;
+            float radians = w.magnitude * dt;
+            if (radians > 0f) transform.rotation = Quaternion.AngleAxis(radians * Mathf.Rad2Deg, w.normalized) * transform.rotation;
+        }
+
+        const float MaxAngularVelocity = 7f;
+    }
+}

@@ -1,0 +1,254 @@
+// Stand-in for UnityEngine.Texture, Texture2D (pixels in memory, EncodeToPNG writes a real PNG), RenderTexture and Sprite.
+using System;
+using System.IO;
+using System.IO.Compression;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGHalf = 17, RFloat = 18, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11 }
+    public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
+
+    public class Texture : Object
+    {
+        internal int widthValue, heightValue;
+        public virtual int width { get { return widthValue; } set { widthValue = value; } }
+        public virtual int height { get { return heightValue; } set { heightValue = value; } }
+        public TextureWrapMode wrapMode { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int anisoLevel { get; set; } = 1;
+        public float mipMapBias { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        internal Color32[] pixels;
+        internal TextureFormat formatValue;
+        internal bool mipmap;
+
+        // A blank placeholder (missing art).
+        internal Texture2D() : this(1, 1) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            if (width < 0 || height < 0) throw new ArgumentException("Texture dimensions must be positive.");
+            widthValue = width; heightValue = height; formatValue = format; this.mipmap = mipmap;
+            pixels = new Color32[width * height];
+        }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
+
+        public override int width { get { return widthValue; } set { throw new InvalidOperationException("Texture2D width is read-only; use Resize."); } }
+        public override int height { get { return heightValue; } set { throw new InvalidOperationException("Texture2D height is read-only; use Resize."); } }
+        public TextureFormat format { get { return formatValue; } }
+        public int mipmapCount { get { return mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(widthValue, heightValue)), 2)) : 1; } }
+        public bool isReadable { get { return true; } }
+
+        int Index(int x, int y)
+        {
+            if (wrapMode == TextureWrapMode.Repeat)
+            {
+                x = ((x % widthValue) + widthValue) % widthValue;
+                y = ((y % heightValue) + heightValue) % heightValue;
+            }
+            else
+            {
+                x = Mathf.Clamp(x, 0, widthValue - 1);
+                y = Mathf.Clamp(y, 0, heightValue - 1);
+            }
+            return y * widthValue + x;
+        }
+
+        public Color GetPixel(int x, int y) { return pixels.Length == 0 ? Color.clear : (Color)pixels[Index(x, y)]; }
+        public Color GetPixelBilinear(float u, float v)
+        {
+            if (pixels.Length == 0) return Color.clear;
+            float fx = u * widthValue - 0.5f, fy = v * heightValue - 0.5f;
+            int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
+            float tx = fx - x0, ty = fy - y0;
+            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
+            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
+            return Color.Lerp(a, b, ty);
+        }
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= widthValue || y >= heightValue) return;
+            pixels[y * widthValue + x] = color;
+        }
+        public Color[] GetPixels() { return GetPixels(0, 0, widthValue, heightValue); }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            Color[] result = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
+            return result;
+        }
+        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+        public void SetPixels(Color[] colors) { SetPixels(0, 0, widthValue, heightValue, colors); }
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+        }
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors == null || colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
+            Array.Copy(colors, pixels, pixels.Length);
+        }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+        public bool Resize(int width, int height)
+        {
+            widthValue = width; heightValue = height; pixels = new Color32[width * height];
+            return true;
+        }
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { formatValue = format; mipmap = hasMipMap; return Resize(width, height); }
+
+        /// <summary>Reads from the screen (or the active render texture), which shows nothing here: the pixels read become the
+        /// screen's blank colour (opaque black). Pixels outside the screen are left as they were.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            int screenW = RenderTexture.active != null ? RenderTexture.active.width : Screen.width;
+            int screenH = RenderTexture.active != null ? RenderTexture.active.height : Screen.height;
+            int sx = Mathf.RoundToInt(source.x), sy = Mathf.RoundToInt(source.y);
+            int w = Mathf.RoundToInt(source.width), h = Mathf.RoundToInt(source.height);
+            if (sx < 0 || sy < 0 || sx + w > screenW || sy + h > screenH)
+                Debug.LogError("Trying to read pixel out of bounds");
+            Color32 blank = new Color32(0, 0, 0, 255);
+            for (int j = 0; j < h; j++)
+                for (int i = 0; i < w; i++)
+                {
+                    int px = sx + i, py = sy + j;
+                    if (px < 0 || py < 0 || px >= screenW || py >= screenH) continue;
+                    SetPixel(destX + i, destY + j, blank);
+                }
+        }
+
+        /// <summary>Encodes the pixels as a PNG file (8-bit RGBA, or RGB for formats without alpha).</summary>
+        public byte[] EncodeToPNG()
+        {
+            bool alpha = formatValue != TextureFormat.RGB24 && formatValue != TextureFormat.RGB565 && formatValue != TextureFormat.DXT1 && formatValue != TextureFormat.ETC_RGB4;
+            int channels = alpha ? 4 : 3;
+            byte[] raw = new byte[heightValue * (1 + widthValue * channels)];
+            int o = 0;
+            for (int y = heightValue - 1; y >= 0; y--)
+            {
+                raw[o++] = 0;
+                for (int x = 0; x < widthValue; x++)
+                {
+                    Color32 c = pixels[y * widthValue + x];
+                    raw[o++] = c.r; raw[o++] = c.g; raw[o++] = c.b;
+                    if (alpha) raw[o++] = c.a;
+                }
+            }
+            byte[] compressed;
+            using (MemoryStream z = new MemoryStream())
+            {
+                using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
+                compressed = z.ToArray();
+            }
+            using (MemoryStream png = new MemoryStream())
+            {
+                png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+                byte[] ihdr = new byte[13];
+                WriteBE(ihdr, 0, (uint)widthValue);
+                WriteBE(ihdr, 4, (uint)heightValue);
+                ihdr[8] = 8; ihdr[9] = (byte)(alpha ? 6 : 2); ihdr[10] = 0; ihdr[11] = 0; ihdr[12] = 0;
+                WriteChunk(png, "IHDR", ihdr);
+                WriteChunk(png, "IDAT", compressed);
+                WriteChunk(png, "IEND", new byte[0]);
+                return png.ToArray();
+            }
+        }
+
+        static void WriteBE(byte[] b, int at, uint v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+        static void WriteChunk(Stream s, string type, byte[] data)
+        {
+            byte[] head = new byte[8];
+            WriteBE(head, 0, (uint)data.Length);
+            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
+            s.Write(head, 0, 8);
+            s.Write(data, 0, data.Length);
+            uint crc = Crc32.Update(Crc32.Update(0xFFFFFFFFu, head, 4, 4), data, 0, data.Length) ^ 0xFFFFFFFFu;
+            byte[] tail = new byte[4];
+            WriteBE(tail, 0, crc);
+            s.Write(tail, 0, 4);
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+        internal RenderTexture() { }
+        public RenderTexture(int width, int height, int depth) { widthValue = width; heightValue = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public int antiAliasing { get; set; } = 1;
+        public bool IsCreated() { return created; }
+        public bool Create() { created = true; return true; }
+        public void Release() { created = false; }
+        internal bool created;
+        internal static void HostReset() { active = null; }
+    }
+
+    public class Sprite : Object
+    {
+        internal Texture2D textureValue;
+        internal Rect rectValue;
+        internal Vector2 pivotValue;
+        internal float pixelsPerUnitValue = 100f;
+
+        // A blank placeholder (missing art).
+        internal Sprite() { }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { textureValue = texture, rectValue = rect, pivotValue = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnitValue = pixelsPerUnit };
+        }
+        public Texture2D texture { get { return textureValue; } }
+        public Rect rect { get { return rectValue; } }
+        public Rect textureRect { get { return rectValue; } }
+        public Vector2 pivot { get { return pivotValue; } }
+        public float pixelsPerUnit { get { return pixelsPerUnitValue; } }
+        public Bounds bounds
+        {
+            get
+            {
+                Vector2 size = new Vector2(rectValue.width, rectValue.height) / pixelsPerUnitValue;
+                Vector2 centre = (new Vector2(rectValue.width, rectValue.height) * 0.5f - pivotValue) / pixelsPerUnitValue;
+                return new Bounds(new Vector3(centre.x, centre.y, 0f), new Vector3(size.x, size.y, 0f));
+            }
+        }
+    }
+
+    /// <summary>CRC-32 (IEEE) as PNG chunks and Animator.StringToHash use it.</summary>
+    internal static class Crc32
+    {
+        static readonly uint[] table = MakeTable();
+        static uint[] MakeTable()
+        {
+            uint[] t = new uint[256];
+            for (uint n = 0; n < 256; n++)
+            {
+                uint c = n;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                t[n] = c;
+            }
+            return t;
+        }
+        internal static uint Update(uint crc, byte[] data, int offset, int count)
+        {
+            for (int i = offset; i < offset + count; i++) crc = table[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
+            return crc;
+        }
+        internal static uint Compute(byte[] data) { return Update(0xFFFFFFFFu, data, 0, data.Length) ^ 0xFFFFFFFFu; }
+    }
+}

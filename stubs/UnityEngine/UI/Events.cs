@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Events (UnityEvent, UnityEvent<T>, UnityAction): working invocation lists.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        // Listeners in the order they were added; Instantiate copies the list, as Unity copies a prefab's listeners.
+        internal List<Delegate> calls = new List<Delegate>();
+
+        public void RemoveAllListeners() { calls.Clear(); }
+        internal void AddCall(Delegate call) { if (call != null) calls.Add(call); }
+        internal void RemoveCall(Delegate call)
+        {
+            int i = calls.LastIndexOf(call);
+            if (i >= 0) calls.RemoveAt(i);
+        }
+        /// <summary>Number of listeners now attached (stand-in helper for checks).</summary>
+        internal int ListenerCount { get { return calls.Count; } }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void Invoke()
+        {
+            foreach (Delegate call in calls.ToArray()) ((UnityAction)call)();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate call in calls.ToArray()) ((UnityAction<T0>)call)(arg0);
+        }
+    }
+}

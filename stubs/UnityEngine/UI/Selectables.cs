@@ -1,0 +1,171 @@
+// Stand-in for UnityEngine.UI's controls (Selectable, Button, Toggle, Slider, InputField): plain state and working events.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : Behaviour
+    {
+        bool interactableValue = true;
+        public bool interactable { get { return interactableValue; } set { interactableValue = value; } }
+        public Graphic targetGraphic { get; set; }
+        public virtual bool IsInteractable() { return interactableValue; }
+        /// <summary>What a tap reaches: interactable, enabled and active in the hierarchy.</summary>
+        internal bool CanBeUsed { get { return IsRunning && IsInteractable(); } }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        ButtonClickedEvent onClickValue = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return onClickValue; } set { onClickValue = value; } }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        bool isOnValue = true;
+        ToggleEvent onValueChangedValue = new ToggleEvent();
+        public ToggleEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
+        public Graphic graphic { get; set; }
+
+        /// <summary>Setting a new value sends onValueChanged, as in Unity.</summary>
+        public bool isOn
+        {
+            get { return isOnValue; }
+            set
+            {
+                if (isOnValue == value) return;
+                isOnValue = value;
+                onValueChangedValue.Invoke(value);
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        float minValueField;
+        float maxValueField = 1f;
+        bool wholeNumbersField;
+        float valueField;
+        SliderEvent onValueChangedValue = new SliderEvent();
+        public SliderEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
+
+        public float minValue { get { return minValueField; } set { if (minValueField == value) return; minValueField = value; Set(valueField); } }
+        public float maxValue { get { return maxValueField; } set { if (maxValueField == value) return; maxValueField = value; Set(valueField); } }
+        public bool wholeNumbers { get { return wholeNumbersField; } set { if (wholeNumbersField == value) return; wholeNumbersField = value; Set(valueField); } }
+
+        /// <summary>Clamped to minValue..maxValue (rounded with wholeNumbers); a change sends onValueChanged.</summary>
+        public float value
+        {
+            get { return wholeNumbersField ? Mathf.Round(valueField) : valueField; }
+            set { Set(value); }
+        }
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(minValueField, maxValueField) ? 0f : Mathf.InverseLerp(minValueField, maxValueField, value); }
+            set { this.value = Mathf.Lerp(minValueField, maxValueField, value); }
+        }
+
+        void Set(float input)
+        {
+            float v = Mathf.Clamp(input, Mathf.Min(minValueField, maxValueField), Mathf.Max(minValueField, maxValueField));
+            if (wholeNumbersField) v = Mathf.Round(v);
+            if (valueField == v) return;
+            valueField = v;
+            onValueChangedValue.Invoke(v);
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+
+        string textValue = "";
+        OnChangeEvent onValueChangedValue = new OnChangeEvent();
+        SubmitEvent onEndEditValue = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
+        public SubmitEvent onEndEdit { get { return onEndEditValue; } set { onEndEditValue = value; } }
+        public int characterLimit { get; set; }
+        public ContentType contentType { get; set; }
+        /// <summary>The Text that shows the field's content.</summary>
+        public Text textComponent { get; set; }
+
+        /// <summary>Setting a new text keeps only what the content type accepts, cuts it to characterLimit,
+        /// shows it on textComponent and sends onValueChanged, as in Unity.</summary>
+        public string text
+        {
+            get { return textValue; }
+            set
+            {
+                string v = value ?? "";
+                if (v == textValue) return;
+                v = v.Replace("\0", "").Replace("\n", "").Replace("\t", "");
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                foreach (char c in v)
+                {
+                    if (characterLimit > 0 && sb.Length >= characterLimit) break;
+                    if (Accepts(sb.ToString(), c)) sb.Append(c);
+                }
+                textValue = sb.ToString();
+                if (textComponent != null) textComponent.text = contentType == ContentType.Password || contentType == ContentType.Pin ? new string('*', textValue.Length) : textValue;
+                onValueChangedValue.Invoke(textValue);
+            }
+        }
+
+        bool Accepts(string sofar, char c)
+        {
+            switch (contentType)
+            {
+                case ContentType.IntegerNumber: return char.IsDigit(c) || (c == '-' && sofar.Length == 0);
+                case ContentType.Pin: return char.IsDigit(c);
+                case ContentType.DecimalNumber: return char.IsDigit(c) || (c == '-' && sofar.Length == 0) || (c == '.' && !sofar.Contains("."));
+                case ContentType.Alphanumeric: return char.IsLetterOrDigit(c);
+                default: return true;
+            }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        /// <summary>A tap on a button: invokes onClick if it is interactable, enabled and active; says whether it did.</summary>
+        public static bool Click(UI.Button button)
+        {
+            if (button == null || !button.CanBeUsed) return false;
+            button.onClick.Invoke();
+            return true;
+        }
+        /// <summary>A tap on a toggle: flips isOn (sending onValueChanged) if it is interactable, enabled and active.</summary>
+        public static bool Click(UI.Toggle toggle)
+        {
+            if (toggle == null || !toggle.CanBeUsed) return false;
+            toggle.isOn = !toggle.isOn;
+            return true;
+        }
+        /// <summary>Typing into an input field and leaving it: sets the text, then sends onEndEdit with it.</summary>
+        public static bool EndEdit(UI.InputField field, string text)
+        {
+            if (field == null || !field.CanBeUsed) return false;
+            field.text = text;
+            field.onEndEdit.Invoke(field.text);
+            return true;
+        }
+        /// <summary>Dragging a slider: sets its value (sending onValueChanged) if it is interactable, enabled and active.</summary>
+        public static bool Drag(UI.Slider slider, float value)
+        {
+            if (slider == null || !slider.CanBeUsed) return false;
+            slider.value = value;
+            return true;
+        }
+    }
+}
