@@ -162,6 +162,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A primitive with a blank mesh (art is not shipped), a renderer and the fitting collider.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder) go.AddComponent<CapsuleCollider>();
+            else if (type == PrimitiveType.Cube) go.AddComponent<BoxCollider>();
+            else go.AddComponent<MeshCollider>();
+            return go;
+        }
+
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
