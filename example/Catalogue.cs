@@ -25,6 +25,9 @@ public static class Catalogue
 		new Def("Fuel", ItemType.Fuel, true, 10), new Def("Wall", ItemType.Spawn, true, 10),
 		new Def("Helmet", ItemType.Kaska), new Def("Glasses", ItemType.Glass), new Def("Vest", ItemType.Bronik),
 		new Def("Bag", ItemType.BackPack),
+		new Def("PistolAmmo", ItemType.Default, true, 50), new Def("RifleAmmo", ItemType.Default, true, 50),
+		new Def("Napalm", ItemType.Default, true, 10), new Def("SkullHead", ItemType.Head),
+		new Def("Hat", ItemType.Kaska),
 	};
 
 	/// <summary>Builds the item definitions, registering a pickup prefab per item under its name.</summary>
@@ -37,7 +40,8 @@ public static class Catalogue
 			GameObject pickup = Host.MakePrefab(def.Name, go => {
 				go.tag = "Item";
 				go.AddComponent<BoxCollider>();
-				go.AddComponent<ItemInfer>();
+				go.AddComponent<ItemInfer>().Name = def.Name;
+				go.AddComponent<PhotonView>();
 			});
 			list.Add(new ItemBase { Name = def.Name, ShowName = def.Name, ItemType = def.Type, CanStack = def.Stack, MaxStock = def.Max, Icon = SceneKit.Sprite(def.Name), SpawnObject = pickup });
 		}

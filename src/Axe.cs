@@ -108,7 +108,7 @@ public class Axe : MonoBehaviour
         bool hited = false;
         Collider col = null;
         RaycastHit hit;
-		if (switcher.See == SeePack.First)
+		if (switcher.See == SeePack.Third)
 		{
             // In third-person view the ray starts at the orbit camera, so reach grows with orbit
             // distance: Radius*(distance+1).

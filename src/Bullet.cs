@@ -67,6 +67,7 @@ public class Bullet : MonoBehaviour
             mr = hit.collider.GetComponent<MeshRenderer>();
 			AI = hit.collider.GetComponent<ToAI>();
             DR = hit.collider.GetComponent<DamageRegion>();
+            tr = hit.collider.GetComponent<Terrain>();
             Invoke("Dead", hitTime);
         }
         else

@@ -67,13 +67,13 @@ public class CraftBook : MonoBehaviour {
                 }
                 SInfo.Icon.sprite = curItem.craftItem.Icon;
                 SInfo.Name.text = inv.GetShowName(curItem.craftItem.Name);
-                // The input field drives howMuchCraft: text that does not parse is reset to "0"
-                // and negatives are clamped to 0.
+                // The input field shows howMuchCraft (typing reaches it through SetHowMuch): text
+                // that does not parse is reset to "0" and negatives are clamped to 0.
                 if (int.TryParse(SInfo.HowMuch.text, out nothing)) {
                     if (int.Parse(SInfo.HowMuch.text) < 0)
                         SInfo.HowMuch.text = "0";
                     if (int.Parse(SInfo.HowMuch.text) != howMuchCraft)
-                        howMuchCraft = int.Parse(SInfo.HowMuch.text);
+                        SInfo.HowMuch.text = string.Empty + howMuchCraft;
                 } else
                     SInfo.HowMuch.text = "0";
             }

@@ -15,7 +15,7 @@ public class DeathZone : MonoBehaviour {
 			}
 			else 
 			{
-				col.SendMessage("ApplyDamage", 10000);
+				col.SendMessage("ApplyDamage", 10000f);
 			}
 		}
 	}

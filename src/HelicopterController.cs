@@ -52,7 +52,7 @@ public class HelicopterController : MonoBehaviour {
 
 	public static float max_Rotor_Velocity = 7200f;
 
-    void Activate(GameObject myPlayer)
+    public void Activate(GameObject myPlayer)
     {
         AS.mute = false;
         controlsEnabled = true;

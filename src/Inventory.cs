@@ -130,6 +130,7 @@ public class Inventory : MonoBehaviour
         if (!InNetwork || isMine)
         {
             Virtual.inv = this;
+            Virtual.FootSteper = FootSteper;
         }
         Save = Virtual.SaveSystem;
         if (Save.GarantedSave.PlayerCustomSeted)

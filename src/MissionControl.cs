@@ -197,7 +197,7 @@ public class MissionControl : MonoBehaviour {
                 {
                     bool Unknown = false;
                     MissionBank unknow = MissionList[Random.Range(0, MissionList.Length)];
-                    if (MissionEnded.Count > 0)
+                    if (MissionEnded.Count > 0 || MissionNaw.Count > 0)
                     {
                         foreach (var item in MissionEnded)
                         {

@@ -181,7 +181,10 @@ public class Mobile : MonoBehaviour {
 
 	void DoEnter(){
 		MyCurTargetPosition = VInf.Model.transform;
-		VInf.GetComponent<CarUserControl>().Activate(Model);
+		if(VInf.GetComponent<CarUserControl>())
+			VInf.GetComponent<CarUserControl>().Activate(Model);
+		else
+			VInf.GetComponent<HelicopterController>().Activate(Model);
 		VInf.Activate();
 		// Physics step is 0.05 s while driving and 0.07 s on foot, set again in DoExit.
 		Time.fixedDeltaTime = 0.05f;

@@ -421,6 +421,8 @@ public class Soldier_Main : MonoBehaviour {
                             if(rnd>-250 && rnd<250)
                             {
                                 AI_Target=Soldier_AI.ChangePos;
+                                float zoneDistance;
+                                RandomPos = GameObject.FindWithTag("System").GetComponent<HideZoneControl>().GetNearZone(HitPosition.position, enemy, out zoneDistance);
                             }
                         }
                     }

@@ -53,6 +53,7 @@ public class TPSA_PhysicsFireObject : MonoBehaviour {
 		foreach (Collider hit in colliders)
 		{
 			// A body with several colliders in range receives the damage once per collider.
+			DamageInformation.collider = hit;
 			hit.SendMessageUpwards("ReceiveDamage", DamageInformation, SendMessageOptions.DontRequireReceiver);
 			
 			Rigidbody rb = hit.GetComponent<Rigidbody>();

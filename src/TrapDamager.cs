@@ -32,7 +32,7 @@ public class TrapDamager : MonoBehaviour {
             LastCollision = Time.time + 2f;
             // Damage goes through SendMessage, so any ApplyDamage on the collider's object
             // receives 10.
-            col.SendMessage("ApplyDamage", 10);
+            col.SendMessage("ApplyDamage", 10f);
         }
     }
 }

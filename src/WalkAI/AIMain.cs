@@ -129,6 +129,7 @@ namespace WalkAI
                 {
                     if (View.isMine || !InNetwork)
                         GetMoreEnemy();
+                    ChangeState();
                 }
                 agent.speed = Speed;
                 Vector3 rayDown = Vector3.down;

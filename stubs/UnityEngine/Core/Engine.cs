@@ -444,7 +444,12 @@ namespace UnityEngine
                 copy = list; return true;
             }
             if (gameField && !type.IsSerializable) return false;
-            if (value is Delegate) return !gameField;
+            if (value is Delegate del)
+            {
+                if (gameField) return false;
+                copy = RemapDelegate(del, map);
+                return true;
+            }
             if (value is IDictionary dict && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 IDictionary d = (IDictionary)Activator.CreateInstance(type);
@@ -463,6 +468,19 @@ namespace UnityEngine
                 copy = inner; return true;
             }
             return true;
+        }
+
+        // A listener on an object inside the clone calls the clone's object, as Unity's persistent calls do.
+        static Delegate RemapDelegate(Delegate del, Dictionary<object, object> map)
+        {
+            Delegate result = null;
+            foreach (Delegate part in del.GetInvocationList())
+            {
+                object mapped;
+                Delegate call = part.Target is Object o && map.TryGetValue(o, out mapped) ? Delegate.CreateDelegate(part.GetType(), mapped, part.Method) : part;
+                result = Delegate.Combine(result, call);
+            }
+            return result;
         }
 
         // ---- scenes ----

@@ -12,6 +12,9 @@ namespace UnityEngine
             s_Generator = new System.Random(seed);
         }
 
+        // The host's reset starts every run from the same seed, so runs repeat.
+        internal static void HostReset() { InitState(0); }
+
         public static int seed
         {
             get { return s_Seed; }

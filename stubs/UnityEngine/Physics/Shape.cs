@@ -167,8 +167,27 @@ namespace UnityEngine
                     normal = axes[axis] * (ld[axis] > 0f ? -1f : 1f);
                     return true;
                 default:
-                    return RayTerrain(o, d, maxDistance, out distance, out normal);
+                    bool ground = RayTerrain(o, d, maxDistance, out distance, out normal);
+                    return RayTrees(o, d, ground ? distance : maxDistance, ref distance, ref normal) || ground;
             }
+        }
+
+        /// <summary>Tree colliders: each tree instance whose prototype prefab has a CapsuleCollider, scaled by the instance.</summary>
+        bool RayTrees(Vector3 o, Vector3 d, float maxDistance, ref float distance, ref Vector3 normal)
+        {
+            bool hit = false;
+            TreePrototype[] prototypes = data.treePrototypes;
+            foreach (TreeInstance tree in data.treeInstances)
+            {
+                if (tree.prototypeIndex < 0 || tree.prototypeIndex >= prototypes.Length || prototypes[tree.prototypeIndex].prefab == null) continue;
+                CapsuleCollider cap = prototypes[tree.prototypeIndex].prefab.GetComponent<CapsuleCollider>();
+                if (cap == null) continue;
+                Vector3 c = origin + Vector3.Scale(tree.position, data.size) + Vector3.Scale(cap.center, new Vector3(tree.widthScale, tree.heightScale, tree.widthScale));
+                float r = cap.radius * tree.widthScale, half = Math.Max(cap.height * 0.5f * tree.heightScale - r, 0f), t;
+                Vector3 n;
+                if (Capsule(c - Vector3.up * half, c + Vector3.up * half, r).Raycast(o, d, maxDistance, out t, out n)) { maxDistance = distance = t; normal = n; hit = true; }
+            }
+            return hit;
         }
 
         static bool RaySphere(Vector3 o, Vector3 d, Vector3 center, float radius, out float t)

@@ -1,0 +1,195 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The item jobs J16 (picking up), J17 (crafting), J19 (building), J20 (weapon switching), started as the program starts them.</summary>
+public class ItemJobTests : HostTest
+{
+	static GameObject StartWorld(System.Action beforeStart = null)
+	{
+		GameScenes.Register();
+		Host.LoadScene("Menu");
+		Host.Run(0.5f);
+		if (beforeStart != null) beforeStart();
+		Object.FindObjectOfType<MainMenu>().StartGame();
+		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
+		Host.Step(2);
+		return Virtual.MainPlayer;
+	}
+
+	static string[] Errors() { return Host.Errors.Select(e => e.Message).ToArray(); }
+
+	static int Count(Inventory inv, string name) { return inv.Items.Where(i => i.Name == name).Sum(i => i.howMuch); }
+
+	/// <summary>Lays a world pickup of the item at the given distance ahead of the player's view and clicks on it.</summary>
+	static GameObject ClickPickup(GameObject player, string name, int howMuch, float distance = 4f)
+	{
+		Camera cam = player.GetComponent<Switcher>().CurCam;
+		Vector3 at = cam.transform.position + cam.transform.forward * distance;
+		GameObject item = (GameObject)Object.Instantiate(Host.FindPrefab(name), at, Quaternion.identity);
+		item.GetComponent<ItemInfer>().howMuch = howMuch;
+		Host.Step();
+		Host.MousePosition = cam.WorldToScreenPoint(at);
+		Host.ClickMouse(0);
+		Host.Step(2);
+		return item;
+	}
+
+	/// <summary>Puts the item into the first empty slot and selects that slot as the slot buttons do.</summary>
+	static int Select(Inventory inv, string name)
+	{
+		int slot = inv.FindEmpty();
+		inv.AddItem(name, 1, 100f);
+		inv.SetCurItem(slot);
+		Host.Step(2);
+		return slot;
+	}
+
+	// J16: a click on an "Item" in reach adds it to the inventory, ends the mission with its key and removes it from the world.
+	[Fact]
+	public void J16_ClickingAnItemPicksItUpAndEndsItsMission()
+	{
+		GameObject player = StartWorld(() => {
+			Virtual.SaveSystem.HasLastSave = true;
+			Virtual.SaveSystem.SI.MissionNaw = new[] { new Mission { Name = "FIND FOOD" }, new Mission { Name = "FIND AXE" }, new Mission { Name = "KILL ZOMBIES" } };
+		});
+		Inventory inv = player.GetComponent<Inventory>();
+		GameObject meat = ClickPickup(player, "Meat", 3);
+		Assert.True(meat == null);
+		Assert.Equal(3, Count(inv, "Meat"));
+		MissionControl missions = inv.MissionControl;
+		Assert.True(missions.MissionNaw.Single(m => m.Name == "FIND FOOD").Ended);
+		Assert.False(missions.MissionNaw.Single(m => m.Name == "FIND AXE").Ended);
+		Assert.Empty(Errors());
+	}
+
+	// J16 rules: stacking past the maximum opens a new stack; fuel refills instead of being carried; spear heads go on the spear;
+	// nothing is picked up out of reach, outside the game view, or with a full inventory.
+	[Fact]
+	public void J16_StackingFuelSpearHeadsAndRefusals()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		ClickPickup(player, "Wood", 45);
+		ClickPickup(player, "Wood", 10);
+		Assert.Equal(new[] { 50, 5 }, inv.Items.Where(i => i.Name == "Wood").Select(i => i.howMuch).ToArray());
+
+		Virtual.SaveSystem.GarantedSave.Fuel = new SafeFloat(20f);
+		Assert.True(ClickPickup(player, "Fuel", 1) == null);
+		Assert.Equal(100f, Virtual.SaveSystem.GarantedSave.Fuel.GetValue());
+		Assert.Equal(0, Count(inv, "Fuel"));
+		Host.Step();
+		Assert.Equal(100f, inv.Fuel.value);
+
+		Select(inv, "Spear");
+		Assert.True(ClickPickup(player, "SkullHead", 1) == null);
+		Assert.Equal(0, Count(inv, "SkullHead"));
+		SpearHeadSync heads = inv.SpearHeadSyncer;
+		Assert.Equal(new[] { "", "SkullHead" }, heads.Items.Select(i => i.Name).ToArray());
+		Host.Run(1.1f);
+		Assert.True(heads.HeadOnSpear[1].ThirdObj.activeSelf && heads.HeadOnSpear[1].FirstObj.activeSelf);
+		Assert.False(heads.HeadOnSpear[0].ThirdObj.activeSelf);
+		Assert.Same(heads.Items, Virtual.SaveSystem.SI.SpearHeads);
+
+		Assert.False(ClickPickup(player, "Meat", 1, 20f) == null);
+		inv.GoInv();
+		Assert.False(ClickPickup(player, "Meat", 1) == null);
+		inv.GoInv();
+		for (int i = 0; i < inv.Items.Length; i++) if (inv.Items[i].Nulled) inv.Items[i] = (Item)inv.FindItemBase("Axe");
+		Assert.False(ClickPickup(player, "Meat", 1) == null);
+		Assert.Equal(0, Count(inv, "Meat"));
+		Assert.Empty(Errors());
+	}
+	// J17: the recipe row selects Spear, the + button doubles it, TryCraft takes the ingredients and delivers after CraftLength.
+	[Fact]
+	public void J17_CraftingTakesIngredientsAndDeliversAfterItsLength()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		CraftBook book = inv.CBook;
+		inv.AddItem("Wood", 5, 100f);
+		inv.AddItem("Stone", 2, 100f);
+		inv.GoInv();
+		book.SetPage(0);
+		book.SetItem(0);
+		book.PlusHowMuch();
+		Host.Step(2);
+		Assert.Equal("Spear", book.SInfo.Name.text);
+		Assert.Equal("5/4", book.Cell[0].HowMuch.text);
+		Assert.Equal(Color.green, book.Cell[1].HowMuch.color);
+		Assert.False(book.Cell[2].All.activeSelf);
+		book.TryCraft();
+		Assert.Equal(1, Count(inv, "Wood"));
+		Assert.Equal(0, Count(inv, "Stone"));
+		Assert.True(book.CraftNaw);
+		Host.Run(1.5f);
+		Assert.InRange(book.ICraft.State.fillAmount, 0.4f, 0.6f);
+		Assert.Equal(0, Count(inv, "Spear"));
+		Host.Run(1.6f);
+		Assert.False(book.CraftNaw);
+		Assert.Equal(2, Count(inv, "Spear"));
+		Assert.Equal("Craft", inv.curCraft);
+		Assert.Empty(Errors());
+	}
+
+	// J17 rules: rows scroll within the page and a row picks the recipe shown in it; the quantity field and buttons
+	// stay within their bounds; missing ingredients change nothing and flash the craft button red.
+	[Fact]
+	public void J17_ScrollingQuantityAndMissingIngredients()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		CraftBook book = inv.CBook;
+		inv.GoInv();
+		for (int i = 0; i < 4; i++) book.Plus();
+		Host.Step();
+		Assert.Equal(2, book.curSee);
+		Assert.Equal("Bandage", book.PageType[0].Name.text);
+		Assert.False(book.PageType[1].All.activeSelf);
+		book.SetItem(0);
+		Assert.Equal("Bandage", book.curItem.Name);
+		book.Minus();
+		book.Minus();
+		book.Minus();
+		book.SetPage(1);
+		Host.Step();
+		Assert.Equal(0, book.curSee);
+		Assert.Equal("Wall", book.PageType[0].Name.text);
+		book.SetPage(0);
+		book.SetItem(0);
+		Host.Step();
+		Assert.True(Host.EndEdit(book.SInfo.HowMuch, "3"));
+		Host.Step();
+		Assert.Equal(3, book.howMuchCraft);
+		Assert.Equal("0/6", book.Cell[0].HowMuch.text);
+		Host.EndEdit(book.SInfo.HowMuch, "-2");
+		Host.Step();
+		Assert.Equal(0, book.howMuchCraft);
+		book.MinusHowMuch();
+		Host.Step();
+		Assert.Equal(0, book.howMuchCraft);
+		for (int i = 0; i < 102; i++) book.PlusHowMuch();
+		Host.Step();
+		Assert.Equal(100, book.howMuchCraft);
+		Assert.Equal("100", book.SInfo.HowMuch.text);
+		inv.GoGame();
+		inv.GoInv();
+		Host.Step();
+		Assert.Equal(1, book.howMuchCraft);
+
+		inv.AddItem("Wood", 1, 100f);
+		book.SetItem(0);
+		Host.Step();
+		Assert.Equal(Color.black, book.Cell[0].HowMuch.color);
+		Assert.Equal(Color.red, book.Cell[1].HowMuch.color);
+		book.TryCraft();
+		Assert.Equal(Color.red, book.SInfo.CraftButton.color);
+		Assert.False(book.CraftNaw);
+		Assert.Equal(1, Count(inv, "Wood"));
+		Host.Run(0.4f);
+		Assert.Equal(Color.white, book.SInfo.CraftButton.color);
+		Assert.Equal(0, Count(inv, "Spear"));
+		Assert.Empty(Errors());
+	}
+}

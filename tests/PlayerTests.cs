@@ -1,0 +1,263 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DigitalOpus.MB.Core;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : HostTest
+{
+	static string SaveFile(string name) { return Path.Combine(Application.persistentDataPath, name); }
+
+	static void LoadMenu()
+	{
+		GameScenes.Register();
+		Host.LoadScene("Menu");
+		Host.Run(0.2f);
+	}
+
+	// J12: a new game's save, Save/Start round trip through Save.ks and the encrypted GarantedSave.ks.
+	[Fact]
+	public void SaveWritesBothFilesAndANewStartReadsThemBack()
+	{
+		LoadMenu();
+		SaveSystem save = Virtual.SaveSystem;
+		Assert.Equal(1000, save.GarantedSave.Coins.GetValue());
+		Assert.Equal(50f, save.GarantedSave.Fuel.GetValue());
+		string shirt = save.SI.Cloths[1].Name;
+		Assert.Matches("^Shirt([1-35-9]|1[0-9]|2[01])$", shirt);
+		Assert.Matches("^Pants[1-35]$", save.SI.Cloths[2].Name);
+		save.GarantedSave.Coins = new SafeInt(1234);
+		save.GarantedSave.Fuel = new SafeFloat(75f);
+		save.Save();
+		Assert.DoesNotContain("1234", System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(SaveFile("GarantedSave.ks"))));
+		Object.DestroyImmediate(save.gameObject);
+		LoadMenu();
+		Assert.NotSame(save, Virtual.SaveSystem);
+		Assert.Equal(1234, Virtual.SaveSystem.GarantedSave.Coins.GetValue());
+		Assert.Equal(75f, Virtual.SaveSystem.GarantedSave.Fuel.GetValue());
+		Assert.Equal(shirt, Virtual.SaveSystem.SI.Cloths[1].Name);
+		Assert.True(Virtual.SaveSystem.HasLastSave);
+		File.Delete(SaveFile("Save.ks"));
+		Host.Quit();
+		Assert.True(File.Exists(SaveFile("Save.ks")));
+		Assert.Empty(Host.Errors);
+	}
+
+	// J12 rules: another "BCP" key resets the currency; old PlayerPrefs coins/fuel move once; DeleteSave is not undone on quit.
+	[Fact]
+	public void SaveRulesKeyOldPrefsDeleteAndQuit()
+	{
+		LoadMenu();
+		Virtual.SaveSystem.GarantedSave.Coins = new SafeInt(5);
+		Virtual.SaveSystem.Save();
+		Object.DestroyImmediate(Virtual.SaveSystem.gameObject);
+		PlayerPrefs.SetString("BCP", NoSecurity.GenerateKey());
+		PlayerPrefs.SetInt("Coins", 300 ^ 123);
+		PlayerPrefs.SetFloat("Fuel", int.MaxValue - 70f);
+		LoadMenu();
+		SaveSystem save = Virtual.SaveSystem;
+		Assert.Equal(300, save.GarantedSave.Coins.GetValue());
+		Assert.InRange(save.GarantedSave.Fuel.GetValue(), 0f, 200f);
+		Assert.False(PlayerPrefs.HasKey("Coins") || PlayerPrefs.HasKey("Fuel"));
+		save.DeleteSave();
+		Assert.False(File.Exists(SaveFile("Save.ks")));
+		Host.Quit();
+		Assert.False(File.Exists(SaveFile("Save.ks")));
+		byte[] data = Enumerable.Repeat((byte)7, 4000).ToArray();
+		MethodInfo pack = typeof(SaveSystem).GetMethod("CompressFileLZMA", BindingFlags.Static | BindingFlags.NonPublic);
+		MethodInfo unpack = typeof(SaveSystem).GetMethod("DecompressFileLZMA", BindingFlags.Static | BindingFlags.NonPublic);
+		byte[] packed = (byte[])pack.Invoke(null, new object[] { data });
+		Assert.True(packed.Length < 400);
+		Assert.Equal(data, (byte[])unpack.Invoke(null, new object[] { packed }));
+	}
+
+	// J12 in the world: the saved position, health, ammo and antidotes come back; the periodic save writes them; DestroyTree.
+	[Fact]
+	public void InventoryRestoresAndPeriodicallySavesThePlayer()
+	{
+		GameObject player = StartTests.StartWorld(() => {
+			SaveInfo si = Virtual.SaveSystem.SI;
+			si.infoSaved = true; si.position = new Vector3(3, 0, 7); si.hp = 55; si.food = 40; si.water = 30;
+			si.Weapons = new[] { new WeaponSaved("Pistol", 5) };
+			si.SaveAnti = new[] { new SaveAntidot { Zone = ZoneState.Radiation, NormalTime = 20 }, new SaveAntidot { Zone = ZoneState.Bio, NormalTime = -1 }, new SaveAntidot { Zone = ZoneState.Poison, NormalTime = -1 } };
+		});
+		MainHealth health = player.GetComponent<MainHealth>();
+		Assert.True(Vector3.Distance(new Vector3(3, 0, 7), player.transform.position) < 0.5f);
+		Assert.InRange(health.Health, 54f, 55f);
+		Assert.Equal(5, player.GetComponent<Weapons>().MyInfo("Pistol").AllThird.GetComponent<Gun>().readyAmmo);
+		Assert.Same(health.Antidots[0], health.LastAntidot);
+		Assert.InRange(health.LastAntidot.TimeEnd - Time.timeSinceLevelLoad, 19f, 20f);
+		SaveSystem save = Virtual.SaveSystem;
+		save.SetSave(File.ReadAllBytes(SaveFile("Save.ks")));
+		Assert.InRange(save.SI.hp, 54f, 55f);
+		Assert.True(Vector3.Distance(new Vector3(3, 0, 7), save.SI.position) < 0.5f);
+		Assert.Equal(5, save.SI.Weapons.First(w => w.Name == "Pistol").AmmoIn);
+		Assert.InRange(save.SI.SaveAnti[0].NormalTime, 19f, 20f);
+		save.DestroyTree(11, 0);
+		save.DestroyTree(12, 0);
+		Assert.Equal(new[] { 11, 12 }, save.SI.Trees[0].ids);
+		Assert.Equal(Object.FindObjectOfType<Helper>().terrains.Length, save.SI.Trees.Length);
+	}
+
+	// J13: Mobile merges keys, axes, on-screen buttons; Controller walks, jumps, crouches, swims; MouseLock turns.
+	[Fact]
+	public void MobileAndControllerMoveThePlayer()
+	{
+		GameObject player = StartTests.StartWorld();
+		Mobile mobile = player.GetComponent<Mobile>();
+		Controller controller = player.GetComponent<Controller>();
+		Rigidbody rg = player.GetComponent<Rigidbody>();
+		Animator anim = controller.__animator;
+		mobile.SetKey("D");
+		Assert.True(mobile.GetKey(KeyCode.D));
+		Assert.Equal(1f, mobile.GetAxis("Horizontal"));
+		Host.Step();
+		Assert.False(mobile.GetKey(KeyCode.D));
+		mobile.Run();
+		mobile.SetMove(new Vector2(1, 0));
+		Assert.Equal(new Vector2(0, 2), mobile.Walk);
+		mobile.StopRun();
+		Host.SetAxis("Horizontal", -1f);
+		Vector3 start = player.transform.position;
+		Host.Run(1f);
+		Assert.InRange(start.x - player.transform.position.x, 7f, 11f);
+		Assert.Equal(-1f, anim.GetFloat("Direction"));
+		Host.SetAxis("Horizontal", 0f);
+		player.GetComponent<Inventory>().GoMenu();
+		Host.Step(2);
+		Assert.Equal(Vector2.zero, mobile.Walk);
+		player.GetComponent<Inventory>().GoGame();
+		controller.DoJump();
+		Host.Step(3);
+		Assert.True(rg.velocity.y > 5f);
+		Host.Run(2f);
+		Assert.InRange(player.transform.position.y, -0.1f, 0.2f);
+		Host.PressKey(KeyCode.C);
+		Host.Run(0.5f);
+		Assert.True(controller.curCrouch);
+		Assert.Equal(1f, anim.GetFloat("Crouch"));
+		controller.hp.InWater = true;
+		Host.Run(0.1f);
+		controller.GetComponent<WaterCheck>().enabled = false;
+		Host.Run(0.5f);
+		Assert.True(anim.GetFloat("Crouch") < 0f);
+		Quaternion before = player.transform.rotation;
+		Host.SetAxis("Mouse X", 1f);
+		Host.Step(5);
+		Host.SetAxis("Mouse X", 0f);
+		Assert.True(Quaternion.Angle(before, player.transform.rotation) > 1f);
+		mobile.ShowButton("BuildButton");
+		Host.Run(2.1f);
+		Assert.True(mobile.Buttons[0].Show.activeSelf);
+	}
+
+	// J14: V toggles the view, crouch lowers the first-person view, caves switch rendering, Locker forces a view, the flashlight follows.
+	[Fact]
+	public void SwitcherTogglesViewsAndFlashlightFollows()
+	{
+		GameObject player = StartTests.StartWorld();
+		Switcher sw = player.GetComponent<Switcher>();
+		Flashlight light = player.GetComponent<Flashlight>();
+		Assert.Equal(SeePack.First, sw.See);
+		Assert.True(sw.FirstCamera.enabled && light.First.enabled && !light.Third.enabled);
+		float standing = sw.All.transform.localPosition.y;
+		Host.PressKey(KeyCode.C);
+		Host.Run(1.5f);
+		Assert.True(sw.All.transform.localPosition.y < standing - 0.4f);
+		Host.PressKey(KeyCode.V);
+		Host.Step(2);
+		Assert.Equal(SeePack.Third, sw.See);
+		Assert.Same(sw.ThirdCameraC, sw.CurCam);
+		Assert.True(sw.ThirdCameraG.activeSelf && !sw.FirstCamera.enabled && !light.First.enabled && light.Third.enabled);
+		Virtual.Cave.Entered = true;
+		Host.Step();
+		Assert.Equal(RenderingPath.VertexLit, sw.FirstCamera.renderingPath);
+		sw.Locker = Lock.First;
+		Host.PressKey(KeyCode.V);
+		Host.Step(2);
+		Assert.Equal(SeePack.First, sw.See);
+		Assert.Same(sw.FirstCamera, sw.CurCam);
+	}
+
+	// J15: menus, slot select, move/swap, cloth slots, delete to the world, eating, cells, cloth baking, exit.
+	[Fact]
+	public void InventoryMenusSlotsAndItems()
+	{
+		GameObject player = StartTests.StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		inv.AddItem("Meat", 3);
+		inv.AddItem("AntiRad", 1);
+		inv.AddItem("Hat", 1);
+		Host.Step(2);
+		Assert.Equal("3", inv.Cells[0].HowMuch.text);
+		Assert.Same(inv.ItemBase.First(b => b.Name == "Meat").Icon, inv.Cells[0].Image.sprite);
+		inv.SetCurItem(1);
+		Host.Step();
+		Assert.Equal(1, inv.selectItem);
+		Assert.True(inv.Cells[1].Set.enabled);
+		inv.GoInv();
+		Host.Step();
+		Assert.True(inv.OInventory.activeSelf && !inv.OGame.activeSelf);
+		inv.SetCurItem(0);
+		Host.Step();
+		Assert.True(inv.EatButton.activeSelf);
+		MainHealth health = inv.health;
+		health.Food = 10;
+		inv.EatItem();
+		Assert.InRange(health.Food, 59f, 60f);
+		Assert.Equal(2, inv.CountItem("Meat"));
+		inv.StartTransform();
+		inv.SetCurItem(5);
+		Assert.Equal("Meat", inv.Items[5].Name);
+		Assert.True(inv.Items[0].Nulled);
+		inv.SetCurItem(2);
+		inv.StartTransform();
+		inv.SetCurCloth(0);
+		Host.Step();
+		Assert.Equal("Hat", inv.Cloths[0].Name);
+		Host.Run(5.5f);
+		ClothSync sync = inv.ClothSync;
+		Assert.Contains(sync.ClothBase.First(c => c.Name == "Hat").AllObject, sync.Baker.meshCombiner.objectsInCombinedMesh);
+		Assert.Contains(sync.ClothBase.First(c => c.Name == inv.Cloths[1].Name).AllObject, sync.Baker.meshCombiner.objectsInCombinedMesh);
+		Assert.False(sync.PlayerCustoms.First(c => c.Name == "Hair1").Object.activeSelf);
+		Assert.Same(inv.ClothBase.First(c => c.Name == "Hat").Icon, inv.ClothCells[0].Image.sprite);
+		inv.SetCurItem(1);
+		inv.DeleteCurItem();
+		Host.Step(2);
+		Assert.True(inv.Items[1].Nulled);
+		Assert.Contains(Object.FindObjectsOfType<ItemInfer>(), i => i.Name == "AntiRad" && i.howMuch == 1 && Vector3.Distance(i.transform.position, inv.ItemSpawnPos.position) < 0.1f);
+		inv.GoMenu();
+		Host.Step();
+		Assert.True(inv.OMenu.activeSelf && !inv.OInventory.activeSelf);
+		Assert.Empty(Host.Errors);
+		inv.GoExit();
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 5f));
+	}
+
+	// J15 rules: a cloth slot refuses another item type; a worn-out item empties its cell; Minus spans stacks.
+	[Fact]
+	public void InventoryRefusesWrongClothSlotsAndClearsWornOutItems()
+	{
+		GameObject player = StartTests.StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		inv.AddItem("Meat", 15);
+		inv.AddItem("Axe", 1);
+		Host.Step(2);
+		Assert.Equal(new[] { 10, 5 }, new[] { inv.Items[0].howMuch, inv.Items[1].howMuch });
+		inv.GoInv();
+		inv.SetCurItem(0);
+		inv.StartTransform();
+		inv.SetCurCloth(0);
+		Assert.True(inv.Cloths[0].Nulled);
+		Assert.Equal("Meat", inv.Items[0].Name);
+		inv.StopTransform();
+		inv.Minus("Meat", 12);
+		Assert.Equal(3, inv.CountItem("Meat"));
+		inv.Items[2].Health = 0;
+		Host.Step(2);
+		Assert.True(inv.Items[2].Nulled);
+		Assert.False(inv.Cells[2].Image.enabled);
+		Assert.Empty(Host.Errors);
+	}
+}
