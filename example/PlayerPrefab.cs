@@ -254,6 +254,7 @@ public static class PlayerPrefab
 		GameObject preview = SceneKit.Obj("WallPreview", root);
 		Transform previewPos = SceneKit.Obj("Position", preview.transform).transform;
 		GameObject tryBox = SceneKit.Obj("Try", previewPos);
+		tryBox.layer = PlayerLayer;
 		BoxCollider tryCollider = tryBox.AddComponent<BoxCollider>();
 		tryCollider.isTrigger = true; tryCollider.size = new Vector3(3, 2, 0.3f); tryCollider.center = new Vector3(0, 1.1f, 0);
 		tryBox.AddComponent<Rigidbody>().isKinematic = true;

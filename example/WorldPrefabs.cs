@@ -145,7 +145,7 @@ public static class WorldPrefabs
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<AudioSource>();
 			go.AddComponent<PhotonView>();
-			GameObject check = SceneKit.Obj("Check", go.transform, new Vector3(0f, 4f, 0f));
+			GameObject check = SceneKit.Obj("Check", go.transform, new Vector3(0f, -0.8f, 0f));
 			check.AddComponent<SphereCollider>().isTrigger = true;
 			check.AddComponent<TreeCheck>();
 			TreeDestroy tree = go.AddComponent<TreeDestroy>();

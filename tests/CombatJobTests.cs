@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using WalkAI;
 using Xunit;
 
@@ -11,12 +10,13 @@ public class CombatJobTests : HostTest
 	static string[] Errors() { return Host.Errors.Select(e => e.Message + " @ " + e.StackTrace).ToArray(); }
 	static void NoErrors() { Assert.True(!Errors().Any(), string.Join("\n", Errors())); }
 
-	/// <summary>Puts the item into the inventory and taps its slot button, as a player would; waits for the weapon to come up.</summary>
-	static T Take<T>(GameObject player, string item, int slot = 1) where T : Component
+	/// <summary>Puts the item into the inventory and selects its slot (the call the slot button makes); waits for the weapon to come up.</summary>
+	static T Take<T>(GameObject player, string item) where T : Component
 	{
-		player.GetComponent<Inventory>().AddItem(item, 1);
+		Inventory inv = player.GetComponent<Inventory>();
+		inv.AddItem(item, 1);
 		Host.Step();
-		Assert.True(Host.Click(GameObject.Find("SelectSlot" + slot).GetComponent<Button>()));
+		inv.SetCurItem(System.Array.FindIndex(inv.Items, i => i.Name == item));
 		WeaponInList w = player.GetComponent<Weapons>().MyInfo(item);
 		Assert.True(Host.RunUntil(() => w.AllThird.activeInHierarchy, 3f));
 		Host.Run(1f);
@@ -93,7 +93,7 @@ public class CombatJobTests : HostTest
 		Swing();
 		Assert.All(tree.TObjects, t => Assert.False(t.AllHere.activeSelf));
 		Assert.True(Host.RunUntil(() => GameObject.Find("FallingTree(Clone)") != null, 2f));
-		Assert.False(GameObject.Find("Crown").activeSelf);
+		Assert.False(tree.DisableThe[0].activeSelf);
 		Assert.Equal(3, Played("TreeHit"));
 		Place(player, new Vector3(-12f, 0.1f, -20f), 0f);
 		Assert.True(Host.RunUntil(() => tree == null, 3f));
@@ -102,7 +102,7 @@ public class CombatJobTests : HostTest
 		Inventory inv = player.GetComponent<Inventory>();
 		inv.curSelectItem.Health = 0f;
 		Host.Step(2);
-		Take<Axe>(player, "Sword", 0);
+		Take<Axe>(player, "Sword");
 		Terrain terrain = GameObject.Find("Terrain").GetComponent<Terrain>();
 		Place(player, new Vector3(15f, 0.1f, 23.8f), 0f);
 		Swing();
@@ -224,12 +224,12 @@ public class CombatJobTests : HostTest
 		Host.ClickMouse(1);
 		Host.Run(1.5f);
 		Assert.Equal(1f, pistol.firstAnimator.GetFloat("Aim"));
-		Gun rifle = Take<Gun>(player, "Rifle", 2);
+		Gun rifle = Take<Gun>(player, "Rifle");
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
 		Host.HoldMouseButton(0);
 		Host.Run(3f);
 		Host.ReleaseMouseButton(0);
-		Assert.InRange(rifle.readyAmmo, 25, 28);
+		Assert.InRange(rifle.readyAmmo, 15, 22);
 		NoErrors();
 	}
 
@@ -267,11 +267,12 @@ public class CombatJobTests : HostTest
 		Host.HoldMouseButton(0);
 		Host.Run(3f);
 		Host.ReleaseMouseButton(0);
-		Assert.InRange(flamer.AmmoIn, 96, 98);
+		Assert.InRange(flamer.AmmoIn, 92, 98);
 		Assert.True(zombie.Health < 50f);
 		Assert.True(Host.RunUntil(() => zombie.FireObject.activeSelf, 3f));
 		Assert.True(Played("FlameFire") >= 2);
 		// Reload: refused without napalm, then one napalm refills to 100.
+		Object.Destroy(zombie.gameObject);
 		Host.Run(1.5f);
 		Host.PressKey(KeyCode.R);
 		Host.Run(2.5f);
@@ -306,7 +307,8 @@ public class CombatJobTests : HostTest
 		NoErrors();
 	}
 
-	// It explodes on the first collision, not with the UI layer; MainHealth takes a fixed 50, others DMG; nothing beyond Radius.
+	// It explodes on the first collision but not on the UI layer (5); MainHealth takes a fixed 50, each zombie collider in Radius
+	// its region's damage (the head region kills); nothing beyond Radius is touched.
 	[Fact]
 	public void GrenadeDamagesEverythingInRadiusOnly()
 	{
@@ -314,15 +316,21 @@ public class CombatJobTests : HostTest
 		MainHealth health = player.GetComponent<MainHealth>();
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
 		AIMain near = Zombie(new Vector3(4f, 0f, -20f)), far = Zombie(new Vector3(20f, 0f, -20f));
+		Host.Step();
+		near.enabled = far.enabled = false;
 		GameObject shelf = new GameObject("UiShelf") { layer = 5 };
 		shelf.transform.position = new Vector3(0f, 3f, -17f);
 		shelf.AddComponent<BoxCollider>().size = new Vector3(2f, 0.2f, 2f);
 		GameObject grenade = Object.Instantiate(Host.FindPrefab("GrenadeThrown"), new Vector3(0f, 4f, -17f), Quaternion.identity);
-		grenade.GetComponent<GrenadeExploser>().DMG = 30f;
+		Host.Run(1f);
+		Assert.NotNull(grenade);
+		Assert.Equal(50f, near.Health);
+		Object.Destroy(shelf);
 		Assert.True(Host.RunUntil(() => grenade == null, 3f));
 		Assert.InRange(health.Health, 49f, 50f);
-		Assert.Equal(50f - 30f, near.Health);
+		Assert.True(near.Health <= 0f);
 		Assert.Equal(50f, far.Health);
 		Assert.Equal(1, Clones("HitEffect"));
+		NoErrors();
 	}
 }

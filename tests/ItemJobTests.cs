@@ -192,4 +192,143 @@ public class ItemJobTests : HostTest
 		Assert.Equal(0, Count(inv, "Spear"));
 		Assert.Empty(Errors());
 	}
+	static GameObject[] Walls() { return Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("WoodWall")).Select(t => t.gameObject).ToArray(); }
+
+	// J19: selecting the Wall shows a green preview on the ground ahead, T turns it, E places it into the world and the save;
+	// the placed wall comes back when the world is loaded again.
+	[Fact]
+	public void J19_BuildingPlacesAWallThatComesBackOnLoad()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		BuildType wall = player.GetComponent<Building>().Buildings[0];
+		Select(inv, "Wall");
+		Assert.True(wall.AllHere.activeSelf);
+		Assert.True(wall.Green.activeSelf && !wall.Red.activeSelf);
+		Vector3 at = wall.PositionObject.position;
+		Assert.InRange(at.y, -0.1f, 0.5f);
+		Assert.InRange((at - player.transform.position - player.transform.forward * 3f).magnitude, 0f, 0.6f);
+		Host.HoldKey(KeyCode.T);
+		Host.Run(1f);
+		Host.ReleaseKey(KeyCode.T);
+		Assert.InRange(wall.PositionObject.eulerAngles.y, 8f, 12f);
+		Host.PressKey(KeyCode.E);
+		Host.Step(2);
+		Assert.False(wall.AllHere.activeSelf);
+		GameObject placed = Walls().Single();
+		Assert.True((placed.transform.position - wall.SpawnPos.position).magnitude < 0.01f);
+		PlayerBuild saved = Virtual.SaveSystem.SI.Build.Builds.Single();
+		Assert.Equal("WoodWall", saved.NameInBase);
+		Assert.True((saved.position.Get - placed.transform.position).magnitude < 0.01f);
+		inv.GoExit();
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 10f));
+		Host.Run(0.5f);
+		Object.FindObjectOfType<MainMenu>().StartGame();
+		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null && Walls().Length > 0, 10f));
+		Assert.True((Walls().Single().transform.position - saved.position.Get).magnitude < 0.01f);
+		Assert.Empty(Errors());
+	}
+
+	// J19 rules: a blocked spot shows red and E places nothing; selecting something else puts the preview away.
+	[Fact]
+	public void J19_BlockedSpotStaysRedAndCannotBePlaced()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		BuildType wall = player.GetComponent<Building>().Buildings[0];
+		GameObject pole = new GameObject("Pole");
+		pole.AddComponent<BoxCollider>().size = new Vector3(0.3f, 4f, 0.3f);
+		pole.transform.position = player.transform.position + player.transform.forward * 3f + player.transform.right + Vector3.up * 2f;
+		Select(inv, "Wall");
+		Host.Step(2);
+		Assert.True(wall.Red.activeSelf && !wall.Green.activeSelf);
+		Host.PressKey(KeyCode.E);
+		Host.Step(2);
+		Assert.Empty(Walls());
+		Assert.Empty(Virtual.SaveSystem.SI.Build.Builds);
+		Assert.True(wall.AllHere.activeSelf);
+		pole.transform.position += player.transform.right * 5f;
+		Host.Step(3);
+		Assert.True(wall.Green.activeSelf && !wall.Red.activeSelf);
+		inv.SetCurItem(inv.FindEmpty());
+		Host.Step(2);
+		Assert.False(wall.AllHere.activeSelf);
+		Assert.Empty(Errors());
+	}
+	static bool CanDo(WeaponInList w) { return (bool)typeof(Gun).GetField("CanDo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(w.AllThird.GetComponent<Gun>()); }
+
+	// J20: the weapon follows the selected slot: the pistol is raised (animator, up move, End), then put down for the axe (Stop);
+	// the device shows the buttons of the weapon in hand; ButtonOverride swaps them for a while; a hit shows the marker for a second.
+	[Fact]
+	public void J20_WeaponsFollowTheSelectedItem()
+	{
+		Host.Platform = RuntimePlatform.Android;
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		Weapons weapons = player.GetComponent<Weapons>();
+		Animator anim = weapons.anim;
+		WeaponInList pistol = weapons.MyInfo("Pistol"), axe = weapons.MyInfo("Axe");
+		Select(inv, "Pistol");
+		Assert.True(pistol.AllThird.activeSelf && pistol.AllFirst.activeSelf);
+		Assert.False(weapons.MyInfo("Hands").AllThird.activeSelf);
+		Assert.Equal(1f, anim.GetLayerWeight(1));
+		Assert.True(Host.RunUntil(() => anim.GetBool("Pistol"), 2f));
+		Assert.InRange(weapons.target.localPosition.y, weapons.Down.y + 5f, weapons.Up.y);
+		Assert.True(CanDo(pistol));
+		Assert.True(weapons.AmmoInfoAll.activeSelf);
+		Select(inv, "Axe");
+		Assert.True(Host.RunUntil(() => anim.GetBool("Axe"), 2f));
+		Assert.False(anim.GetBool("Pistol"));
+		Assert.False(pistol.AllThird.activeSelf);
+		Assert.False(CanDo(pistol));
+		Assert.True(axe.AllThird.activeSelf);
+		Assert.Equal(0f, anim.GetLayerWeight(1));
+		Assert.Equal(1f, anim.GetLayerWeight(2));
+		Assert.False(weapons.AmmoInfoAll.activeSelf);
+		Host.Run(2.1f);
+		GameObject axeButtons = weapons.Interfaces.Single(i => i.Name == "AxeButtons").Main, pistolButtons = weapons.Interfaces.Single(i => i.Name == "PistolButtons").Main;
+		Assert.True(axeButtons.activeSelf);
+		Assert.False(pistolButtons.activeSelf);
+		weapons.ButtonOverride(new[] { "AxeButtons" }, "PistolButtons", 3f, 3f);
+		Host.Run(2.1f);
+		Assert.False(axeButtons.activeSelf);
+		Assert.True(pistolButtons.activeSelf);
+		Host.Run(2f);
+		Assert.True(axeButtons.activeSelf);
+		Assert.False(pistolButtons.activeSelf);
+		weapons.Hited();
+		Assert.True(weapons.HitedImage.enabled);
+		Host.Run(1.1f);
+		Assert.False(weapons.HitedImage.enabled);
+		Assert.Empty(Errors());
+	}
+
+	// J20 rules: a non-weapon item and an empty slot both show the hands with no weapon layers; the rifle waits for its up move.
+	[Fact]
+	public void J20_NonWeaponItemsShowHands()
+	{
+		GameObject player = StartWorld();
+		Inventory inv = player.GetComponent<Inventory>();
+		Weapons weapons = player.GetComponent<Weapons>();
+		Animator anim = weapons.anim;
+		GameObject hands = weapons.MyInfo("Hands").AllThird;
+		Select(inv, "Rifle");
+		Assert.False(anim.GetBool("Weapon"));
+		Assert.True(Host.RunUntil(() => anim.GetBool("Weapon"), 2f));
+		Select(inv, "Meat");
+		Assert.True(Host.RunUntil(() => hands.activeSelf, 2f));
+		Assert.False(anim.GetBool("Weapon"));
+		Assert.False(weapons.MyInfo("Rifle").AllThird.activeSelf);
+		Assert.Equal(0f, anim.GetLayerWeight(1));
+		Assert.Equal(0f, anim.GetLayerWeight(2));
+		Assert.False(weapons.AmmoInfoAll.activeSelf);
+		Select(inv, "Sword");
+		Assert.True(anim.GetBool("Axe"));
+		inv.SetCurItem(inv.FindEmpty());
+		Host.Step(2);
+		Assert.True(hands.activeSelf);
+		Assert.False(anim.GetBool("Axe"));
+		Assert.Equal(0f, anim.GetLayerWeight(2));
+		Assert.Empty(Errors());
+	}
 }

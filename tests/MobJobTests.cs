@@ -1,70 +1,263 @@
 using System.Linq;
 using UnityEngine;
+using UnityStandardAssets.Vehicles.Car;
 using WalkAI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>J27 zombies, J28 soldiers, J31 vehicles, in the world as the program starts it (Menu, StartGame, TheWorld).</summary>
 public class MobJobTests : HostTest
 {
-	readonly ITestOutputHelper output;
-	public MobJobTests(ITestOutputHelper o) { output = o; }
+	static GameObject Spawn(string prefab, Vector3 at) { return (GameObject)Object.Instantiate(Host.FindPrefab(prefab), at, Quaternion.identity); }
+
+	static void Teleport(GameObject go, Vector3 at)
+	{
+		go.transform.position = at;
+		go.GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
+	static int Near(string name, Vector3 at) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name && Vector3.Distance(t.position, at) < 3f); }
+
+	// RadarArrows (J32) reads ItemPoser's distances by the item list's index while a new item (the zombie's meat) is not counted yet.
+	static string[] Errors() { return Host.Errors.Where(e => !e.StackTrace.Contains("RadarArrows.OnGUI")).Select(e => e.Message).ToArray(); }
+
+	/// <summary>The player stands 4.5 m in front of the vehicle, the first-person view tilted onto it.</summary>
+	static void LookAtVehicle(GameObject player, GameObject vehicle)
+	{
+		Teleport(player, new Vector3(vehicle.transform.position.x, 0.1f, vehicle.transform.position.z - 4.5f));
+		player.GetComponentsInChildren<MouseLock>().First(l => l.axes == MouseLock.RotationAxes.MouseY).rotationY = -25f;
+		Host.Step(3);
+	}
 
 	[Fact]
-	public void Probe()
+	public void J27_ZombieFindsChasesBitesAndDiesToARagdoll()
 	{
 		GameObject player = StartTests.StartWorld();
-		output.WriteLine("player " + player.transform.position);
-		GameObject z = (GameObject)Object.Instantiate(Host.FindPrefab("Zombie"), player.transform.position + new Vector3(6, 0, 0), Quaternion.identity);
-		AIMain ai = z.GetComponent<AIMain>();
-		MainHealth h = player.GetComponent<MainHealth>();
-		for (int i = 0; i < 20; i++) { Host.Run(0.5f); output.WriteLine(Time.timeSinceLevelLoad + " " + ai.AiState + " " + z.transform.position + " hp " + h.Health + " zh " + ai.Health); }
-		foreach (var e in Host.Errors) output.WriteLine("ERR " + e.Message);
+		MainHealth health = player.GetComponent<MainHealth>();
+		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(8f, 0f, 0f));
+		AIMain ai = zombie.GetComponent<AIMain>();
+		Assert.True(Host.RunUntil(() => ai.AiState == AIState.GoTo, 2f));
+		Assert.Same(player.transform, ai.curEnemy);
+		Assert.True(Host.RunUntil(() => health.Health < 100f, 5f));
+		Assert.Equal(80f, health.Health);
+		Assert.True(Vector3.Distance(zombie.transform.position, player.transform.position) < 4f);
+		Assert.Contains(Host.Sounds, s => s.Clip.name == "ZombieAttack");
+		DamageRegion body = zombie.GetComponentsInChildren<DamageRegion>().Single(r => !r.head);
+		body.ApplyDamage(30f);
+		Assert.Equal(20f, ai.Health);
+		Host.Step();
+		Assert.True(zombie.GetComponent<NavMeshAgent>().enabled);
+		body.ApplyDamage(30f);
+		Host.Step();
+		Assert.False(zombie.GetComponent<NavMeshAgent>().enabled);
+		Assert.All(ai.Model.GetComponentsInChildren<Rigidbody>(), b => Assert.False(b.isKinematic));
+		Assert.False(ai.anim.enabled);
+		Assert.Equal(1, Near("Meat(Clone)", zombie.transform.position));
+		Assert.Contains("ACHIEVEMENT_ID_1", Host.GooglePlayUnlockedAchievements);
+		float hp = health.Health;
+		Host.Run(10.5f);
+		Assert.True(zombie == null);
+		Assert.True(health.Health >= hp);
+		Assert.Empty(Errors());
 	}
+
+	// J27 rules: a head shot kills whatever the damage and throws the head; fire burns 10 per 2 s tick;
+	// a dead zombie dies once; without a player in reach it patrols its waypoints; beyond MaxGo it gives up the chase.
 	[Fact]
-	public void Probe2()
+	public void ZombieHeadShotFireDeathOncePatrolAndGivingUp()
 	{
 		GameObject player = StartTests.StartWorld();
-		GameObject s = (GameObject)Object.Instantiate(Host.FindPrefab("Soldier"), player.transform.position + new Vector3(0, 0, 15), Quaternion.identity);
-		Soldier_Main sm = s.GetComponent<Soldier_Main>();
-		MainHealth h = player.GetComponent<MainHealth>();
-		for (int i = 0; i < 30; i++) { Host.Run(0.5f); output.WriteLine(Time.timeSinceLevelLoad + " " + sm.AI_Target + " " + s.transform.position + " hp " + h.Health + " ammo " + sm.Weapon.AmmoIn + " sh " + sm.Health+ " dest " + sm.Agent.destination); }
-		foreach (var e in Host.Errors) output.WriteLine("ERR " + e.Message);
-		foreach (var e in Host.Log.Take(40)) output.WriteLine("LOG " + e);
+		GameObject zombie = Spawn("Zombie", new Vector3(-300f, 0f, 300f));
+		AIMain ai = zombie.GetComponent<AIMain>();
+		Host.Run(3f);
+		Assert.Equal(AIState.Patrol, ai.AiState);
+		NavMeshAgent agent = zombie.GetComponent<NavMeshAgent>();
+		Vector3 first = agent.destination;
+		Assert.InRange(Vector3.Distance(first, new Vector3(-300f, 0f, 300f)), 1f, 20f);
+		Assert.True(Host.RunUntil(() => Vector3.Distance(agent.destination, first) > 1f, 15f));
+		Assert.True(Vector3.Distance(zombie.transform.position, first) < 4f);
+
+		DamageRegion body = zombie.GetComponentsInChildren<DamageRegion>().Single(r => !r.head);
+		body.FlamethrowerDMG(1f);
+		Assert.True(Host.RunUntil(() => ai.FireObject.activeSelf, 2.1f));
+		Assert.InRange(ai.Health, 38f, 39f);
+		Host.Run(2f);
+		Assert.InRange(ai.Health, 28f, 29f);
+
+		DamageRegion head = zombie.GetComponentsInChildren<DamageRegion>().Single(r => r.head);
+		head.ApplyDamage(1f);
+		Assert.Equal(0f, ai.Health);
+		Assert.False(ai.HeadDisable.activeSelf);
+		GameObject thrown = Object.FindObjectsOfType<Transform>().Single(t => t.name == "ZombieHead(Clone)").gameObject;
+		RandomTex skin = zombie.GetComponentInChildren<RandomTex>();
+		Assert.Same(skin.Texture2[skin.RandomT], thrown.GetComponent<Renderer>().material.mainTexture);
+		Assert.Equal(1, Near("BloodHead(Clone)", ai.BloodHeadPos.position));
+		Host.Step();
+		Assert.False(ai.FireObject.activeSelf);
+		body.ApplyDamage(50f);
+		Host.Step(3);
+		Assert.Equal(1, Near("Meat(Clone)", zombie.transform.position));
+		Assert.Equal(1, Host.GooglePlayAchievementSteps["ACHIEVEMENT_ID_2"]);
+
+		GameObject chaser = Spawn("Zombie", new Vector3(-450f, 0f, -450f));
+		AIMain chase = chaser.GetComponent<AIMain>();
+		Host.Step(2);
+		Teleport(player, new Vector3(450f, 0.1f, 450f));
+		chase.curEnemy = player.transform;
+		chase.AiState = AIState.GoTo;
+		Assert.True(Host.RunUntil(() => chase.AiState == AIState.Patrol, 1.5f));
+		Assert.Empty(Errors());
 	}
+
 	[Fact]
-	public void Probe3()
+	public void J28_SoldierSpotsAlertsFiresBurstsAndDiesThroughToAI()
+	{
+		GameObject player = StartTests.StartWorld();
+		Teleport(player, new Vector3(0f, 0.1f, 40f));
+		Host.Step();
+		Soldier_Main spotter = Spawn("Soldier", new Vector3(0f, 0f, 3f)).GetComponent<Soldier_Main>();
+		Soldier_Main ally = Spawn("Soldier", new Vector3(3f, 0f, -2f)).GetComponent<Soldier_Main>();
+		Soldier_Main far = Spawn("Soldier", new Vector3(-60f, 0f, -60f)).GetComponent<Soldier_Main>();
+		Host.Step(3);
+		Assert.Equal(Soldier_AI.Attack, spotter.AI_Target);
+		Assert.Equal(Soldier_AI.Attack, ally.AI_Target);
+		Assert.Equal(Soldier_AI.Patrul, far.AI_Target);
+		Assert.Contains(far.Agent.destination, far.WaypointManager.WayPoints);
+		Assert.True(Host.RunUntil(() => Vector3.Distance(ally.Agent.destination, player.transform.position) < 0.5f, 3f));
+		Assert.True(Host.RunUntil(() => spotter.Weapon.AmmoIn == 27, 5f));
+		Host.Run(0.7f);
+		Assert.Equal(27, spotter.Weapon.AmmoIn);
+		MainHealth health = player.GetComponent<MainHealth>();
+		Assert.True(Host.RunUntil(() => health.Health < 100f, 3f));
+		Assert.Contains(Host.Sounds, s => s.Clip.name == "AKFire");
+
+		ToAI bone = spotter.GetComponentsInChildren<ToAI>().First(t => t.name == "Hips");
+		GameObject body = spotter.gameObject;
+		bone.ApplyDamage(60f);
+		Assert.Equal(40f, spotter.Health);
+		bone.ApplyDamage(60f);
+		Host.Step();
+		Assert.True(spotter == null);
+		Assert.All(body.GetComponentsInChildren<Rigidbody>(), b => Assert.True(b.isKinematic));
+		Assert.Empty(Errors());
+		Host.Run(30.5f);
+		Assert.True(body == null);
+	}
+
+	// J28 rules: an empty clip reloads to AmmoMax and attacks again; a close enemy makes the soldier change position to the nearest hide zone.
+	[Fact]
+	public void SoldierReloadsAfterItsClipAndChangesPositionToTheNearestHideZone()
+	{
+		GameObject player = StartTests.StartWorld();
+		Teleport(player, new Vector3(100f, 0.1f, 25f));
+		player.GetComponent<MainHealth>().Health = 10000f;
+		Soldier_Main soldier = Spawn("Soldier", new Vector3(100f, 0f, 11f)).GetComponent<Soldier_Main>();
+		soldier.Weapon.AmmoIn = 2;
+		Assert.True(Host.RunUntil(() => Host.Sounds.Any(s => s.Clip.name == "AKReload"), 5f));
+		Assert.Equal(30, soldier.Weapon.AmmoIn);
+		Host.Run(2.1f);
+		Assert.True(soldier.Weapon.AmmoIn < 30);
+		Assert.Equal(Soldier_AI.Attack, soldier.AI_Target);
+
+		float distance;
+		HideZoneControl zones = Object.FindObjectOfType<HideZoneControl>();
+		Assert.Equal(new Vector3(110f, 1f, 30f), zones.GetNearZone(new Vector3(100f, 0f, 25f), new Vector3(0f, 0f, 0f), out distance));
+		Assert.Equal(126f, distance, 2);
+		Assert.Equal(new Vector3(-110f, 1f, -30f), zones.GetNearZone(new Vector3(-90f, 0f, -30f), new Vector3(130f, 1f, 10f), out distance));
+
+		Object.Destroy(soldier.gameObject);
+		Soldier_Main close = Spawn("Soldier", new Vector3(101f, 0f, 25f)).GetComponent<Soldier_Main>();
+		Assert.True(Host.RunUntil(() => close.Agent.destination == new Vector3(110f, 1f, 30f), 15f));
+		Assert.Equal(Soldier_AI.ChangePos, close.AI_Target);
+	}
+
+	[Fact]
+	public void J31_LookingAtTheCarAndPressingEDrivesItAndEExitsAtItsSpawnPoint()
 	{
 		GameObject player = StartTests.StartWorld();
 		Mobile mobile = player.GetComponent<Mobile>();
 		GameObject car = GameObject.Find("Car");
-		output.WriteLine("car " + car.transform.position);
-		player.transform.position = new Vector3(20, 0.1f, -24.5f);
-		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		foreach (MouseLock l in player.GetComponentsInChildren<MouseLock>()) { output.WriteLine("lock " + l.name + " " + l.axes); if (l.axes == MouseLock.RotationAxes.MouseY) l.rotationY = -25; }
-		Host.Step(3);
-		output.WriteLine("cam " + mobile.Cam.position + " " + mobile.Cam.forward + " ECar " + mobile.ECar.activeSelf);
+		VInfo info = car.GetComponent<VInfo>();
+		LookAtVehicle(player, car);
+		Assert.True(mobile.ECar.activeSelf);
 		Host.PressKey(KeyCode.E);
-		Host.Step(2);
-		output.WriteLine("input " + mobile.InputNaw + " in " + car.GetComponent<VInfo>().PlayerIn + " kin " + player.GetComponent<Rigidbody>().isKinematic);
+		Host.Step();
+		Assert.True(info.PlayerIn && info.MinePlayer);
+		Assert.Equal(InputType.ForStandart, mobile.InputNaw);
+		Assert.True(player.GetComponent<Rigidbody>().isKinematic);
+		Assert.Same(info.Model.transform, mobile.MyCurTargetPosition);
+		Vector3 start = car.transform.position;
 		Host.SetAxis("Vertical", 1f);
 		Host.Run(2f);
-		output.WriteLine("car " + car.transform.position + " player " + player.transform.position);
+		Assert.InRange(car.transform.position.z - start.z, 5f, 20f);
+		Renderer brake = car.GetComponentInChildren<BrakeLight>().GetComponent<Renderer>();
+		Assert.False(brake.enabled);
+		Host.SetAxis("Vertical", -1f);
+		Host.Step(5);
+		Assert.True(brake.enabled);
 		Host.SetAxis("Vertical", 0f);
-		output.WriteLine("brake " + car.GetComponent<UnityStandardAssets.Vehicles.Car.CarController>().BrakeInput + " " + car.GetComponentInChildren<UnityStandardAssets.Vehicles.Car.BrakeLight>().GetComponent<Renderer>().enabled);
-		Host.Step(2);
+		Host.Step();
 		Host.PressKey(KeyCode.E);
-		Host.Step(2);
-		output.WriteLine("input " + mobile.InputNaw + " in " + car.GetComponent<VInfo>().PlayerIn + " player " + player.transform.position + " exit " + car.GetComponent<UnityStandardAssets.Vehicles.Car.CarUserControl>().SpawnPoint.position);
+		Host.Step();
+		Assert.False(info.PlayerIn || info.MinePlayer);
+		Assert.Equal(InputType.Normal, mobile.InputNaw);
+		Assert.Equal(car.GetComponent<CarUserControl>().SpawnPoint.position, player.transform.position);
+		Assert.Same(player.transform, mobile.MyCurTargetPosition);
+		Assert.False(player.GetComponent<Rigidbody>().isKinematic);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void J31_TheHelicopterSpinsUpLiftsBurnsFuelAndLetsThePlayerOut()
+	{
+		GameObject player = StartTests.StartWorld();
+		Mobile mobile = player.GetComponent<Mobile>();
 		GameObject heli = GameObject.Find("Helicopter");
 		HelicopterController hc = heli.GetComponent<HelicopterController>();
-		player.transform.position = heli.transform.position + new Vector3(0, -0.7f, -4.5f);
-		Host.Step(3);
-		output.WriteLine("cam " + mobile.Cam.name + mobile.Cam.position + " " + mobile.Cam.forward + " ECar " + mobile.ECar.activeSelf + " " + player.GetComponent<Switcher>().See);
+		LookAtVehicle(player, heli);
 		Host.PressKey(KeyCode.E);
 		Host.Step(2);
-		output.WriteLine("heli input " + mobile.InputNaw + " ctrl " + hc.controlsEnabled);
+		Assert.True(hc.controlsEnabled && hc.PlayerInCar.activeSelf);
+		Assert.Equal(InputType.ForStandart, mobile.InputNaw);
+		Quaternion rotor = hc.main_Rotor_GameObject.localRotation;
+		float ground = heli.transform.position.y;
 		Host.HoldKey(KeyCode.UpArrow);
-		for (int i = 0; i < 10; i++) { Host.Run(2f); output.WriteLine("heli " + heli.transform.position + " rv " + hc.rotor_Velocity + " fuel " + hc.fuel); }
-		foreach (var e in Host.Errors) output.WriteLine("ERR " + e.Message);
+		Assert.True(Host.RunUntil(() => heli.transform.position.y > ground + 5f, 25f));
+		Host.ReleaseKey(KeyCode.UpArrow);
+		Assert.True(hc.fuel < 99f);
+		Assert.NotEqual(rotor, hc.main_Rotor_GameObject.localRotation);
+		Host.PressKey(KeyCode.E);
+		Host.Step();
+		Assert.False(hc.controlsEnabled);
+		Assert.Equal(InputType.Normal, mobile.InputNaw);
+		Assert.True(Vector3.Distance(hc.SpawnPoint.position, player.transform.position) < 0.5f);
+		Assert.Empty(Errors());
+	}
+
+	// J31 rules: without fuel the rotor does not spin up and the helicopter stays down; the altitude cap holds at MaxAlt.
+	[Fact]
+	public void HelicopterWithoutFuelStaysDownAndTheAltitudeCapHolds()
+	{
+		GameObject player = StartTests.StartWorld();
+		GameObject heli = GameObject.Find("Helicopter");
+		HelicopterController hc = heli.GetComponent<HelicopterController>();
+		hc.fuel = 0f;
+		LookAtVehicle(player, heli);
+		float ground = heli.transform.position.y;
+		Host.PressKey(KeyCode.E);
+		Host.Step();
+		Assert.True(hc.controlsEnabled);
+		Host.HoldKey(KeyCode.UpArrow);
+		Host.Run(5f);
+		Assert.Equal(0f, hc.rotor_Velocity);
+		Assert.InRange(heli.transform.position.y, ground - 0.5f, ground + 0.5f);
+		Host.ReleaseKey(KeyCode.UpArrow);
+
+		hc.fuel = 100f;
+		hc.rotor_Velocity = 1f;
+		Teleport(heli, new Vector3(-30f, 140f, -30f));
+		float top = 0f;
+		for (int i = 0; i < 300; i++) { Host.Step(); top = Mathf.Max(top, heli.transform.position.y); }
+		Assert.InRange(top, hc.MaxAlt - 1f, hc.MaxAlt + 1f);
+		Assert.InRange(heli.transform.position.y, hc.MaxAlt - 3f, hc.MaxAlt + 1f);
 	}
 }
