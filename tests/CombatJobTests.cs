@@ -58,7 +58,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void J18_AxeFellsATerrainTreeIntoWood()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Take<Axe>(player, "Axe");
 		Terrain terrain = GameObject.Find("Terrain").GetComponent<Terrain>();
@@ -81,7 +81,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void TreeObjectPartsBreakAndOnlyTheAxeHarvests()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		TheTree tree = GameObject.Find("TreeObject").GetComponent<TheTree>();
 		Take<Axe>(player, "Axe");
 		Place(player, new Vector3(-12f, 0.1f, 8.6f), 0f);
@@ -115,7 +115,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void PickaxeTakesStoneUntilTheRockIsEmptyAndLeavesTrees()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Take<Axe>(player, "PickAxe");
 		Place(player, new Vector3(12f, 0.1f, -9.4f), 45f);
@@ -137,7 +137,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void AxeDamagesAZombieAndWearsOut()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Take<Axe>(player, "Axe");
 		Place(player, new Vector3(0f, 0.1f, -20f), 10f);
@@ -160,7 +160,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void J21_PistolShootsAZombie()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Gun gun = Take<Gun>(player, "Pistol");
 		Place(player, new Vector3(0f, 0.1f, -20f), 5.7f);
 		AIMain zombie = Zombie(new Vector3(0f, 0f, -12f));
@@ -181,7 +181,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void EmptyGunClicksAndReloadTakesAmmoFromTheInventory()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Gun gun = Take<Gun>(player, "Pistol");
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
@@ -213,7 +213,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void SemiFiresOncePerPressAutoWhileHeldAndAims()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Gun pistol = Take<Gun>(player, "Pistol");
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
 		Host.HoldMouseButton(0);
@@ -237,7 +237,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void BulletImpactByTerrainTextureAndDamageToASoldier()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Gun gun = Take<Gun>(player, "Pistol");
 		Place(player, new Vector3(0f, 0.1f, -20f), 30f);
 		Host.ClickMouse(0);
@@ -258,7 +258,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void J22_FlamethrowerBurnsAZombieAndReloads()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Flamethrower flamer = Take<Flamethrower>(player, "Flamethrower");
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
@@ -291,7 +291,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void J23_GrenadeThrownExplodesOnAZombie()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		Take<Gun>(player, "Grenade");
 		Place(player, new Vector3(0f, 0.1f, -20f), -30f);
@@ -312,7 +312,7 @@ public class CombatJobTests : HostTest
 	[Fact]
 	public void GrenadeDamagesEverythingInRadiusOnly()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		MainHealth health = player.GetComponent<MainHealth>();
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
 		AIMain near = Zombie(new Vector3(4f, 0f, -20f)), far = Zombie(new Vector3(20f, 0f, -20f));

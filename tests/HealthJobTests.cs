@@ -6,30 +6,11 @@ using Xunit;
 /// <summary>J24 health and death, J25 zones and antidotes, in the world as the program starts it (Menu, StartGame, TheWorld).</summary>
 public class HealthJobTests : HostTest
 {
-	static GameObject StartWorld()
-	{
-		GameScenes.Register();
-		Host.LoadScene("Menu");
-		Host.Run(2.5f);
-		Object.FindObjectOfType<MainMenu>().StartGame();
-		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
-		Host.Step(2);
-		return Virtual.MainPlayer;
-	}
-
-	static void Teleport(GameObject player, Vector3 at)
-	{
-		player.transform.position = at;
-		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-	}
-
-	static string[] Errors() { return Host.Errors.Select(e => e.Message).ToArray(); }
-
 	// J24: the DeathZone kills through ReDamage; the items drop, the clothed ragdoll spawns, the save goes, a new player comes.
 	[Fact]
 	public void J24_DeathZoneKillsDropsItemsSpawnsRagdollAndRespawns()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		Inventory inv = player.GetComponent<Inventory>();
 		MainHealth health = player.GetComponent<MainHealth>();
 		inv.AddItem("Meat", 3);
@@ -59,7 +40,7 @@ public class HealthJobTests : HostTest
 	[Fact]
 	public void J25_RadiationZoneWarnsIrradiatesOnceAndAntiRadStopsIt()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		Inventory inv = player.GetComponent<Inventory>();
 		MainHealth health = player.GetComponent<MainHealth>();
 		ZoneController zones = Virtual.zone;
@@ -111,7 +92,7 @@ public class HealthJobTests : HostTest
 	[Fact]
 	public void HealthDrainsBleedsBurnsAndFallsByTheRules()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		Inventory inv = player.GetComponent<Inventory>();
 		MainHealth health = player.GetComponent<MainHealth>();
 		health.Food = 0; health.Water = 0; health.Health = 50;
@@ -193,7 +174,7 @@ public class HealthJobTests : HostTest
 	[Fact]
 	public void ZoneDamageNeedsTheMatchingAntidoteAndAchievesOnce()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		Inventory inv = player.GetComponent<Inventory>();
 		MainHealth health = player.GetComponent<MainHealth>();
 		ZoneController zones = Virtual.zone;

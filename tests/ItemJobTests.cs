@@ -6,20 +6,6 @@ using Xunit;
 /// <summary>The item jobs J16 (picking up), J17 (crafting), J19 (building), J20 (weapon switching), started as the program starts them.</summary>
 public class ItemJobTests : HostTest
 {
-	static GameObject StartWorld(System.Action beforeStart = null)
-	{
-		GameScenes.Register();
-		Host.LoadScene("Menu");
-		Host.Run(0.5f);
-		if (beforeStart != null) beforeStart();
-		Object.FindObjectOfType<MainMenu>().StartGame();
-		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
-		Host.Step(2);
-		return Virtual.MainPlayer;
-	}
-
-	static string[] Errors() { return Host.Errors.Select(e => e.Message).ToArray(); }
-
 	static int Count(Inventory inv, string name) { return inv.Items.Where(i => i.Name == name).Sum(i => i.howMuch); }
 
 	/// <summary>Lays a world pickup of the item at the given distance ahead of the player's view and clicks on it.</summary>

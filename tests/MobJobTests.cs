@@ -9,12 +9,6 @@ public class MobJobTests : HostTest
 {
 	static GameObject Spawn(string prefab, Vector3 at) { return (GameObject)Object.Instantiate(Host.FindPrefab(prefab), at, Quaternion.identity); }
 
-	static void Teleport(GameObject go, Vector3 at)
-	{
-		go.transform.position = at;
-		go.GetComponent<Rigidbody>().velocity = Vector3.zero;
-	}
-
 	static int Near(string name, Vector3 at) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name && Vector3.Distance(t.position, at) < 3f); }
 
 	// RadarArrows (J32) reads ItemPoser's distances by the item list's index while a new item (the zombie's meat) is not counted yet.
@@ -31,7 +25,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void J27_ZombieFindsChasesBitesAndDiesToARagdoll()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		MainHealth health = player.GetComponent<MainHealth>();
 		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(8f, 0f, 0f));
 		AIMain ai = zombie.GetComponent<AIMain>();
@@ -65,7 +59,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void ZombieHeadShotFireDeathOncePatrolAndGivingUp()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		GameObject zombie = Spawn("Zombie", new Vector3(-300f, 0f, 300f));
 		AIMain ai = zombie.GetComponent<AIMain>();
 		Host.Run(3f);
@@ -111,7 +105,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void J28_SoldierSpotsAlertsFiresBurstsAndDiesThroughToAI()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Teleport(player, new Vector3(0f, 0.1f, 40f));
 		Host.Step();
 		Soldier_Main spotter = Spawn("Soldier", new Vector3(0f, 0f, 3f)).GetComponent<Soldier_Main>();
@@ -147,7 +141,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void SoldierReloadsAfterItsClipAndChangesPositionToTheNearestHideZone()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Teleport(player, new Vector3(100f, 0.1f, 25f));
 		player.GetComponent<MainHealth>().Health = 10000f;
 		Soldier_Main soldier = Spawn("Soldier", new Vector3(100f, 0f, 11f)).GetComponent<Soldier_Main>();
@@ -173,7 +167,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void J31_LookingAtTheCarAndPressingEDrivesItAndEExitsAtItsSpawnPoint()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Mobile mobile = player.GetComponent<Mobile>();
 		GameObject car = GameObject.Find("Car");
 		VInfo info = car.GetComponent<VInfo>();
@@ -209,7 +203,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void J31_TheHelicopterSpinsUpLiftsBurnsFuelAndLetsThePlayerOut()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Mobile mobile = player.GetComponent<Mobile>();
 		GameObject heli = GameObject.Find("Helicopter");
 		HelicopterController hc = heli.GetComponent<HelicopterController>();
@@ -237,7 +231,7 @@ public class MobJobTests : HostTest
 	[Fact]
 	public void HelicopterWithoutFuelStaysDownAndTheAltitudeCapHolds()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		GameObject heli = GameObject.Find("Helicopter");
 		HelicopterController hc = heli.GetComponent<HelicopterController>();
 		hc.fuel = 0f;

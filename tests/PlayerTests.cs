@@ -76,7 +76,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void InventoryRestoresAndPeriodicallySavesThePlayer()
 	{
-		GameObject player = StartTests.StartWorld(() => {
+		GameObject player = StartWorld(() => {
 			SaveInfo si = Virtual.SaveSystem.SI;
 			si.infoSaved = true; si.position = new Vector3(3, 0, 7); si.hp = 55; si.food = 40; si.water = 30;
 			si.Weapons = new[] { new WeaponSaved("Pistol", 5) };
@@ -104,7 +104,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void MobileAndControllerMoveThePlayer()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Mobile mobile = player.GetComponent<Mobile>();
 		Controller controller = player.GetComponent<Controller>();
 		Rigidbody rg = player.GetComponent<Rigidbody>();
@@ -156,7 +156,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void SwitcherTogglesViewsAndFlashlightFollows()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Switcher sw = player.GetComponent<Switcher>();
 		Flashlight light = player.GetComponent<Flashlight>();
 		Assert.Equal(SeePack.First, sw.See);
@@ -184,7 +184,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void InventoryMenusSlotsAndItems()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		inv.AddItem("Meat", 3);
 		inv.AddItem("AntiRad", 1);
@@ -239,7 +239,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void InventoryRefusesWrongClothSlotsAndClearsWornOutItems()
 	{
-		GameObject player = StartTests.StartWorld();
+		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		inv.AddItem("Meat", 15);
 		inv.AddItem("Axe", 1);

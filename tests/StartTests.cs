@@ -5,18 +5,6 @@ using Xunit;
 public class StartTests : HostTest
 {
 	/// <summary>The program's start: scenes registered, "Menu" loaded, single player pressed, run until the player exists.</summary>
-	internal static GameObject StartWorld(System.Action beforeStart = null)
-	{
-		GameScenes.Register();
-		Host.LoadScene("Menu");
-		Host.Run(0.5f);
-		if (beforeStart != null) beforeStart();
-		Object.FindObjectOfType<MainMenu>().StartGame();
-		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
-		Host.Step(2);
-		return Virtual.MainPlayer;
-	}
-
 	[Fact]
 	public void SinglePlayerStartSpawnsThePlayerAtASpawnPointWithItsInventory()
 	{

@@ -7,29 +7,10 @@ using Xunit;
 /// <summary>The world's jobs J26, J29, J30, J32, J33, started as the program starts them: Menu, StartGame, TheWorld.</summary>
 public class WorldTests : HostTest
 {
-	static GameObject StartWorld()
-	{
-		GameScenes.Register();
-		Host.LoadScene("Menu");
-		Host.Run(2.5f);
-		Object.FindObjectOfType<MainMenu>().StartGame();
-		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
-		Host.Step(2);
-		return Virtual.MainPlayer;
-	}
-
-	static void Teleport(GameObject player, Vector3 at)
-	{
-		player.transform.position = at;
-		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-	}
-
-	static string[] Errors() { return Host.Errors.Select(e => e.Message).ToArray(); }
-
 	[Fact]
 	public void J26_MissionsAreDealtEndedPaidOnceAndDealtAgain()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		MissionControl missions = player.GetComponentInChildren<MissionControl>();
 		MissionBank[] bank = Object.FindObjectOfType<MissionBanker>().Bank;
 		Assert.Equal(3, missions.MissionNaw.Select(m => m.Name).Distinct().Count());
@@ -70,7 +51,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void J29_MobsAndLootSpawnAroundThePlayerAndGoWhenItLeaves()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		MSpawn spawn = Object.FindObjectOfType<MSpawn>();
 		LootSpawn loot = Object.FindObjectOfType<LootSpawn>();
 		Assert.True(Host.RunUntil(() => spawn.mobs.Any(m => m != null), 5f));
@@ -95,7 +76,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void J30_CitiesLoadAndUnloadByDistanceAndSmallPiecesStart()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		Transform city1 = GameObject.Find("City1").transform, city2 = GameObject.Find("City2").transform;
 		Assert.True(Host.RunUntil(() => city1.GetComponentsInChildren<BoxCollider>().Length == 2, 2f));
 		Assert.Equal("City1_House(Clone)", city1.GetChild(0).GetChild(0).name);
@@ -140,7 +121,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void J32_CaveWaterFootstepsRadarAndDebugKeys()
 	{
-		GameObject player = StartWorld();
+		GameObject player = StartWorld(null, 2.5f);
 		MainHealth health = player.GetComponent<MainHealth>();
 		CaveControl cave = Object.FindObjectOfType<CaveControl>();
 		// Footsteps on grass play the grass clip.
@@ -176,7 +157,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void J33_ScreenshotIsWrittenAsPng()
 	{
-		StartWorld();
+		StartWorld(null, 2.5f);
 		Host.PressKey(KeyCode.Tab);
 		Host.Step(2);
 		string file = Path.Combine(Application.dataPath, "Rendered", "Shot (1).png");
@@ -189,7 +170,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void TerrainLookupAndMissionKeysFollowTheirRules()
 	{
-		StartWorld();
+		StartWorld(null, 2.5f);
 		Helper helper = GameObject.FindWithTag("System").GetComponent<Helper>();
 		Assert.Equal("Water", helper.GetName(WorldScene.LakeCenter, "Terrain"));
 		Assert.Equal("Rock", helper.GetName(WorldScene.CaveCenter, "Terrain"));
@@ -216,7 +197,7 @@ public class WorldTests : HostTest
 		Assert.Equal(new[] { 25f, 0f }, got);
 
 		// Cover: a zone whose line to the enemy is blocked wins when it is the nearest so far.
-		StartWorld();
+		StartWorld(null, 2.5f);
 		HideZoneControl cover = Object.FindObjectOfType<HideZoneControl>();
 		float dist;
 		Vector3 near = cover.GetNearZone(new Vector3(110f, 1f, 25f), new Vector3(110f, 1f, 40f), out dist);
