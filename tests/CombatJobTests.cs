@@ -7,7 +7,7 @@ using Xunit;
 /// Menu, StartGame, the item put in a slot and the slot button tapped, the mouse clicked or held.</summary>
 public class CombatJobTests : HostTest
 {
-	static string[] Errors() { return Host.Errors.Select(e => e.Message + " @ " + e.StackTrace).ToArray(); }
+	static new string[] Errors() { return Host.Errors.Select(e => e.Message + " @ " + e.StackTrace).ToArray(); }
 	static void NoErrors() { Assert.True(!Errors().Any(), string.Join("\n", Errors())); }
 
 	/// <summary>Puts the item into the inventory and selects its slot (the call the slot button makes); waits for the weapon to come up.</summary>

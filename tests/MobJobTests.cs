@@ -12,7 +12,7 @@ public class MobJobTests : HostTest
 	static int Near(string name, Vector3 at) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name && Vector3.Distance(t.position, at) < 3f); }
 
 	// RadarArrows (J32) reads ItemPoser's distances by the item list's index while a new item (the zombie's meat) is not counted yet.
-	static string[] Errors() { return Host.Errors.Where(e => !e.StackTrace.Contains("RadarArrows.OnGUI")).Select(e => e.Message).ToArray(); }
+	static new string[] Errors() { return Host.Errors.Where(e => !e.StackTrace.Contains("RadarArrows.OnGUI")).Select(e => e.Message).ToArray(); }
 
 	/// <summary>The player stands 4.5 m in front of the vehicle, the first-person view tilted onto it.</summary>
 	static void LookAtVehicle(GameObject player, GameObject vehicle)
