@@ -124,7 +124,5 @@ namespace UnityEngine
         /// <summary>Every ad put on screen, in order: "AdMob banner unit anchor size", "AdMob interstitial unit",
         /// "AdBuddiz interstitial", "AdBuddiz rewarded video".</summary>
         public static IReadOnlyList<string> AdsShown { get { return AdsRecord.shown; } }
-        /// <summary>The AdMob banners the game created (IsLoaded, IsOnScreen).</summary>
-        public static IReadOnlyList<GoogleMobileAdBanner> AdMobBanners { get { return AndroidAdMobController.banners; } }
     }
 }

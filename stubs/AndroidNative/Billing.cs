@@ -76,11 +76,9 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     class OpenPurchase { public string sku, payload; public bool answered; }
 
     static AndroidInventory inventory = new AndroidInventory();
-    internal static AndroidInventory CurrentInventory { get { return inventory; } }
     internal static readonly List<string> addedSkus = new List<string>();
     internal static readonly Dictionary<string, GoogleProductTemplate> storeListing = new Dictionary<string, GoogleProductTemplate>();
     internal static readonly List<string> purchaseRequests = new List<string>();
-    internal static readonly List<string> consumed = new List<string>();
     static readonly List<OpenPurchase> openPurchases = new List<OpenPurchase>();
     static readonly List<Action> answers = new List<Action>();
     internal static bool setupSucceeds = true;
@@ -153,7 +151,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
         {
             if (inventory.purchases[i].SKU != SKU) continue;
             inventory.purchases.RemoveAt(i);
-            consumed.Add(SKU);
             return;
         }
     }
@@ -213,7 +210,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     {
         ActionBillingSetupFinished = null; ActionRetrieveProducsFinished = null; ActionProductPurchased = null;
         inventory = new AndroidInventory();
-        addedSkus.Clear(); storeListing.Clear(); purchaseRequests.Clear(); consumed.Clear(); openPurchases.Clear(); answers.Clear();
+        addedSkus.Clear(); storeListing.Clear(); purchaseRequests.Clear(); openPurchases.Clear(); answers.Clear();
         setupSucceeds = true; connected = false; publicKey = null; orders = 0;
     }
 }
@@ -224,8 +221,6 @@ namespace UnityEngine
     {
         /// <summary>Whether connecting to the billing service succeeds (default true).</summary>
         public static bool BillingSetupSucceeds { get { return AndroidInAppPurchaseManager.setupSucceeds; } set { AndroidInAppPurchaseManager.setupSucceeds = value; } }
-        /// <summary>Whether the billing service is connected.</summary>
-        public static bool BillingConnected { get { return AndroidInAppPurchaseManager.connected; } }
         /// <summary>The public key the game last loaded the store with.</summary>
         public static string BillingPublicKey { get { return AndroidInAppPurchaseManager.publicKey; } }
         /// <summary>Puts a product on sale in the store, so the game's product details list it.</summary>
@@ -234,11 +229,5 @@ namespace UnityEngine
         public static bool CompletePurchase(string sku) { return AndroidInAppPurchaseManager.Complete(sku); }
         /// <summary>Every product the game asked to buy, in order.</summary>
         public static IReadOnlyList<string> BillingPurchaseRequests { get { return AndroidInAppPurchaseManager.purchaseRequests; } }
-        /// <summary>Paid purchases not yet consumed.</summary>
-        public static IReadOnlyList<GooglePurchaseTemplate> BillingPurchases { get { return AndroidInAppPurchaseManager.CurrentInventory.purchases; } }
-        /// <summary>Every product the game consumed, in order.</summary>
-        public static IReadOnlyList<string> BillingConsumed { get { return AndroidInAppPurchaseManager.consumed; } }
-        /// <summary>The products the game added to its store list.</summary>
-        public static IReadOnlyList<string> BillingAddedProducts { get { return AndroidInAppPurchaseManager.addedSkus; } }
     }
 }

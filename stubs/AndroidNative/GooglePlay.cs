@@ -16,7 +16,6 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
     public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
 
     internal static bool connected;
-    internal static int attempts;
     internal static bool signInSucceeds = true;
 
     public bool IsConnected { get { return connected; } }
@@ -25,7 +24,6 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
     public void Connect()
     {
         if (connected) return;
-        attempts++;
         connected = signInSucceeds;
         Action<GooglePlayConnectionResult> handler = ActionConnectionResultReceived;
         if (handler != null) handler(new GooglePlayConnectionResult(connected));
@@ -34,7 +32,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
     // The plugin's older lower-case name of Connect.
     public void connect() { Connect(); }
 
-    internal static void HostReset() { ActionConnectionResultReceived = null; connected = false; attempts = 0; signInSucceeds = true; }
+    internal static void HostReset() { ActionConnectionResultReceived = null; connected = false; signInSucceeds = true; }
 }
 
 // Calls made while not signed in are dropped, as the Play services drop them.
@@ -101,10 +99,6 @@ namespace UnityEngine
     {
         /// <summary>Whether a Google Play sign-in succeeds (default true).</summary>
         public static bool GoogleSignInSucceeds { get { return GooglePlayConnection.signInSucceeds; } set { GooglePlayConnection.signInSucceeds = value; } }
-        /// <summary>Whether the player is signed in to Google Play.</summary>
-        public static bool GooglePlaySignedIn { get { return GooglePlayConnection.connected; } }
-        /// <summary>How many sign-ins the game attempted.</summary>
-        public static int GooglePlaySignInAttempts { get { return GooglePlayConnection.attempts; } }
         /// <summary>Scores submitted while signed in, as (leaderboard id, score), in order.</summary>
         public static IReadOnlyList<KeyValuePair<string, long>> GooglePlayScores { get { return GooglePlayManager.scores; } }
         /// <summary>Every achievement unlock made while signed in, in order (repeats included).</summary>

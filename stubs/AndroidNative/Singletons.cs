@@ -32,5 +32,4 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 public abstract class AMN_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
     public static T instance { get { return PluginSingletons.Get<T>(); } }
-    public static T Instance { get { return PluginSingletons.Get<T>(); } }
 }

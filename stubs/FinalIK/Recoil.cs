@@ -18,10 +18,6 @@ namespace RootMotion.FinalIK
         private Vector3 appliedPosition;
         private Quaternion appliedRotation = Quaternion.identity;
 
-        /// <summary>The kick still applied; shots add up and fade out together.</summary>
-        public float currentMagnitude { get { return magnitude; } }
-        public bool isFinished { get { return magnitude <= 0f; } }
-
         /// <summary>Starts a kick of the given strength.</summary>
         public void Fire(float magnitude)
         {

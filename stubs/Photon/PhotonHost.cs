@@ -8,7 +8,7 @@ namespace UnityEngine
         {
             RoomInfo existing = PhotonNetwork.FindRoom(name);
             if (existing != null) return existing;
-            return PhotonNetwork.AddRoom(name, playerCount, maxPlayers, open, visible, false);
+            return PhotonNetwork.AddRoom(name, playerCount, maxPlayers, open, visible);
         }
 
         /// <summary>Takes a room off the list, as when its players have all left; handed-out entries read removedFromList.</summary>
@@ -20,17 +20,5 @@ namespace UnityEngine
 
         /// <summary>The round-trip time PhotonNetwork.GetPing reports, in milliseconds (default 50).</summary>
         public static void SetPing(int milliseconds) { PhotonNetwork.ping = milliseconds; }
-
-        /// <summary>Another player enters the room this peer is in: OnPhotonPlayerConnected. Null when not in a room.</summary>
-        public static PhotonPlayer AddRoomPlayer(string name)
-        {
-            return PhotonNetwork.inRoom ? PhotonNetwork.AddRemotePlayer(name) : null;
-        }
-
-        /// <summary>That player leaves the room: OnPhotonPlayerDisconnected.</summary>
-        public static void RemoveRoomPlayer(PhotonPlayer player)
-        {
-            if (PhotonNetwork.inRoom && player != null && !player.isLocal) PhotonNetwork.RemoveRemotePlayer(player);
-        }
     }
 }

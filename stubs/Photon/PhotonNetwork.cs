@@ -13,7 +13,7 @@ public static class PhotonNetwork
 
     static PeerState state = PeerState.PeerCreated;
     static Room currentRoom;
-    static PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
+    static PhotonPlayer localPlayer = new PhotonPlayer(-1, "");
     static readonly List<Room> rooms = new List<Room>();
     static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
     static readonly List<GameObject> instantiated = new List<GameObject>();
@@ -27,7 +27,7 @@ public static class PhotonNetwork
     {
         state = PeerState.PeerCreated;
         currentRoom = null;
-        localPlayer = new PhotonPlayer(true, -1, "");
+        localPlayer = new PhotonPlayer(-1, "");
         rooms.Clear(); pending.Clear(); instantiated.Clear();
         lastViewNumber = 0;
         driver = null;
@@ -51,11 +51,9 @@ public static class PhotonNetwork
             }
         }
     }
-    public static bool connecting { get { return state == PeerState.ConnectingToMasterserver; } }
     public static bool connected { get { return connectionState == ConnectionState.Connected; } }
     /// <summary>Connected and not between two servers (not connecting, joining or leaving).</summary>
     public static bool connectedAndReady { get { return connected && state != PeerState.Joining && state != PeerState.Leaving; } }
-    public static bool insideLobby { get { return state == PeerState.JoinedLobby; } }
     public static bool inRoom { get { return state == PeerState.Joined; } }
     public static Room room { get { return inRoom ? currentRoom : null; } }
     public static PhotonPlayer player { get { return localPlayer; } }
@@ -63,7 +61,6 @@ public static class PhotonNetwork
     public static bool isMasterClient { get { return inRoom && currentRoom.masterClientId == localPlayer.ID; } }
     public static bool isNonMasterClientInRoom { get { return inRoom && !isMasterClient; } }
     public static PhotonPlayer[] playerList { get { return inRoom ? currentRoom.players.ToArray() : new PhotonPlayer[0]; } }
-    public static PhotonPlayer[] otherPlayers { get { return inRoom ? currentRoom.players.Where(p => !p.isLocal).ToArray() : new PhotonPlayer[0]; } }
     public static int GetPing() { return ping; }
 
     internal static PhotonPlayer FindPlayer(int id) { return inRoom ? currentRoom.players.FirstOrDefault(p => p.ID == id) : null; }
@@ -126,20 +123,6 @@ public static class PhotonNetwork
         Send("OnReceivedRoomListUpdate");
     }
 
-    public static void Disconnect()
-    {
-        if (state == PeerState.PeerCreated || state == PeerState.Disconnected || state == PeerState.Disconnecting) return;
-        bool wasInRoom = currentRoom != null;
-        state = PeerState.Disconnecting;
-        Later(() =>
-        {
-            if (wasInRoom) LeftRoomCleanup();
-            state = PeerState.Disconnected;
-            if (wasInRoom) Send("OnLeftRoom");
-            Send("OnDisconnectedFromPhoton");
-        });
-    }
-
     // ---- rooms ----
     /// <summary>The visible rooms of the lobby, once connected.</summary>
     public static RoomInfo[] GetRoomList()
@@ -150,9 +133,9 @@ public static class PhotonNetwork
 
     internal static Room FindRoom(string name) { return rooms.FirstOrDefault(r => r.nameField == name); }
 
-    internal static Room AddRoom(string name, int playerCount, int maxPlayers, bool open, bool visible, bool createdHere)
+    internal static Room AddRoom(string name, int playerCount, int maxPlayers, bool open, bool visible)
     {
-        Room r = new Room { nameField = name, playerCountField = playerCount, maxPlayersField = maxPlayers, openField = open, visibleField = visible, createdHere = createdHere, nextActorId = playerCount + 1 };
+        Room r = new Room { nameField = name, playerCountField = playerCount, maxPlayersField = maxPlayers, openField = open, visibleField = visible, nextActorId = playerCount + 1 };
         rooms.Add(r);
         return r;
     }
@@ -168,20 +151,6 @@ public static class PhotonNetwork
         if (state == PeerState.JoinedLobby || state == PeerState.ConnectedToMaster) return true;
         Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
         return false;
-    }
-
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
-        if (!ReadyForOperation("CreateRoom")) return false;
-        if (string.IsNullOrEmpty(roomName)) roomName = Guid.NewGuid().ToString();
-        state = PeerState.Joining;
-        Later(() =>
-        {
-            if (state != PeerState.Joining) return;
-            if (FindRoom(roomName) != null) { JoinFailed("OnPhotonCreateRoomFailed", 32766, "A game with the specified id already exist."); return; }
-            Create(roomName, roomOptions);
-        });
-        return true;
     }
 
     public static bool JoinRoom(string roomName)
@@ -222,24 +191,10 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static bool JoinRandomRoom()
-    {
-        if (!ReadyForOperation("JoinRandomRoom")) return false;
-        state = PeerState.Joining;
-        Later(() =>
-        {
-            if (state != PeerState.Joining) return;
-            Room r = rooms.FirstOrDefault(x => x.openField && x.visibleField && !x.IsFull);
-            if (r == null) JoinFailed("OnPhotonRandomJoinFailed", 32760, "No match found");
-            else TryJoin(r, "OnPhotonRandomJoinFailed");
-        });
-        return true;
-    }
-
     static void Create(string roomName, RoomOptions options)
     {
         RoomOptions o = options ?? new RoomOptions();
-        Room r = AddRoom(roomName, 0, o.maxPlayers, o.isOpen, true, true);
+        Room r = AddRoom(roomName, 0, o.maxPlayers, o.isOpen, true);
         Enter(r);
         Send("OnCreatedRoom");
         Send("OnJoinedRoom");
@@ -302,34 +257,12 @@ public static class PhotonNetwork
         instantiated.Clear();
     }
 
-    internal static PhotonPlayer AddRemotePlayer(string name)
-    {
-        PhotonPlayer p = new PhotonPlayer(false, currentRoom.nextActorId++, name);
-        currentRoom.players.Add(p);
-        currentRoom.playerCountField++;
-        Send("OnPhotonPlayerConnected", p);
-        return p;
-    }
-
-    internal static void RemoveRemotePlayer(PhotonPlayer p)
-    {
-        if (!currentRoom.players.Remove(p)) return;
-        currentRoom.playerCountField--;
-        Send("OnPhotonPlayerDisconnected", p);
-    }
-
     // ---- scenes ----
     public static void LoadLevel(string levelName) { SceneManager.LoadScene(levelName); }
-    public static void LoadLevel(int levelNumber) { SceneManager.LoadScene(levelNumber); }
 
     // ---- networked objects ----
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
-    {
-        return Instantiate(prefabName, position, rotation, group, null);
-    }
-
     /// <summary>Clones the registered prefab; its PhotonViews get new view ids owned by this player.</summary>
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data)
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
     {
         if (!inRoom)
         {
@@ -352,7 +285,7 @@ public static class PhotonNetwork
         for (int i = 0; i < ids.Length; i++) ids[i] = AllocateViewID();
 
         // The ids are set on the prefab while it is cloned, so the clone's Awake already sees them.
-        var saved = views.Select(v => new { v.viewIdField, v.ownerId, v.group, v.instantiationId, v.instantiationData }).ToArray();
+        var saved = views.Select(v => new { v.viewIdField, v.ownerId, v.instantiationId }).ToArray();
         GameObject clone;
         try
         {
@@ -360,9 +293,7 @@ public static class PhotonNetwork
             {
                 views[i].viewIdField = ids[i];
                 views[i].ownerId = localPlayer.ID;
-                views[i].group = group;
                 views[i].instantiationId = ids[0];
-                views[i].instantiationData = data;
             }
             clone = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
         }
@@ -372,9 +303,7 @@ public static class PhotonNetwork
             {
                 views[i].viewIdField = saved[i].viewIdField;
                 views[i].ownerId = saved[i].ownerId;
-                views[i].group = saved[i].group;
                 views[i].instantiationId = saved[i].instantiationId;
-                views[i].instantiationData = saved[i].instantiationData;
             }
         }
         foreach (PhotonView v in clone.GetComponentsInChildren<PhotonView>(true)) PhotonView.Register(v);
@@ -392,12 +321,6 @@ public static class PhotonNetwork
             if (PhotonView.Find(id) == null) return id;
         }
         throw new Exception("AllocateViewID() failed. User " + owner + " is out of view IDs. It seems all available are in use.");
-    }
-
-    public static void Destroy(PhotonView targetView)
-    {
-        if (targetView == null) { Debug.LogError("Destroy(targetPhotonView) failed, cause targetPhotonView is null."); return; }
-        RemoveInstantiatedGO(targetView.gameObject, !inRoom);
     }
 
     public static void Destroy(GameObject targetGo) { RemoveInstantiatedGO(targetGo, !inRoom); }
@@ -441,13 +364,6 @@ public static class PhotonNetwork
                 break;
             // Others and OthersBuffered: no other peer runs here.
         }
-    }
-
-    internal static void RPC(PhotonView view, string methodName, PhotonPlayer targetPlayer, object[] parameters)
-    {
-        if (!CanSend()) return;
-        if (targetPlayer == null) { Debug.LogError("RPC can't be sent to target PhotonPlayer being null! Did not send \"" + methodName + "\" call."); return; }
-        if (targetPlayer.isLocal) PhotonView.ExecuteRpc(view, methodName, parameters ?? new object[0]);
     }
 
     static bool CanSend()

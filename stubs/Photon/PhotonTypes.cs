@@ -19,7 +19,6 @@ public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting
 public class TypedLobby
 {
     public static readonly TypedLobby Default = new TypedLobby();
-    public string Name = string.Empty;
 }
 
 public class RoomOptions
@@ -36,7 +35,6 @@ public class RoomInfo
     internal int playerCountField;
     internal int maxPlayersField;
     internal bool openField = true, visibleField = true;
-    internal bool createdHere;
     internal int nextActorId = 1;
 
     /// <summary>Set when the room left the list after this entry was handed out.</summary>
@@ -44,8 +42,6 @@ public class RoomInfo
     public string name { get { return nameField; } }
     public int playerCount { get { return playerCountField; } }
     public int maxPlayers { get { return maxPlayersField; } }
-    public bool open { get { return openField; } }
-    public bool visible { get { return visibleField; } }
 
     internal bool IsFull { get { return maxPlayersField > 0 && playerCountField >= maxPlayersField; } }
 
@@ -66,11 +62,9 @@ public class PhotonPlayer
 {
     internal int actorId;
     string nameField;
-    public readonly bool isLocal;
 
-    internal PhotonPlayer(bool isLocal, int actorId, string name)
+    internal PhotonPlayer(int actorId, string name)
     {
-        this.isLocal = isLocal;
         this.actorId = actorId;
         nameField = name;
     }
@@ -80,14 +74,8 @@ public class PhotonPlayer
     public string name
     {
         get { return nameField; }
-        set
-        {
-            if (!isLocal) { UnityEngine.Debug.LogError("Error: Cannot change the name of a remote player!"); return; }
-            nameField = value;
-        }
+        set { nameField = value; }
     }
-
-    public bool isMasterClient { get { return PhotonNetwork.room != null && PhotonNetwork.room.masterClientId == actorId; } }
 
     public override string ToString()
     {

@@ -11,7 +11,6 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
     }
 }
 
@@ -24,22 +23,13 @@ public class PhotonView : Photon.MonoBehaviour
     internal int viewIdField;
     /// <summary>0 for scene views (the master client controls them).</summary>
     public int ownerId;
-    public int group;
     internal int instantiationId;
-    public object[] instantiationData;
 
     internal static void HostReset() { views.Clear(); }
 
     public int viewID
     {
         get { return viewIdField; }
-        set
-        {
-            bool registered = Find(viewIdField) == this;
-            if (registered) Unregister(this);
-            viewIdField = value;
-            if (registered || awakeCalled) Register(this);
-        }
     }
 
     public bool isMine
@@ -91,11 +81,6 @@ public class PhotonView : Photon.MonoBehaviour
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         PhotonNetwork.RPC(this, methodName, target, parameters);
-    }
-
-    public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
-    {
-        PhotonNetwork.RPC(this, methodName, targetPlayer, parameters);
     }
 
     public override string ToString()

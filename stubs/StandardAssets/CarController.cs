@@ -18,11 +18,6 @@ namespace UnityStandardAssets.Vehicles.Car
         private Vector3 m_Velocity;   // used when there is no Rigidbody
 
         public float BrakeInput { get; private set; }
-        public float AccelInput { get; private set; }
-        public float CurrentSteerAngle { get; private set; }
-        /// <summary>Speed in mph.</summary>
-        public float CurrentSpeed { get { return Velocity.magnitude * MetersPerSecondToMph; } }
-        public float MaxSpeed { get { return m_Topspeed; } }
 
         private Vector3 Velocity
         {
@@ -41,10 +36,10 @@ namespace UnityStandardAssets.Vehicles.Car
         public void Move(float steering, float accel, float footbrake, float handbrake)
         {
             steering = Mathf.Clamp(steering, -1f, 1f);
-            AccelInput = accel = Mathf.Clamp(accel, 0f, 1f);
+            accel = Mathf.Clamp(accel, 0f, 1f);
             BrakeInput = footbrake = -1f * Mathf.Clamp(footbrake, -1f, 0f);
             handbrake = Mathf.Clamp(handbrake, 0f, 1f);
-            CurrentSteerAngle = steering * m_MaximumSteerAngle;
+            float steerAngle = steering * m_MaximumSteerAngle;
 
             float dt = Time.fixedDeltaTime;
             Rigidbody body = GetComponent<Rigidbody>();
@@ -66,7 +61,7 @@ namespace UnityStandardAssets.Vehicles.Car
             newSpeed = Mathf.Clamp(newSpeed, -top, top);
 
             // Turning like a bicycle: yaw rate = speed * tan(steer angle) / wheel base.
-            float yawRate = newSpeed * Mathf.Tan(CurrentSteerAngle * Mathf.Deg2Rad) / m_WheelBase * Mathf.Rad2Deg;
+            float yawRate = newSpeed * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / m_WheelBase * Mathf.Rad2Deg;
             Quaternion rotation = Quaternion.AngleAxis(yawRate * dt, Vector3.up) * transform.rotation;
             if (useBody) body.rotation = rotation; else transform.rotation = rotation;
 

@@ -11,13 +11,10 @@ namespace UnityEngine
         internal Vector3[] cornerPoints = new Vector3[0];
         public Vector3[] corners { get { return (Vector3[])cornerPoints.Clone(); } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { cornerPoints = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         /// <summary>The straight path [from, to].</summary>
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
@@ -98,7 +95,6 @@ namespace UnityEngine
                 return p;
             }
         }
-        public Vector3 velocity { get { return velocityValue; } }
         public Vector3 desiredVelocity
         {
             get

@@ -39,12 +39,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.WindowsEditor;
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string version { get { return "1.0"; } }
         public static bool isQuitting { get; internal set; }
 
         public static void Quit()
@@ -53,14 +47,9 @@ namespace UnityEngine
             isQuitting = true;
             Engine.Broadcast("OnApplicationQuit");
         }
-        public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 
         public static string loadedLevelName { get { return Engine.activeScene; } }
-        public static int loadedLevel { get { return Engine.activeSceneIndex; } }
-        public static int levelCount { get { return Engine.scenes.Count; } }
         public static void LoadLevel(int index) { Engine.RequestLoad(index); }
-        public static void LoadLevel(string name) { Engine.RequestLoad(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestLoad(levelName); }
 
         internal static void HostReset()

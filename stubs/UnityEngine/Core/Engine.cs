@@ -37,7 +37,6 @@ namespace UnityEngine
                 foreach (Component c in go.components.ToArray()) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
-        internal static bool TypeNameIs(Type t, string name) { for (; t != null; t = t.BaseType) if (t.Name == name) return true; return false; }
 
         // ---- building scenes and prefabs ----
         internal static void BeginAsset() { assetDepth++; }
@@ -215,14 +214,13 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float repeat; }
+        class InvokeEntry { public MonoBehaviour owner; public string method; public float due; }
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(i => i.owner == (object)mb && (method == null || i.method == method)); }
         static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -230,7 +228,7 @@ namespace UnityEngine
                 if (!invokes.Contains(e)) continue;
                 if (e.owner.destroyed) { invokes.Remove(e); continue; }
                 if (Time.time < e.due) continue;
-                if (e.repeat > 0f) e.due += e.repeat; else invokes.Remove(e);
+                invokes.Remove(e);
                 if (!e.owner.owner.activeInHierarchy) continue;
                 if (!Call(e.owner, e.method)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
             }

@@ -26,7 +26,6 @@ namespace UnityEngine
         public static IEnumerable<LogEntry> Errors { get { return log.Where(e => e.Type == LogType.Error || e.Type == LogType.Exception); } }
         /// <summary>Also print each log line to the console.</summary>
         public static bool EchoLog { get; set; }
-        public static readonly List<string> OpenedUrls = new List<string>();
         /// <summary>Simulated seconds of one frame.</summary>
         public static float FrameDelta { get; set; } = 0.02f;
 
@@ -115,7 +114,7 @@ namespace UnityEngine
             }
             Engine.scenes.Clear();
             Engine.activeScene = ""; Engine.activeSceneIndex = -1;
-            prefabs.Clear(); log.Clear(); OpenedUrls.Clear();
+            prefabs.Clear(); log.Clear();
             FrameDelta = 0.02f;
             string root = Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"));
             Application.dataFolder = Path.Combine(root, "Data");

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -22,7 +21,6 @@ namespace UnityEngine
             art.name = path.Substring(path.LastIndexOf('/') + 1);
             return art;
         }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             ResourceRequest request = new ResourceRequest { assetValue = Load(path, type) };

@@ -42,7 +42,6 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : progressValue; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         internal void Complete() { done = true; progressValue = 1f; }
     }
 

@@ -61,19 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    float sq = p.sqrMagnitude;
-                    if (sq <= 1f && sq > 0.0001f) return p / Mathf.Sqrt(sq);
-                }
-            }
-        }
-
         // Uniformly distributed rotation (Shoemake's method).
         public static Quaternion rotation
         {
@@ -83,16 +70,6 @@ namespace UnityEngine
                 float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
                 return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
             }
-        }
-
-        public static Quaternion rotationUniform { get { return rotation; } }
-
-        public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-        {
-            Color c = Color.HSVToRGB(Mathf.Lerp(hueMin, hueMax, value), Mathf.Lerp(saturationMin, saturationMax, value), Mathf.Lerp(valueMin, valueMax, value));
-            c.a = Mathf.Lerp(alphaMin, alphaMax, value);
-            return c;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Collider and its kinds: box, sphere, capsule, mesh (as its box), terrain (its
-// height plane) and wheel (a suspension ray, not a solid shape).
+// height plane) and wheel (not a solid shape).
 using System;
 
 namespace UnityEngine
@@ -24,16 +24,6 @@ namespace UnityEngine
                         if (c is Rigidbody rb && !rb.destroyed) return rb;
                 }
                 return null;
-            }
-        }
-
-        /// <summary>The world-space axis-aligned box around the collider.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Shape s = WorldShape();
-                return s == null ? new Bounds(transform.position, Vector3.zero) : s.Aabb();
             }
         }
 
@@ -92,7 +82,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A mesh collider acts as the box of its mesh's local bounds (a unit cube until the host sets them).</summary>
+    /// <summary>A mesh collider acts as the box of its local bounds (a unit cube: meshes carry no art here).</summary>
     public class MeshCollider : Collider
     {
         internal Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
@@ -127,53 +117,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A wheel: a ray down from its center over radius plus suspension; not a solid shape.</summary>
+    /// <summary>A wheel: only its enabled state; not a solid shape.</summary>
     public class WheelCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float suspensionDistance = 0.3f;
-        public float motorTorque;
-        public float brakeTorque;
-        public float steerAngle;
-
-        /// <summary>Turns per minute from the body's speed along the wheel's forward.</summary>
-        public float rpm
-        {
-            get
-            {
-                Rigidbody rb = attachedRigidbody;
-                if (rb == null || radius <= 0f) return 0f;
-                float forwardSpeed = Vector3.Dot(rb.velocity, transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward);
-                return forwardSpeed / (2f * Mathf.PI * radius) * 60f;
-            }
-        }
-
-        public bool isGrounded { get { RaycastHit hit; return GroundHit(out hit); } }
-
-        bool GroundHit(out RaycastHit hit)
-        {
-            Vector3 from = transform.TransformPoint(center);
-            Vector3 down = -transform.up;
-            Rigidbody own = attachedRigidbody;
-            hit = new RaycastHit();
-            float best = radius + suspensionDistance;
-            bool found = false;
-            foreach (RaycastHit h in Physics.RaycastAllInternal(from, down, best, Physics.DefaultRaycastLayers))
-            {
-                if (h.collider.isTrigger || (own != null && h.collider.attachedRigidbody == own)) continue;
-                if (h.distance <= best) { best = h.distance; hit = h; found = true; }
-            }
-            return found;
-        }
-
-        /// <summary>The wheel's center (resting on the ground when it reaches it) and its steered rotation.</summary>
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            Vector3 from = transform.TransformPoint(center);
-            RaycastHit hit;
-            pos = GroundHit(out hit) ? from - transform.up * Math.Max(hit.distance - radius, 0f) : from - transform.up * suspensionDistance;
-            quat = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f);
-        }
     }
 }

@@ -23,34 +23,18 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
     }
 
-    public struct ContactPoint
-    {
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider, float separation)
-        {
-            this.point = point; this.normal = normal; this.thisCollider = thisCollider; this.otherCollider = otherCollider; this.separation = separation;
-        }
-        public Vector3 point { get; }
-        /// <summary>Points from the other collider towards this one.</summary>
-        public Vector3 normal { get; }
-        public Collider thisCollider { get; }
-        public Collider otherCollider { get; }
-        public float separation { get; }
-    }
-
     /// <summary>What one side of a contact receives: the other side's collider, body and the relative velocity.</summary>
     public class Collision
     {
-        internal Collision(Collider other, Vector3 relativeVelocity, ContactPoint[] contacts)
+        internal Collision(Collider other, Vector3 relativeVelocity)
         {
-            collider = other; this.relativeVelocity = relativeVelocity; this.contacts = contacts;
+            collider = other; this.relativeVelocity = relativeVelocity;
         }
         public Collider collider { get; }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider.transform; } }
         public GameObject gameObject { get { Rigidbody rb = rigidbody; return rb != null ? rb.gameObject : collider.gameObject; } }
         /// <summary>The other body's velocity minus this one's, just before they met.</summary>
         public Vector3 relativeVelocity { get; }
-        public ContactPoint[] contacts { get; }
     }
 
     public static class Physics
@@ -115,10 +99,6 @@ namespace UnityEngine
             hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
             return hits.Count > 0;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
-        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
@@ -159,10 +139,6 @@ namespace UnityEngine
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers)
         {
             return Overlap(Shape.Box(center, orientation, halfExtents), layerMask);
-        }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-        {
-            return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers);
         }
 
         // ---- the physics step ----
@@ -324,10 +300,8 @@ namespace UnityEngine
                 SendTo(contact.b, "OnTrigger" + phase, contact.a);
                 return;
             }
-            ContactPoint[] forA = { new ContactPoint(contact.point, contact.normal, contact.a, contact.b, 0f) };
-            ContactPoint[] forB = { new ContactPoint(contact.point, -contact.normal, contact.b, contact.a, 0f) };
-            SendTo(contact.a, "OnCollision" + phase, new Collision(contact.b, contact.relative, forA));
-            SendTo(contact.b, "OnCollision" + phase, new Collision(contact.a, -contact.relative, forB));
+            SendTo(contact.a, "OnCollision" + phase, new Collision(contact.b, contact.relative));
+            SendTo(contact.b, "OnCollision" + phase, new Collision(contact.a, -contact.relative));
         }
 
         /// <summary>To the collider's object and, when the collider is a child's, to its body's object too.</summary>

@@ -21,13 +21,8 @@ namespace UnityEngine
         public Vector3 centerOfMass = Vector3.zero;
 
         public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; } }
-        public Vector3 angularVelocity { get { return angularVelocityValue; } set { angularVelocityValue = value; } }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         float InvMass { get { return mass > 0f ? 1f / mass : 0f; } }
 
@@ -43,11 +38,9 @@ namespace UnityEngine
                 default: pendingVelocityChange += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 
         // Torque turns the body as if its inertia were its mass.
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic) return;
@@ -60,7 +53,6 @@ namespace UnityEngine
             }
         }
         public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
@@ -71,8 +63,6 @@ namespace UnityEngine
 
         /// <summary>Pushes away from the explosion (its center lowered by upwardsModifier), fading linearly to
         /// nothing at explosionRadius (0: no fading); bodies beyond the radius are not pushed.</summary>
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
         {
             Vector3 body = worldCenterOfMass;

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector3 position;
         public float widthScale;
         public float heightScale;
-        public float rotation;
         public int prototypeIndex;
     }
 
@@ -43,26 +42,11 @@ namespace UnityEngine
             get { return heightRes; }
             set { heightRes = Mathf.Max(2, value); heights = new float[heightRes, heightRes]; }
         }
-        public int heightmapWidth { get { return heightRes; } }
-        public int heightmapHeight { get { return heightRes; } }
 
-        /// <summary>The height grid (0..1 of size.y) from cell (xBase, yBase), rows by y.</summary>
-        public float[,] GetHeights(int xBase, int yBase, int width, int height)
-        {
-            float[,] result = new float[height, width];
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++) result[y, x] = heights[yBase + y, xBase + x];
-            return result;
-        }
         public void SetHeights(int xBase, int yBase, float[,] values)
         {
             for (int y = 0; y < values.GetLength(0); y++)
                 for (int x = 0; x < values.GetLength(1); x++) heights[yBase + y, xBase + x] = Mathf.Clamp01(values[y, x]);
-        }
-        /// <summary>The height of a grid point, in world units above the terrain.</summary>
-        public float GetHeight(int x, int y)
-        {
-            return heights[Mathf.Clamp(y, 0, heightRes - 1), Mathf.Clamp(x, 0, heightRes - 1)] * sizeValue.y;
         }
         /// <summary>The height between grid points at x, y across the terrain (0..1 each), in world units.</summary>
         public float GetInterpolatedHeight(float x, float y)
@@ -159,21 +143,6 @@ namespace UnityEngine
     {
         public TerrainData terrainData;
 
-        /// <summary>The last enabled terrain in the scene.</summary>
-        public static Terrain activeTerrain
-        {
-            get { return Engine.FindObjects(typeof(Terrain)).Cast<Terrain>().LastOrDefault(t => t.enabledValue); }
-        }
-
         public Vector3 GetPosition() { return transform.position; }
-
-        /// <summary>The terrain's height under a world position, relative to the terrain's own height.</summary>
-        public float SampleHeight(Vector3 worldPosition)
-        {
-            if (terrainData == null) return 0f;
-            Vector3 local = worldPosition - GetPosition();
-            Vector3 size = terrainData.size;
-            return terrainData.GetInterpolatedHeight(local.x / size.x, local.z / size.z);
-        }
     }
 }

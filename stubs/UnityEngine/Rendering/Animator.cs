@@ -13,49 +13,24 @@ namespace UnityEngine
 
         internal List<State> states = new List<State>();
         internal List<Transition> transitions = new List<Transition>();
-        internal List<AnimationClip> clips = new List<AnimationClip>();
-
-        public AnimationClip[] animationClips { get { return clips.ToArray(); } }
 
         internal int LayerCount { get { int n = 1; foreach (State s in states) if (s.layer + 1 > n) n = s.layer + 1; return n; } }
         internal State Find(int layer, string name) { foreach (State s in states) if (s.layer == layer && s.name == name) return s; return null; }
         internal State Default(int layer) { foreach (State s in states) if (s.layer == layer) return s; return null; }
     }
 
-    public class AnimatorOverrideController : RuntimeAnimatorController { }
-
-    public class Avatar : Object
-    {
-        public bool isValid { get { return true; } }
-        public bool isHuman { get; internal set; }
-    }
-
     public struct AnimatorStateInfo
     {
-        internal int m_Name, m_Path, m_Tag;
-        internal float m_Length, m_NormalizedTime, m_Speed;
-        internal bool m_Loop;
+        internal int m_Tag;
+        internal float m_NormalizedTime;
 
-        public int fullPathHash { get { return m_Path; } }
-        public int shortNameHash { get { return m_Name; } }
-        public int nameHash { get { return m_Path; } }
         public int tagHash { get { return m_Tag; } }
-        public float length { get { return m_Length; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float speed { get { return m_Speed; } }
-        public float speedMultiplier { get { return 1f; } }
-        public bool loop { get { return m_Loop; } }
-        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Name || h == m_Path; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
-
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
     public class Animator : Behaviour
     {
         internal Dictionary<string, float> floats = new Dictionary<string, float>();
-        internal Dictionary<string, int> ints = new Dictionary<string, int>();
         internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
         internal Dictionary<string, bool> triggers = new Dictionary<string, bool>();
         internal Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -64,18 +39,9 @@ namespace UnityEngine
         internal Dictionary<int, float> stateTime = new Dictionary<int, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController;
-        public Avatar avatar;
-        public bool applyRootMotion;
         public float speed = 1f;
-        public AnimatorCullingMode cullingMode;
-        public AnimatorUpdateMode updateMode;
 
         public static int StringToHash(string name) { return (int)Crc32.Compute(System.Text.Encoding.UTF8.GetBytes(name ?? "")); }
-
-        public bool isInitialized { get { return isActiveAndEnabled; } }
-        public bool hasRootMotion { get { return applyRootMotion; } }
-        public bool isHuman { get { return avatar != null && avatar.isHuman; } }
-        public int layerCount { get { return runtimeAnimatorController != null ? runtimeAnimatorController.LayerCount : 1; } }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; if (bools.TryGetValue(name, out v)) return v; return triggers.TryGetValue(name, out v) && v; }
@@ -87,31 +53,10 @@ namespace UnityEngine
             floats[name] = dampTime <= 0f ? value : Mathf.Lerp(current, value, Mathf.Clamp01(deltaTime / dampTime));
         }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
         public void SetTrigger(string name) { triggers[name] = true; }
-        public void ResetTrigger(string name) { triggers[name] = false; }
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
         public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f); }
-
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            int l = layer < 0 ? 0 : layer;
-            currentState[l] = stateName;
-            RuntimeAnimatorController.State s = runtimeAnimatorController != null ? runtimeAnimatorController.Find(l, stateName) : null;
-            stateTime[l] = (s != null ? s.length : 1f) * normalizedTime;
-        }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
-
-        public void Rebind()
-        {
-            currentState.Clear(); stateTime.Clear();
-        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -127,13 +72,8 @@ namespace UnityEngine
             float length = s != null && s.length > 0f ? s.length : 1f;
             float t;
             stateTime.TryGetValue(layerIndex, out t);
-            info.m_Name = StringToHash(name);
-            info.m_Path = StringToHash("Base Layer." + name);
             info.m_Tag = StringToHash(s != null && s.tag != null ? s.tag : "");
-            info.m_Length = length;
             info.m_NormalizedTime = t / length;
-            info.m_Speed = speed;
-            info.m_Loop = s != null && s.loop;
             return info;
         }
 
@@ -190,7 +130,5 @@ namespace UnityEngine
             RuntimeAnimatorController.State d = animator.runtimeAnimatorController != null ? animator.runtimeAnimatorController.Default(layer) : null;
             return d != null ? d.name : null;
         }
-        /// <summary>Whether a trigger is set and not yet consumed.</summary>
-        public static bool AnimatorTrigger(Animator animator, string name) { bool v; return animator.triggers.TryGetValue(name, out v) && v; }
     }
 }

@@ -3,31 +3,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public int eventMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public bool orthographic;
         public float orthographicSize = 5f;
         public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-        public DepthTextureMode depthTextureMode;
-        public bool useOcclusionCulling = true;
-        public bool hdr;
-        public float[] layerCullDistances = new float[32];
-        internal float aspectValue;
-        internal bool aspectSet;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -43,52 +30,18 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current { get { return null; } }
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (GameObject go in Engine.LiveObjects())
-                {
-                    if (!go.activeInHierarchy) continue;
-                    foreach (Camera c in go.GetComponents<Camera>()) if (c.enabled) list.Add(c);
-                }
-                return list.ToArray();
-            }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         int TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         int TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
         public Rect pixelRect
         {
             get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight); }
-            set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
         }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect
         {
-            get { return aspectSet ? aspectValue : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
-            set { aspectValue = value; aspectSet = true; }
-        }
-        public void ResetAspect() { aspectSet = false; }
-        public Vector3 velocity { get { return Vector3.zero; } }
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-        }
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!orthographic) return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-                float h = orthographicSize, w = orthographicSize * aspect;
-                return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
-            }
+            get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
         }
 
         // Half the view's height at distance 1 (perspective) or in world units (orthographic).
@@ -108,7 +61,6 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect r = pixelRect;
@@ -127,14 +79,5 @@ namespace UnityEngine
             return new Ray(origin, direction);
         }
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        public void Render() { }
-        public void CopyFrom(Camera other)
-        {
-            fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; depth = other.depth;
-            cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor; orthographic = other.orthographic;
-            orthographicSize = other.orthographicSize; targetTexture = other.targetTexture; rect = other.rect; renderingPath = other.renderingPath;
-            transform.position = other.transform.position; transform.rotation = other.transform.rotation;
-        }
     }
 }

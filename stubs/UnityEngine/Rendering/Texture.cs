@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGHalf = 17, RFloat = 18, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11 }
     public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
 
     public class Texture : Object
@@ -17,16 +15,12 @@ namespace UnityEngine
         public virtual int width { get { return widthValue; } set { widthValue = value; } }
         public virtual int height { get { return heightValue; } set { heightValue = value; } }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
     {
         internal Color32[] pixels;
         internal TextureFormat formatValue;
-        internal bool mipmap;
 
         // A blank placeholder (missing art).
         internal Texture2D() : this(1, 1) { }
@@ -34,85 +28,23 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             if (width < 0 || height < 0) throw new ArgumentException("Texture dimensions must be positive.");
-            widthValue = width; heightValue = height; formatValue = format; this.mipmap = mipmap;
+            widthValue = width; heightValue = height; formatValue = format;
             pixels = new Color32[width * height];
         }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
         public override int width { get { return widthValue; } set { throw new InvalidOperationException("Texture2D width is read-only; use Resize."); } }
         public override int height { get { return heightValue; } set { throw new InvalidOperationException("Texture2D height is read-only; use Resize."); } }
-        public TextureFormat format { get { return formatValue; } }
-        public int mipmapCount { get { return mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(widthValue, heightValue)), 2)) : 1; } }
-        public bool isReadable { get { return true; } }
 
-        int Index(int x, int y)
-        {
-            if (wrapMode == TextureWrapMode.Repeat)
-            {
-                x = ((x % widthValue) + widthValue) % widthValue;
-                y = ((y % heightValue) + heightValue) % heightValue;
-            }
-            else
-            {
-                x = Mathf.Clamp(x, 0, widthValue - 1);
-                y = Mathf.Clamp(y, 0, heightValue - 1);
-            }
-            return y * widthValue + x;
-        }
-
-        public Color GetPixel(int x, int y) { return pixels.Length == 0 ? Color.clear : (Color)pixels[Index(x, y)]; }
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (pixels.Length == 0) return Color.clear;
-            float fx = u * widthValue - 0.5f, fy = v * heightValue - 0.5f;
-            int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(a, b, ty);
-        }
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= widthValue || y >= heightValue) return;
             pixels[y * widthValue + x] = color;
         }
-        public Color[] GetPixels() { return GetPixels(0, 0, widthValue, heightValue); }
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { SetPixels(0, 0, widthValue, heightValue, colors); }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            Array.Copy(colors, pixels, pixels.Length);
-        }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height)
-        {
-            widthValue = width; heightValue = height; pixels = new Color32[width * height];
-            return true;
-        }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { formatValue = format; mipmap = hasMipMap; return Resize(width, height); }
 
         /// <summary>Reads from the screen (or the active render texture), which shows nothing here: the pixels read become the
         /// screen's blank colour (opaque black). Pixels outside the screen are left as they were.</summary>
-        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        public void ReadPixels(Rect source, int destX, int destY)
         {
             int screenW = RenderTexture.active != null ? RenderTexture.active.width : Screen.width;
             int screenH = RenderTexture.active != null ? RenderTexture.active.height : Screen.height;
@@ -186,47 +118,13 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
         internal RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { widthValue = width; heightValue = height; this.depth = depth; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool IsCreated() { return created; }
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; }
-        internal bool created;
         internal static void HostReset() { active = null; }
     }
 
     public class Sprite : Object
     {
-        internal Texture2D textureValue;
-        internal Rect rectValue;
-        internal Vector2 pivotValue;
-        internal float pixelsPerUnitValue = 100f;
-
         // A blank placeholder (missing art).
         internal Sprite() { }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { textureValue = texture, rectValue = rect, pivotValue = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnitValue = pixelsPerUnit };
-        }
-        public Texture2D texture { get { return textureValue; } }
-        public Rect rect { get { return rectValue; } }
-        public Rect textureRect { get { return rectValue; } }
-        public Vector2 pivot { get { return pivotValue; } }
-        public float pixelsPerUnit { get { return pixelsPerUnitValue; } }
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = new Vector2(rectValue.width, rectValue.height) / pixelsPerUnitValue;
-                Vector2 centre = (new Vector2(rectValue.width, rectValue.height) * 0.5f - pivotValue) / pixelsPerUnitValue;
-                return new Bounds(new Vector3(centre.x, centre.y, 0f), new Vector3(size.x, size.y, 0f));
-            }
-        }
     }
 
     /// <summary>CRC-32 (IEEE) as PNG chunks and Animator.StringToHash use it.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        readonly string urlValue;
         readonly int startFrame;
         Task<(byte[] bytes, string error)> download;
         byte[] bytesValue;
@@ -21,7 +20,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            urlValue = url;
             startFrame = Time.frameCount;
             Uri uri;
             if (url != null && Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
@@ -64,17 +62,11 @@ namespace UnityEngine
             return true;
         }
 
-        public string url { get { return urlValue; } }
         public bool isDone { get { return Finish(); } }
-        public float progress { get { return Finish() ? 1f : 0f; } }
-        public float uploadProgress { get { return 1f; } }
         public override bool keepWaiting { get { return !Finish(); } }
         public string error { get { return Finish() ? errorValue : null; } }
         public byte[] bytes { get { return Finish() ? bytesValue : new byte[0]; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
     }
 }

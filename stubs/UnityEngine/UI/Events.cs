@@ -13,22 +13,13 @@ namespace UnityEngine.Events
         // Listeners in the order they were added; Instantiate copies the list, as Unity copies a prefab's listeners.
         internal List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() { calls.Clear(); }
         internal void AddCall(Delegate call) { if (call != null) calls.Add(call); }
-        internal void RemoveCall(Delegate call)
-        {
-            int i = calls.LastIndexOf(call);
-            if (i >= 0) calls.RemoveAt(i);
-        }
-        /// <summary>Number of listeners now attached (stand-in helper for checks).</summary>
-        internal int ListenerCount { get { return calls.Count; } }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke()
         {
             foreach (Delegate call in calls.ToArray()) ((UnityAction)call)();
@@ -39,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0)
         {
             foreach (Delegate call in calls.ToArray()) ((UnityAction<T0>)call)(arg0);

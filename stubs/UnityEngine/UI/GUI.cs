@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Event
     {
         public EventType type { get; set; }
-        public Event() { }
         public Event(EventType type) { this.type = type; }
         public static Event current { get; internal set; } = new Event(EventType.Repaint);
     }
@@ -31,14 +30,12 @@ namespace UnityEngine
         public static GUISkin skin { get; set; }
 
         public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
-        /// <summary>On Repaint, records the texture at its rect with the current color and depth (a null texture only warns, as in Unity).</summary>
+        /// <summary>On Repaint, records the texture at its rect (a null texture only warns, as in Unity).</summary>
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
         {
             if (Event.current == null || Event.current.type != EventType.Repaint) return;
             if (image == null) { Debug.LogWarning("null texture passed to GUI.DrawTexture"); return; }
-            drawn.Add(new Host.GuiEntry { Kind = "Texture", Rect = position, Texture = image.name, Color = color, Depth = depth, ScaleMode = scaleMode });
+            drawn.Add(new Host.GuiEntry { Kind = "Texture", Rect = position, Texture = image.name });
         }
 
         // Each frame starts with nothing drawn and GUI's state as Unity sets it before OnGUI.
@@ -69,9 +66,6 @@ namespace UnityEngine
             public Rect Rect;
             public string Text;
             public string Texture;
-            public Color Color;
-            public int Depth;
-            public ScaleMode ScaleMode;
             public override string ToString() { return Kind + " " + Rect + " " + (Text ?? Texture); }
         }
 

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-
         Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
         Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
         Vector2 pivotValue = new Vector2(0.5f, 0.5f);
@@ -24,9 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 p = anchoredPosition; anchorMinValue = value; anchoredPosition = p; } }
-        public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 p = anchoredPosition; anchorMaxValue = value; anchoredPosition = p; } }
-        public Vector2 pivot { get { return pivotValue; } set { Vector2 p = anchoredPosition; pivotValue = value; anchoredPosition = p; } }
         public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
 
         public Vector2 anchoredPosition
@@ -50,38 +45,6 @@ namespace UnityEngine
                                            pr.height * (anchorMaxValue.y - anchorMinValue.y) + sizeDeltaValue.y);
                 return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
             }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { Vector2 a = anchoredPosition; return new Vector2(a.x - sizeDeltaValue.x * pivotValue.x, a.y - sizeDeltaValue.y * pivotValue.y); }
-            set
-            {
-                Vector2 o = value - offsetMin;
-                sizeDeltaValue -= o;
-                anchoredPosition += new Vector2(o.x * (1f - pivotValue.x), o.y * (1f - pivotValue.y));
-            }
-        }
-        public Vector2 offsetMax
-        {
-            get { Vector2 a = anchoredPosition; return new Vector2(a.x + sizeDeltaValue.x * (1f - pivotValue.x), a.y + sizeDeltaValue.y * (1f - pivotValue.y)); }
-            set
-            {
-                Vector2 o = value - offsetMax;
-                sizeDeltaValue += o;
-                anchoredPosition += new Vector2(o.x * pivotValue.x, o.y * pivotValue.y);
-            }
-        }
-
-        /// <summary>Sets the size along one axis, keeping the anchors.</summary>
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Rect pr = ParentRect;
-            float parentSize = i == 0 ? pr.width : pr.height;
-            Vector2 s = sizeDeltaValue;
-            s[i] = size - parentSize * (anchorMaxValue[i] - anchorMinValue[i]);
-            sizeDeltaValue = s;
         }
     }
 }

@@ -7,12 +7,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : Behaviour
     {
-        bool interactableValue = true;
-        public bool interactable { get { return interactableValue; } set { interactableValue = value; } }
-        public Graphic targetGraphic { get; set; }
-        public virtual bool IsInteractable() { return interactableValue; }
-        /// <summary>What a tap reaches: interactable, enabled and active in the hierarchy.</summary>
-        internal bool CanBeUsed { get { return IsRunning && IsInteractable(); } }
+        /// <summary>What a tap reaches: enabled and active in the hierarchy.</summary>
+        internal bool CanBeUsed { get { return IsRunning; } }
     }
 
     public class Button : Selectable
@@ -30,7 +26,6 @@ namespace UnityEngine.UI
         bool isOnValue = true;
         ToggleEvent onValueChangedValue = new ToggleEvent();
         public ToggleEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
-        public Graphic graphic { get; set; }
 
         /// <summary>Setting a new value sends onValueChanged, as in Unity.</summary>
         public bool isOn
@@ -51,31 +46,23 @@ namespace UnityEngine.UI
 
         float minValueField;
         float maxValueField = 1f;
-        bool wholeNumbersField;
         float valueField;
         SliderEvent onValueChangedValue = new SliderEvent();
         public SliderEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
 
         public float minValue { get { return minValueField; } set { if (minValueField == value) return; minValueField = value; Set(valueField); } }
         public float maxValue { get { return maxValueField; } set { if (maxValueField == value) return; maxValueField = value; Set(valueField); } }
-        public bool wholeNumbers { get { return wholeNumbersField; } set { if (wholeNumbersField == value) return; wholeNumbersField = value; Set(valueField); } }
 
-        /// <summary>Clamped to minValue..maxValue (rounded with wholeNumbers); a change sends onValueChanged.</summary>
+        /// <summary>Clamped to minValue..maxValue; a change sends onValueChanged.</summary>
         public float value
         {
-            get { return wholeNumbersField ? Mathf.Round(valueField) : valueField; }
+            get { return valueField; }
             set { Set(value); }
-        }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValueField, maxValueField) ? 0f : Mathf.InverseLerp(minValueField, maxValueField, value); }
-            set { this.value = Mathf.Lerp(minValueField, maxValueField, value); }
         }
 
         void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(minValueField, maxValueField), Mathf.Max(minValueField, maxValueField));
-            if (wholeNumbersField) v = Mathf.Round(v);
             if (valueField == v) return;
             valueField = v;
             onValueChangedValue.Invoke(v);
@@ -93,13 +80,9 @@ namespace UnityEngine.UI
         SubmitEvent onEndEditValue = new SubmitEvent();
         public OnChangeEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
         public SubmitEvent onEndEdit { get { return onEndEditValue; } set { onEndEditValue = value; } }
-        public int characterLimit { get; set; }
         public ContentType contentType { get; set; }
-        /// <summary>The Text that shows the field's content.</summary>
-        public Text textComponent { get; set; }
 
-        /// <summary>Setting a new text keeps only what the content type accepts, cuts it to characterLimit,
-        /// shows it on textComponent and sends onValueChanged, as in Unity.</summary>
+        /// <summary>Setting a new text keeps only what the content type accepts and sends onValueChanged, as in Unity.</summary>
         public string text
         {
             get { return textValue; }
@@ -111,11 +94,9 @@ namespace UnityEngine.UI
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 foreach (char c in v)
                 {
-                    if (characterLimit > 0 && sb.Length >= characterLimit) break;
                     if (Accepts(sb.ToString(), c)) sb.Append(c);
                 }
                 textValue = sb.ToString();
-                if (textComponent != null) textComponent.text = contentType == ContentType.Password || contentType == ContentType.Pin ? new string('*', textValue.Length) : textValue;
                 onValueChangedValue.Invoke(textValue);
             }
         }
@@ -138,14 +119,14 @@ namespace UnityEngine
 {
     public static partial class Host
     {
-        /// <summary>A tap on a button: invokes onClick if it is interactable, enabled and active; says whether it did.</summary>
+        /// <summary>A tap on a button: invokes onClick if it is enabled and active; says whether it did.</summary>
         public static bool Click(UI.Button button)
         {
             if (button == null || !button.CanBeUsed) return false;
             button.onClick.Invoke();
             return true;
         }
-        /// <summary>A tap on a toggle: flips isOn (sending onValueChanged) if it is interactable, enabled and active.</summary>
+        /// <summary>A tap on a toggle: flips isOn (sending onValueChanged) if it is enabled and active.</summary>
         public static bool Click(UI.Toggle toggle)
         {
             if (toggle == null || !toggle.CanBeUsed) return false;
@@ -160,7 +141,7 @@ namespace UnityEngine
             field.onEndEdit.Invoke(field.text);
             return true;
         }
-        /// <summary>Dragging a slider: sets its value (sending onValueChanged) if it is interactable, enabled and active.</summary>
+        /// <summary>Dragging a slider: sets its value (sending onValueChanged) if it is enabled and active.</summary>
         public static bool Drag(UI.Slider slider, float value)
         {
             if (slider == null || !slider.CanBeUsed) return false;
