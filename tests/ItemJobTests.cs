@@ -120,7 +120,8 @@ public class ItemJobTests : HostTest
 	}
 
 	// J17 rules: rows scroll within the page and a row picks the recipe shown in it; the quantity field and buttons
-	// stay within their bounds; missing ingredients change nothing and flash the craft button red.
+	// stay within their bounds (an emptied field logs the game's parse error and reads 0 again); missing ingredients
+	// change nothing and flash the craft button red.
 	[Fact]
 	public void J17_ScrollingQuantityAndMissingIngredients()
 	{
@@ -149,6 +150,11 @@ public class ItemJobTests : HostTest
 		Host.Step();
 		Assert.Equal(3, book.howMuchCraft);
 		Assert.Equal("0/6", book.Cell[0].HowMuch.text);
+		Host.EndEdit(book.SInfo.HowMuch, "");
+		Assert.StartsWith("System.FormatException", Errors().Single());
+		Host.Step();
+		Assert.Equal("0", book.SInfo.HowMuch.text);
+		Assert.Equal(0, book.howMuchCraft);
 		Host.EndEdit(book.SInfo.HowMuch, "-2");
 		Host.Step();
 		Assert.Equal(0, book.howMuchCraft);
@@ -176,7 +182,7 @@ public class ItemJobTests : HostTest
 		Host.Run(0.4f);
 		Assert.Equal(Color.white, book.SInfo.CraftButton.color);
 		Assert.Equal(0, Count(inv, "Spear"));
-		Assert.Empty(Errors());
+		Assert.Single(Errors());
 	}
 	static GameObject[] Walls() { return Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("WoodWall")).Select(t => t.gameObject).ToArray(); }
 

@@ -162,8 +162,13 @@ public class MenuTests : HostTest
 		Assert.Equal("Выживание", Find<Text>("Canvas/MainPanel/Title").text);
 		Assert.Equal("Выживание", Find<TextMesh>("MenuModel/Logo").text);
 		Assert.Equal("Бесплатно", Find<Translator>("Canvas/Shop/FreeText").LastText);
+		Host.Click(Find<Button>("Canvas/MainPanel/CustomPlayerButton"));
+		Host.Step();
+		Assert.False(menu.MainPanel.activeSelf);
 		Host.Language = SystemLanguage.Ukrainian;
 		Host.Run(3.1f);
+		Host.Click(Find<Button>("Canvas/CustomPlayerPage/SaveCustom"));
+		Host.Step();
 		Assert.Equal("Виживання", Find<Text>("Canvas/MainPanel/Title").text);
 		Assert.Equal("Free", Find<Translator>("Canvas/Shop/FreeText").LastText);
 		Assert.Empty(Host.Errors);
@@ -354,7 +359,7 @@ public class MenuTests : HostTest
 
 	// ---- J9 ----
 	[Fact]
-	public void J9_HostingARoomAnnouncesThePlayerInChat()
+	public void J9_ChatAnnouncesThePlayerAndOneWhoLeaves()
 	{
 		Load();
 		Host.Run(0.5f);
@@ -367,6 +372,13 @@ public class MenuTests : HostTest
 		ChatSystem chat = Object.FindObjectOfType<ChatSystem>();
 		Host.Run(0.5f);
 		Assert.Contains(nm.advancedSettings.username, chat.chatBox.text);
+		Host.AddPlayer("Bob");
+		Host.Step(2);
+		Assert.Equal(new[] { nm.advancedSettings.username, "Bob" }, PhotonNetwork.playerList.Select(p => p.name));
+		Host.RemovePlayer("Bob");
+		Host.Run(0.5f);
+		Assert.StartsWith(" disconnected Bob\n", chat.chatBox.text);
+		Assert.Equal(new[] { nm.advancedSettings.username }, PhotonNetwork.playerList.Select(p => p.name));
 		Assert.Empty(Host.Errors);
 	}
 

@@ -220,6 +220,30 @@ public static class PhotonNetwork
         state = PeerState.Joined;
     }
 
+    /// <summary>Another player joins the room this peer is in: the event reaches the peer a frame later.</summary>
+    internal static void AddPlayer(string name)
+    {
+        Later(() =>
+        {
+            PhotonPlayer p = new PhotonPlayer(currentRoom.nextActorId++, name);
+            currentRoom.players.Add(p);
+            currentRoom.playerCountField++;
+            Send("OnPhotonPlayerConnected", p);
+        });
+    }
+
+    /// <summary>That player leaves the room: taken off the players, then the event goes out, a frame later.</summary>
+    internal static void RemovePlayer(string name)
+    {
+        Later(() =>
+        {
+            PhotonPlayer p = currentRoom.players.First(x => x.name == name);
+            currentRoom.players.Remove(p);
+            currentRoom.playerCountField--;
+            Send("OnPhotonPlayerDisconnected", p);
+        });
+    }
+
     static void JoinFailed(string callback, short code, string message)
     {
         state = PeerState.JoinedLobby;

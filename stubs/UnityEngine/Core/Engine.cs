@@ -229,7 +229,6 @@ namespace UnityEngine
                 if (e.owner.destroyed) { invokes.Remove(e); continue; }
                 if (Time.time < e.due) continue;
                 invokes.Remove(e);
-                if (!e.owner.owner.activeInHierarchy) continue;
                 if (!Call(e.owner, e.method)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
             }
         }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events (UnityEvent, UnityEvent<T>, UnityAction): working invocation lists.
+// Stand-in for UnityEngine.Events (UnityEvent, UnityEvent<T>, UnityAction): working invocation lists; a listener that
+// throws is logged, as Unity logs it, and the others still run.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +23,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { AddCall(call); }
         public void Invoke()
         {
-            foreach (Delegate call in calls.ToArray()) ((UnityAction)call)();
+            foreach (Delegate call in calls.ToArray()) try { ((UnityAction)call)(); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 
@@ -32,7 +33,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void Invoke(T0 arg0)
         {
-            foreach (Delegate call in calls.ToArray()) ((UnityAction<T0>)call)(arg0);
+            foreach (Delegate call in calls.ToArray()) try { ((UnityAction<T0>)call)(arg0); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 }
