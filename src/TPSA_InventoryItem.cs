@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One inventory slot. TPSA_PlayerInventory adds it to each slot object it builds and swaps the
-/// contents between slots; the slot objects themselves stay in place.
+/// contents between slots; the slot objects themselves stay in place. The slot object's Button
+/// sends its clicks here.
 /// </summary>
 public class TPSA_InventoryItem : MonoBehaviour
 {
@@ -25,4 +26,36 @@ public class TPSA_InventoryItem : MonoBehaviour
 	public Texture InventoryImage; // Item picture
 	public RawImage InventoryImageObj; // Image showing InventoryImage on the slot
 	public TPSA_PlayerInventory Inventory; // The inventory that owns this slot
+
+	void Awake()
+	{
+		GetComponent<Button>().onClick.AddListener(OnClick);
+	}
+
+	// A click selects the slot; a click on the selected slot starts moving its item, and the next
+	// click on a slot moves the item there.
+	public void OnClick()
+	{
+		if (Inventory.IsMovingItem)
+		{
+			Inventory.MoveItem(this);
+			SelectItem();
+		}
+		else if (Inventory.SelectedSlotPrefab.transform.parent == transform)
+		{
+			isMoving = true;
+			Inventory.SetMovingItem(this);
+		}
+		else
+			SelectItem();
+	}
+
+	void SelectItem()
+	{
+		Inventory.SetSelectedTransformParent(transform);
+		Inventory.ItemDescriptionName.text = Name;
+		Inventory.ItemDescription.text = Desciption;
+		Inventory.ItemDescriptionImage.texture = InventoryImage;
+		TPSA_Utils.PlaySoundAtPosition(Inventory.SelectAudio, transform.position, 1, transform, 1.0f);
+	}
 }

@@ -8,11 +8,10 @@ using Xunit;
 
 public class SampleTests : HostTest
 {
-	// A scene holding one object with the sample component, as a sample scene would.
-	static void LoadSample<T>() where T : Component
+	static void LoadSamples()
 	{
-		Host.RegisterScene("Sample", () => new GameObject("Sample").AddComponent<T>());
-		Host.LoadScene("Sample");
+		GameScenes.Register();
+		Host.LoadScene("Samples");
 	}
 
 	static int Logged(string message)
@@ -23,7 +22,7 @@ public class SampleTests : HostTest
 	[Fact]
 	public void Sample02LogsTheCubeEvery30FramesAndCompletesOnDestroy()
 	{
-		LoadSample<Sample02_ObservableTriggers>();
+		LoadSamples();
 		Host.Step(29);
 		Assert.Equal(0, Logged("cube"));
 		Host.Step(2);
@@ -43,7 +42,7 @@ public class SampleTests : HostTest
 	[Fact]
 	public void Sample04RelogsWarningsAndErrorsOnly()
 	{
-		LoadSample<Sample04_ConvertFromUnityCallback>();
+		LoadSamples();
 		Debug.Log("plain");
 		Debug.LogWarning("careful");
 		Debug.LogError("broken");
@@ -54,28 +53,19 @@ public class SampleTests : HostTest
 	}
 
 	[Fact]
-	public void Sample05GetsALocalFileThroughACoroutine()
+	public void Sample05GetsALocalPageThroughACoroutine()
 	{
-		Host.RegisterScene("Sample", () => { });
-		Host.LoadScene("Sample");
-		string file = Path.Combine(Host.DataPath, "page.txt");
-		Directory.CreateDirectory(Host.DataPath);
-		File.WriteAllText(file, "hello rx");
-		string text = null;
-		bool completed = false;
-		Sample05_ConvertFromCoroutine.GetWWW(new Uri(file).AbsoluteUri).Subscribe(x => text = x, () => completed = true);
-		Assert.Null(text);
+		LoadSamples();
+		Assert.Equal(0, Logged(SamplesScene.PageText));
 		Host.Step(3);
-		Assert.Equal("hello rx", text);
-		Assert.True(completed);
+		Assert.Equal(1, Logged(SamplesScene.PageText));
 		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
 	public void Sample05SendsOnlyTheErrorForAMissingFileAndNothingWhenCancelled()
 	{
-		Host.RegisterScene("Sample", () => { });
-		Host.LoadScene("Sample");
+		LoadSamples();
 		string missing = new Uri(Path.Combine(Host.DataPath, "none.txt")).AbsoluteUri;
 		Exception error = null;
 		bool next = false, completed = false;
