@@ -92,6 +92,7 @@ public static class MenuScene
 			string target = page;
 			SceneKit.UiButton(page + "Button", mainPanel.transform, () => menu.ChangeMenu(target));
 		}
+		SceneKit.UiButton("AllLeaderboardsButton", mainPanel.transform, gc.ShowAllLeaderboard);
 
 		List<MenuPage> pages = new List<MenuPage>();
 		GameObject single = Page(pages, canvas, CurMenu.Singleplayer, "Singleplayer", cameraPositions[0]);
@@ -160,7 +161,7 @@ public static class MenuScene
 		// After Options, whose first run writes the default "en": the system language then wins.
 		SceneKit.Obj<LangControl>("LangControl");
 
-		MakeShop(canvas, menu, model.ItemBase);
+		MakeShop(canvas.transform, menu, model.ItemBase);
 
 		MobileAd banner = SceneKit.Obj<MobileAd>("MenuBanner");
 		banner.AddType = AdType.Banner;
@@ -261,10 +262,10 @@ public static class MenuScene
 		SceneKit.Set(nm, "buttonListHolder", holder.transform);
 		GameObject row = Host.MakePrefab("ServerRow", go => {
 			go.AddComponent<RectTransform>();
-			// The row's tap would call its own handler's JoinServer; the stand-in's Instantiate keeps a listener's
-			// target, so the button is left unwired and a tap is ServerButtonHandler.JoinServer on the row.
-			go.AddComponent<Button>();
-			SceneKit.Set(nm, "Handle", go.AddComponent<ServerButtonHandler>());
+			// The row's tap calls its own handler's JoinServer (each copy's button calls the copy's handler).
+			ServerButtonHandler handle = go.AddComponent<ServerButtonHandler>();
+			go.AddComponent<Button>().onClick.AddListener(handle.JoinServer);
+			SceneKit.Set(nm, "Handle", handle);
 			nm.SName = SceneKit.UiText("ServerName", go.transform);
 			nm.HPlayer = SceneKit.UiText("Players", go.transform);
 			nm.password = SceneKit.UiImage("Lock", go.transform);
@@ -303,9 +304,10 @@ public static class MenuScene
 		return mp;
 	}
 
-	static void MakeShop(GameObject canvas, MainMenu menu, ItemBase[] itemBase)
+	/// <summary>The shop panel with its rows, categories and the special entries (the menu's, and the player's in-game one).</summary>
+	public static Shop MakeShop(Transform parent, MainMenu menu, ItemBase[] itemBase)
 	{
-		GameObject panel = Ui("Shop", canvas.transform);
+		GameObject panel = Ui("Shop", parent);
 		// The "Free" price of video entries comes from this translator, so it starts before the shop.
 		Translator free = Translate(SceneKit.UiText("FreeText", panel.transform).gameObject, "Free", "ru", "Бесплатно");
 		Shop shop = panel.AddComponent<Shop>();
@@ -322,23 +324,26 @@ public static class MenuScene
 		items.Add(Special(ChangeViewKey, "Change look", BuyItemType.Coins, Category.Other, 0f, 0));
 		shop.Items = items.ToArray();
 
-		ShopBuy buy = null, take = null;
-		GameObject row = Host.MakePrefab("ShopRow", go => {
-			go.AddComponent<RectTransform>();
-			shop.ItemReady = new ItemShopReady {
-				All = go,
-				Name = SceneKit.UiText("Name", go.transform),
-				Icon = SceneKit.UiImage("Icon", go.transform),
-				Price = SceneKit.UiText("Price", go.transform),
-				Coins = SceneKit.UiImage("CoinIcon", go.transform),
-				Other = SceneKit.UiText("Currency", go.transform),
-			};
-			shop.ItemReady.button = SceneKit.UiButton("BuyKey", go.transform);
-			shop.ItemReady.BuyKey = shop.ItemReady.button.gameObject;
-			shop.ItemReady.TakeKey = SceneKit.UiButton("TakeKey", go.transform).gameObject;
-			buy = shop.ItemReady.BuyKey.AddComponent<ShopBuy>();
-			take = shop.ItemReady.TakeKey.AddComponent<ShopBuy>();
-		});
+		// The row the shop copies sits under an inactive holder in the panel: hidden itself, its copies shown, and inside
+		// the player prefab its keys reach the player's own shop. Each copy's keys call the copy's ShopBuy.
+		GameObject templates = Ui("Templates", panel.transform);
+		templates.SetActive(false);
+		GameObject go = Ui("ShopRow", templates.transform);
+		shop.ItemReady = new ItemShopReady {
+			All = go,
+			Name = SceneKit.UiText("Name", go.transform),
+			Icon = SceneKit.UiImage("Icon", go.transform),
+			Price = SceneKit.UiText("Price", go.transform),
+			Coins = SceneKit.UiImage("CoinIcon", go.transform),
+			Other = SceneKit.UiText("Currency", go.transform),
+		};
+		shop.ItemReady.button = SceneKit.UiButton("BuyKey", go.transform);
+		shop.ItemReady.BuyKey = shop.ItemReady.button.gameObject;
+		shop.ItemReady.TakeKey = SceneKit.UiButton("TakeKey", go.transform).gameObject;
+		ShopBuy buy = shop.ItemReady.BuyKey.AddComponent<ShopBuy>();
+		ShopBuy take = shop.ItemReady.TakeKey.AddComponent<ShopBuy>();
+		shop.ItemReady.button.onClick.AddListener(buy.TryBuy);
+		shop.ItemReady.TakeKey.GetComponent<Button>().onClick.AddListener(take.TryBuy);
 		buy.Shop = shop;
 		take.Shop = shop;
 		shop.ReadyBuyKey = buy;
@@ -356,6 +361,7 @@ public static class MenuScene
 			b.onClick.AddListener(sc.Set);
 			shop.Categories[i] = new CategoryButton { category = all[i], Categoty = SceneKit.UiText("Label", b.transform, all[i].ToString()) };
 		}
+		return shop;
 	}
 
 	static ItemInShop Special(string key, string name, BuyItemType type, Category category, float price, int coins)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DigitalOpus.MB.Core;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
@@ -41,8 +42,9 @@ public static class PlayerPrefab
 		capsule.center = new Vector3(0, 1, 0); capsule.height = 2; capsule.radius = 0.4f;
 
 		ToPlayer toPlayer = go.AddComponent<ToPlayer>();
-		Mobile mobile = go.AddComponent<Mobile>();
+		// The controller reads the keys Mobile's on-screen buttons sent before Mobile clears them at the end of its LateUpdate.
 		Controller controller = go.AddComponent<Controller>();
+		Mobile mobile = go.AddComponent<Mobile>();
 		Inventory inv = go.AddComponent<Inventory>();
 		MainHealth health = go.AddComponent<MainHealth>();
 		Switcher switcher = go.AddComponent<Switcher>();
@@ -79,7 +81,9 @@ public static class PlayerPrefab
 		thirdCamGo.AddComponent<PhotonView>();
 		GameObject model = SceneKit.Obj("Model", root);
 		model.layer = PlayerLayer;
-		Animator anim = model.AddComponent<Animator>();
+		// The animator sits on the player's own object, so the jump clip's event (DoJump) reaches its Controller.
+		Animator anim = go.AddComponent<Animator>();
+		Host.AddAnimatorEvent(anim, "Jump", "DoJump", 0.2f);
 		GameObject renders = SceneKit.Obj("Renders", model.transform);
 		SkinnedMeshRenderer body = renders.AddComponent<SkinnedMeshRenderer>();
 		body.sharedMesh = new Mesh { name = "Body" };
@@ -126,7 +130,7 @@ public static class PlayerPrefab
 		mobile.ECar = SceneKit.Obj("ECar", oGame.transform); mobile.EHelicopter = SceneKit.Obj("EHelicopter", oGame.transform);
 		mobile.MainInterfaces = new[] {
 			new MainInterface { Platform = RunOn.Desktop, InputType = InputType.Normal, Main = SceneKit.Obj("DesktopControls", oGame.transform) },
-			new MainInterface { Platform = RunOn.Device, InputType = InputType.Normal, Main = SceneKit.Obj("TouchControls", oGame.transform) },
+			new MainInterface { Platform = RunOn.Device, InputType = InputType.Normal, Main = MakeTouchControls(mobile, oGame.transform) },
 			new MainInterface { Platform = RunOn.Device, InputType = InputType.ForStandart, Main = SceneKit.Obj("VehicleControls", oGame.transform) },
 		};
 		mobile.Axises = new[] {
@@ -198,15 +202,15 @@ public static class PlayerPrefab
 		inv.nullItem = new Item { Name = "", ItemType = ItemType.Null, Nulled = true };
 		for (int i = 0; i < inv.Items.Length; i++) inv.Items[i] = new Item { Name = "", ItemType = ItemType.Null, Nulled = true };
 		for (int i = 0; i < inv.Cloths.Length; i++) inv.Cloths[i] = new Item { Name = "", ItemType = ItemType.Null, Nulled = true };
-		for (int i = 0; i < inv.Cells.Length; i++) inv.Cells[i] = MakeCell("Cell" + i, i < 5 ? oSlots.transform : iInventory.transform, ItemType.Default);
+		for (int i = 0; i < inv.Cells.Length; i++) inv.Cells[i] = MakeCell("Cell" + i, i < 5 ? oSlots.transform : iInventory.transform, ItemType.Default, inv.SetCurItem, i);
 		ItemType[] clothSlots = { ItemType.Kaska, ItemType.Shirt, ItemType.Plant, ItemType.Shoe, ItemType.Glass, ItemType.Bronik, ItemType.BackPack, ItemType.Bag };
-		for (int i = 0; i < inv.ClothCells.Length; i++) inv.ClothCells[i] = MakeCell("ClothCell" + i, iInventory.transform, clothSlots[i]);
+		for (int i = 0; i < inv.ClothCells.Length; i++) inv.ClothCells[i] = MakeCell("ClothCell" + i, iInventory.transform, clothSlots[i], inv.SetCurCloth, i);
 		inv.curMenu = "Game"; inv.curInv = "Inventory"; inv.curCraft = "Craft";
 		inv.OShop = oShop; inv.OSlots = oSlots; inv.OMenu = oMenu; inv.OGame = oGame; inv.OInventory = oInventory;
 		inv.IInventory = iInventory; inv.ICraftItem = iCraft;
 		inv.BCraft = SceneKit.Obj("BCraft", iCraft.transform); inv.BCraftNaw = SceneKit.Obj("BCraftNaw", iCraft.transform);
-		inv.DMove = SceneKit.Obj("DMove", iInventory.transform); inv.DStopMove = SceneKit.Obj("DStopMove", iInventory.transform);
-		inv.DDelete = SceneKit.Obj("DDelete", iInventory.transform); inv.EatButton = SceneKit.Obj("EatButton", iInventory.transform);
+		inv.DMove = SceneKit.UiButton("DMove", iInventory.transform, inv.StartTransform).gameObject; inv.DStopMove = SceneKit.UiButton("DStopMove", iInventory.transform, inv.StopTransform).gameObject;
+		inv.DDelete = SceneKit.UiButton("DDelete", iInventory.transform, inv.DeleteCurItem).gameObject; inv.EatButton = SceneKit.UiButton("EatButton", iInventory.transform, inv.EatItem).gameObject;
 		inv.CBook = book; inv.ItemSpawnPos = spawnPos; inv.ClothSync = clothSync; inv.mobile = mobile; inv.health = health; inv.weapons = weapons;
 		inv.ObjectBase = Host.MakePrefab("ItemSpawner", s => { s.AddComponent<PhotonView>(); s.AddComponent<SpawnThe>().ObjectsBase = ItemPickups(inv.ItemBase); });
 		inv.StandartObject = inv.ItemBase[0].SpawnObject;
@@ -219,6 +223,14 @@ public static class PlayerPrefab
 		inv.PlayerCustoms = new[] { "Hair1", "Face1" };
 		inv.LastCloth = new int[0];
 		MakeMenuButtons(inv, oMenu.transform, oGame.transform);
+		// the shop ShopButton opens, selling into this inventory; the player list PlayersButton opens
+		Shop shop = MenuScene.MakeShop(oShop.transform, null, inv.ItemBase);
+		shop.InGame = true; shop.Inv = inv;
+		PlayerLister lister = SceneKit.Obj<PlayerLister>("PlayerList", ui);
+		lister.inv = inv; lister.All = SceneKit.Obj("Panel", lister.transform);
+		RectTransform listRows = SceneKit.Obj<RectTransform>("Rows", lister.All.transform);
+		GameObject playerRow = Host.MakePrefab("PlayerRow", r => r.AddComponent<RectTransform>());
+		lister.ReadyPlayerTable = new ReadyServerPlayer { All = playerRow, ChildRect = listRows, ChildHere = listRows, Name = SceneKit.UiText("Name", playerRow.transform) };
 
 		// craft book: two pages of recipes
 		book.inv = inv;
@@ -227,8 +239,12 @@ public static class PlayerPrefab
 			new CraftPage { CraftItems = new[] { Recipe(inv, "Wall", 4, "Wood", 10, "", 0) } },
 		};
 		book.curItem = book.Pages[0].CraftItems[0];
+		// The page tabs and recipe rows stay on the inventory screen: a row opens the recipe (ICraftItem).
+		for (int i = 0; i < book.Pages.Length; i++) SceneKit.UiButton("Page" + i, oInventory.transform, book.SetPage, i);
+		SceneKit.UiButton("ScrollUp", oInventory.transform, book.Minus);
+		SceneKit.UiButton("ScrollDown", oInventory.transform, book.Plus);
 		for (int i = 0; i < book.PageType.Length; i++) {
-			GameObject row = SceneKit.Obj("Recipe" + i, iCraft.transform);
+			GameObject row = SceneKit.UiButton("Recipe" + i, oInventory.transform, book.SetItem, i).gameObject;
 			book.PageType[i] = new PageType { All = row, Name = SceneKit.UiText("Name", row.transform), Icon = SceneKit.UiImage("Icon", row.transform) };
 		}
 		for (int i = 0; i < book.Cell.Length; i++) {
@@ -239,11 +255,15 @@ public static class PlayerPrefab
 		InputField howMuch = SceneKit.Obj<InputField>("HowMuch", iCraft.transform);
 		howMuch.text = "1";
 		howMuch.onValueChanged.AddListener(book.SetHowMuch);
+		SceneKit.UiButton("PlusHowMuch", iCraft.transform, book.PlusHowMuch);
+		SceneKit.UiButton("MinusHowMuch", iCraft.transform, book.MinusHowMuch);
 		book.SInfo = new SetCraftInfo { Icon = SceneKit.UiImage("SelIcon", iCraft.transform), Name = SceneKit.UiText("SelName", iCraft.transform), CraftButton = SceneKit.UiImage("CraftButton", iCraft.transform), HowMuch = howMuch };
+		book.SInfo.CraftButton.gameObject.AddComponent<Button>().onClick.AddListener(book.TryCraft);
 
 		// missions
 		GameObject missionPanel = SceneKit.Obj("Missions", oGame.transform);
 		missions.mobile = mobile; missions.All = missionPanel; missions.Player = root;
+		SceneKit.UiButton("MissionsButton", oGame.transform, missions.Set);
 		missions.MissionCells = new MissionCell[3];
 		for (int i = 0; i < 3; i++)
 			missions.MissionCells[i] = new MissionCell { Name = SceneKit.UiText("Mission" + i, missionPanel.transform), Coins = SceneKit.UiText("Coins" + i, missionPanel.transform), Ended = SceneKit.UiImage("Ended" + i, missionPanel.transform) };
@@ -367,9 +387,9 @@ public static class PlayerPrefab
 		return new ZoneType { Name = name, State = state, Icon = SceneKit.Sprite(name + "Icon"), Clip = SceneKit.Clip(name + "Alarm", 2f) };
 	}
 
-	static Cell MakeCell(string name, Transform parent, ItemType type)
+	static Cell MakeCell(string name, Transform parent, ItemType type, UnityAction<int> select, int id)
 	{
-		GameObject cell = SceneKit.Obj(name, parent);
+		GameObject cell = SceneKit.UiButton(name, parent, select, id).gameObject;
 		return new Cell { Image = SceneKit.UiImage("Image", cell.transform), HowMuch = SceneKit.UiText("HowMuch", cell.transform),
 			Health = SceneKit.UiImage("Health", cell.transform), Health2 = SceneKit.UiImage("Health2", cell.transform), Set = SceneKit.UiImage("Set", cell.transform),
 			Type = type, StandartSprite = SceneKit.Sprite(name + "Empty") };
@@ -397,10 +417,24 @@ public static class PlayerPrefab
 		return pickups;
 	}
 
+	/// <summary>The phone's on-screen controls Mobile takes: the move stick, run, and a button for each key the game reads through Mobile.</summary>
+	static GameObject MakeTouchControls(Mobile mobile, Transform game)
+	{
+		GameObject touch = SceneKit.Obj("TouchControls", game);
+		SceneKit.Obj<UIJoystick>("MoveStick", touch.transform).onMove.AddListener(mobile.SetMove);
+		SceneKit.UiButton("Run", touch.transform, mobile.Run);
+		SceneKit.UiButton("StopRun", touch.transform, mobile.StopRun);
+		foreach (string key in new[] { "Space", "C", "V", "E", "Y", "R", "Escape", "Mouse1" }) SceneKit.UiButton(key, touch.transform, mobile.SetKeyDown, key);
+		// held keys: fire (a press as well, for semi-automatic guns) and turning a building
+		Host.AddListener(SceneKit.UiButton("Mouse0", touch.transform, mobile.SetKeyDown, "Mouse0").onClick, mobile.SetKey, "Mouse0");
+		SceneKit.UiButton("T", touch.transform, mobile.SetKey, "T");
+		return touch;
+	}
+
 	/// <summary>The inventory's and menus' on-screen buttons, wired to the calls a Button makes.</summary>
 	static void MakeMenuButtons(Inventory inv, Transform menu, Transform game)
 	{
-		SceneKit.UiButton("InventoryButton", game, inv.GoInv);
+		SceneKit.UiButton("InventoryButton", inv.OSlots.transform, inv.GoInv);
 		SceneKit.UiButton("MenuButton", game, inv.GoMenu);
 		SceneKit.UiButton("ShopButton", menu, inv.GoShop);
 		SceneKit.UiButton("ResumeButton", menu, inv.GoGame);
@@ -408,7 +442,7 @@ public static class PlayerPrefab
 		SceneKit.UiButton("ExitButton", menu, inv.GoExit);
 		SceneKit.UiButton("LeaderboardButton", menu, inv.ShowLeaderboard);
 		SceneKit.UiButton("AchievementsButton", menu, inv.ShowAchivements);
-		for (int i = 0; i < 5; i++) { int id = i; SceneKit.UiButton("SelectSlot" + i, game, () => inv.SetCurItem(id)); }
+		for (int i = 0; i < 5; i++) SceneKit.UiButton("SelectSlot" + i, game, inv.SetCurItem, i);
 	}
 
 	static void MakeBullet(GameObject go, GameObject effect)

@@ -41,6 +41,7 @@ public static class WorldScene
 		sun.AddComponent<Light>().type = LightType.Directional;
 		GameObject fill = SceneKit.Obj("FillLight", null, new Vector3(0f, 50f, 0f));
 		fill.AddComponent<Light>();
+		SceneKit.Obj<SkyPlayer>("Sky");
 
 		// Towns (mission targets, loot points) and the places missions send the player to.
 		Transform town1 = Town("Town1", new Vector3(0f, 0f, 80f), 3);
@@ -94,6 +95,7 @@ public static class WorldScene
 		chat.ChatObject = SceneKit.Obj("Chat", hud.transform);
 		chat.chatBox = SceneKit.UiText("ChatBox", chat.ChatObject.transform);
 		SceneKit.Set(chat, "inputBox", SceneKit.Obj<InputField>("ChatInput", chat.ChatObject.transform));
+		SceneKit.UiButton("SendButton", chat.ChatObject.transform, chat.SendIT);
 		chat.ConnectedTR = Say(system, "Connected", " connected");
 		chat.DisconectTR = Say(system, "Disconnected", " disconnected");
 		chat.PlayerKilled = Say(system, "Killed", " killed ");
@@ -109,7 +111,7 @@ public static class WorldScene
 		png.AddcurId = true;
 		png.AddFolder = string.Empty;
 		system.AddComponent<ReloadLvl>();
-		system.AddComponent<Exit>();
+		SceneKit.UiButton("QuitButton", hud.transform, system.AddComponent<Exit>().DoEdit);
 
 		GameObject waterObject = SceneKit.Obj("Water", null, new Vector3(LakeCenter.x, WaterLevel, LakeCenter.z));
 		waterObject.AddComponent<Water>();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Exit : MonoBehaviour
 {
-	void DoEdit()
+	public void DoEdit()
 	{
 		Application.Quit();
 	}

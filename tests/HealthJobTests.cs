@@ -58,9 +58,11 @@ public class HealthJobTests : HostTest
 		Assert.True(health.Health < 100f);
 		inv.AddItem("AntiRad", 1);
 		Host.Step(2);
-		inv.GoInv();
-		inv.SetCurItem(0);
-		inv.EatItem();
+		Click(player, "OSlots/InventoryButton");
+		Host.Step();
+		Click(player, "OSlots/Cell0");
+		Host.Step();
+		Click(player, "OInventory/IInventory/EatButton");
 		Host.Step();
 		Assert.Equal(0f, health.Radiation);
 		Assert.Equal(0, inv.CountItem("AntiRad"));

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +37,12 @@ public abstract class HostTest
 	{
 		body.transform.position = at;
 		body.GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
+	/// <summary>Taps a button of the player's screen by its path under the player's canvas; it must be shown.</summary>
+	protected static void Click(GameObject player, string path)
+	{
+		Assert.True(Host.Click(player.transform.Find("Canvas/" + path).GetComponent<Button>()), path);
 	}
 
 	protected static string[] Errors() { return Host.Errors.Select(e => e.Message).ToArray(); }

@@ -32,6 +32,13 @@ public class MenuTests : HostTest
 
 	static GameObject Page(string name) { return GameObject.Find("Canvas").transform.Find(name).gameObject; }
 
+	/// <summary>Taps the buy key of the shop's row showing the name.</summary>
+	static void Buy(Shop shop, string name)
+	{
+		Transform row = shop.ChildHere.Cast<Transform>().First(r => r.Find("Name").GetComponent<Text>().text == name);
+		Assert.True(Host.Click(row.Find("BuyKey").GetComponent<Button>()));
+	}
+
 	static int Coins() { return Virtual.SaveSystem.GarantedSave.Coins.GetValue(); }
 
 	static GarantedSave ReadGaranted()
@@ -208,19 +215,33 @@ public class MenuTests : HostTest
 		Assert.Equal(shop.Items.Count(i => i.Category == Category.Melee), shop.ChildHere.childCount);
 		Assert.Equal(Color.yellow, shop.Categories.First(c => c.category == Category.Melee).Categoty.color);
 
-		Transform axeRow = shop.ChildHere.Cast<Transform>().First(r => r.Find("Name").GetComponent<Text>().text == "Axe");
-		axeRow.Find("BuyKey").GetComponent<ShopBuy>().TryBuy();
+		Buy(shop, "Axe");
 		Assert.Equal(900, Coins());
 		Assert.Equal("Axe", save.SI.Items[0].Name);
 		Assert.False(save.SI.Items[0].Nulled);
 		Host.Step();
 		Assert.Equal("900", shop.Coins.text);
 
-		shop.TryBuy(System.Array.FindIndex(shop.Items, i => i.Name == "Fuel"));
+		Assert.True(Host.Click(Find<Button>("Canvas/Shop/Categories/CategoryAll")));
+		Buy(shop, "Fuel");
 		Assert.Equal(100f, save.GarantedSave.Fuel.GetValue());
-		shop.TryBuy(System.Array.FindIndex(shop.Items, i => i.Keys[0].Key == MenuScene.ChangeViewKey));
+		Buy(shop, "Change look");
 		Assert.Equal(CurMenu.CustomPlayer, menu.curMenu);
 		Assert.Equal(800, ReadGaranted().Coins.GetValue());
+
+		// In the world the ShopButton's shop sells into the inventory.
+		Assert.True(Host.Click(Find<Button>("Canvas/MainPanel/SingleplayerButton")));
+		Host.Step();
+		Assert.True(Host.Click(Find<Button>("Canvas/SingleplayerPage/PlayButton")));
+		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
+		Host.Step(2);
+		Click(Virtual.MainPlayer, "OGame/MenuButton");
+		Host.Step();
+		Click(Virtual.MainPlayer, "OMenu/ShopButton");
+		Host.Step();
+		Buy(Virtual.MainPlayer.GetComponentInChildren<Shop>(), "Meat");
+		Assert.Equal(700, Coins());
+		Assert.Equal(1, Virtual.inv.CountItem("Meat"));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -277,7 +298,7 @@ public class MenuTests : HostTest
 		Assert.False(rows[0].transform.Find("PingGood").GetComponent<Image>().enabled);
 
 		MultiPlayer mp = Object.FindObjectOfType<MultiPlayer>();
-		rows[1].JoinServer();
+		Assert.True(Host.Click(rows[1].GetComponent<Button>()));
 		Host.Step();
 		Assert.Equal(MPMenu.Password, mp.Menu);
 		Host.EndEdit(Find<InputField>("Canvas/MultiplayerPage/PasswordPage/JoinPasswordField"), "abd");

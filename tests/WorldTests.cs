@@ -43,7 +43,7 @@ public class WorldTests : HostTest
 		Assert.All(missions.MissionNaw, m => Assert.DoesNotContain(m.Name, dealt.Select(d => d.Name)));
 		Assert.Equal(dealt.Length, missions.MissionEnded.Count);
 		bool shown = missions.All.activeSelf;
-		missions.Set();
+		Click(player, "OGame/MissionsButton");
 		Assert.NotEqual(shown, missions.All.activeSelf);
 		Assert.Empty(Errors());
 	}

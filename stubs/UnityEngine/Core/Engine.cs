@@ -468,7 +468,8 @@ namespace UnityEngine
             return true;
         }
 
-        // A listener on an object inside the clone calls the clone's object, as Unity's persistent calls do.
+        // A listener on an object inside the clone calls the clone's object, as Unity's persistent calls do; a call with
+        // its argument (Host.AddListener) is copied with its target re-pointed.
         static Delegate RemapDelegate(Delegate del, Dictionary<object, object> map)
         {
             Delegate result = null;
@@ -476,6 +477,7 @@ namespace UnityEngine
             {
                 object mapped;
                 Delegate call = part.Target is Object o && map.TryGetValue(o, out mapped) ? Delegate.CreateDelegate(part.GetType(), mapped, part.Method) : part;
+                if (part.Target is Events.PersistentCall && TryCopyValue(part.Target, typeof(object), map, false, 0, out mapped)) call = Delegate.CreateDelegate(part.GetType(), mapped, part.Method);
                 result = Delegate.Combine(result, call);
             }
             return result;

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator, RuntimeAnimatorController and AnimatorStateInfo: parameters, triggers,
-// layer weights and a small state machine the host may describe (states with tags and lengths, bool/trigger transitions).
+// layer weights and a small state machine the host may describe (states with tags and lengths, bool/trigger transitions),
+// and events the host attaches to triggers as a clip's animation events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,6 +38,10 @@ namespace UnityEngine
         // Current state name and time in seconds per layer (only when the controller describes states).
         internal Dictionary<int, string> currentState = new Dictionary<int, string>();
         internal Dictionary<int, float> stateTime = new Dictionary<int, float>();
+        // Events a scene attached to triggers (Host.AddAnimatorEvent), and those sent when their time comes.
+        internal class TriggerEvent { public string trigger; public string method; public float time; }
+        internal List<TriggerEvent> triggerEvents = new List<TriggerEvent>();
+        internal List<TriggerEvent> dueEvents = new List<TriggerEvent>();
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
@@ -53,7 +58,12 @@ namespace UnityEngine
             floats[name] = dampTime <= 0f ? value : Mathf.Lerp(current, value, Mathf.Clamp01(deltaTime / dampTime));
         }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetTrigger(string name) { triggers[name] = true; }
+        public void SetTrigger(string name)
+        {
+            triggers[name] = true;
+            foreach (TriggerEvent e in triggerEvents)
+                if (e.trigger == name) dueEvents.Add(new TriggerEvent { method = e.method, time = Time.time + e.time });
+        }
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
         public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f); }
@@ -77,9 +87,12 @@ namespace UnityEngine
             return info;
         }
 
-        // Advances the described state machine: time, transitions on parameters, non-looping states return to the default.
+        // Sends the attached events whose time has come, then advances the described state machine: time, transitions on
+        // parameters, non-looping states return to the default.
         void Update()
         {
+            foreach (TriggerEvent e in dueEvents.ToArray())
+                if (Time.time >= e.time) { dueEvents.Remove(e); SendMessage(e.method); }
             RuntimeAnimatorController c = runtimeAnimatorController;
             if (c == null || c.states.Count == 0) return;
             for (int layer = 0; layer < c.LayerCount; layer++)
@@ -121,6 +134,12 @@ namespace UnityEngine
         public static void AddAnimatorTransition(RuntimeAnimatorController controller, int layer, string from, string to, string parameter, bool value)
         {
             controller.transitions.Add(new RuntimeAnimatorController.Transition { layer = layer, from = from, to = to, parameter = parameter, value = value });
+        }
+        /// <summary>Attaches an event to a trigger, as a clip's animation event: the method is sent to the animator's object
+        /// the given seconds after the trigger is set.</summary>
+        public static void AddAnimatorEvent(Animator animator, string trigger, string method, float time)
+        {
+            animator.triggerEvents.Add(new Animator.TriggerEvent { trigger = trigger, method = method, time = time });
         }
         /// <summary>The name of the animator's current state on a layer (null when no states are described).</summary>
         public static string AnimatorState(Animator animator, int layer)
