@@ -173,7 +173,7 @@ public static class PlayerPrefab
 		health.WaterIMG = SceneKit.UiImage("WaterFill", hud.transform); health.RadiationIMG = SceneKit.UiImage("RadiationFill", hud.transform);
 		health.Main = go; health.RagdollPoint = root; health.Cloths = clothSync; health.Switch = switcher;
 		health.HitBack = SceneKit.UiImage("HitBack", ui); health.BloodBad = SceneKit.UiImage("BloodBad", hud.transform); health.BoneBad = SceneKit.UiImage("BoneBad", hud.transform);
-		health.BloodOut = SceneKit.Obj("BloodOut", root); health.CrouchKey = SceneKit.Obj("CrouchKey", oGame.transform);
+		health.BloodOut = SceneKit.Obj("BloodOut", root); health.BloodOut.SetActive(false); health.CrouchKey = SceneKit.Obj("CrouchKey", oGame.transform);
 		health.BloodImage = SceneKit.UiImage("BloodScreen", ui); health.Controller = controller; health.FallSpeed = 12; health.DamagePerSecondFly = 3;
 		health.Footsteper = steps; health.WaterTexture = water.WaterTexture; health.WaterChecker = water; health.FireObject = SceneKit.Obj("Fire", root);
 		health.Antidots = new[] {

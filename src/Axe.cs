@@ -112,7 +112,7 @@ public class Axe : MonoBehaviour
 		{
             // In third-person view the ray starts at the orbit camera, so reach grows with orbit
             // distance: Radius*(distance+1).
-            if (Physics.Raycast(ThirdCam.position, ThirdCam.forward, out hit, Radius * (Mouse.distance+1)))
+            if (Physics.Raycast(ThirdCam.position, ThirdCam.forward, out hit, Radius * (Mouse.distance+1), mask))
 		{
             col = hit.collider;
             

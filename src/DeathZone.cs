@@ -11,7 +11,7 @@ public class DeathZone : MonoBehaviour {
 			if (Virtual.inNetwork) 
 			{
 				// Buffered, so players joining later also receive the damage call.
-				col.GetComponent<NetworkView>().RPC("ApplyDamage", RPCMode.AllBuffered, 1000);
+				col.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.AllBuffered, 1000f, false);
 			}
 			else 
 			{

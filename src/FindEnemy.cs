@@ -57,9 +57,7 @@ public Soldier_Main AIMain;
                         Vector3 v = myTransform.position;
                         foreach (GameObject go in NPCs)
                         {
-                            // sqrMagnitude is compared with EngageDistance as it is, so 50 reaches
-                            // about 7.07 units.
-                            if ((go.transform.position - v).sqrMagnitude < EngageDistance)
+                            if ((go.transform.position - v).magnitude < EngageDistance)
                             {
                                 // Default SendMessage logs an error on any tagged object that has
                                 // no SetEnemy.

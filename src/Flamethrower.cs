@@ -140,6 +140,7 @@ public class Flamethrower : MonoBehaviour
 	public float ReloadSpeed = 0.75f;
 	void End()
 	{
+		if (!NawNoUpdate)
 		NoUpdate();
 	}
 

@@ -27,7 +27,7 @@ public class Inventory : MonoBehaviour
     public GameObject OShop, OSlots, OMenu, OGame, OInventory, IInventory, ICraftItem, BCraft, BCraftNaw;
     public GameObject DMove, DStopMove, DDelete;
     public CraftBook CBook;
-    SelectState SetState;
+    SelectState SetState = SelectState.Set;
     SelectWhere SetWhere;
     PhotonView View;
     public Transform ItemSpawnPos;

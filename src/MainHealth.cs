@@ -82,7 +82,7 @@ public class MainHealth : MonoBehaviour
 	void AutoSync ()
 	{
 		if (LastBlood != BloodState || InFire != LastInFire) {
-			if (!InNetwork) {
+			if (InNetwork) {
 				View.RPC ("SyncSick", PhotonTargets.Others, BloodState, InFire);
 			} else {
 				SyncSick (BloodState, InFire);

@@ -129,6 +129,10 @@ public class MobileAd : MonoBehaviour
 				AdBuddizBinding.ShowAd();
 			}
 		}
+		else
+		{
+			HideBanner();
+		}
 	}
 
 	/// <summary>
@@ -136,7 +140,7 @@ public class MobileAd : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		if (!Virtual.SaveSystem.GarantedSave.AdDisabled)
+		if (!Virtual.SaveSystem.GarantedSave.AdDisabled || AddType == AdType.Banner)
 		{
 			if (AddType == AdType.Banner)
 			{

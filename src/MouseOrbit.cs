@@ -40,6 +40,7 @@ public class MouseOrbit : MonoBehaviour
 	private void Start()
 	{
 		localTarget = target.localPosition;
+		LastDistance = distance;
 		sens = PlayerPrefs.GetFloat("Sensitivity");
 		InNetwork = Virtual.InNetwork();
 		View = GetComponent<PhotonView>();

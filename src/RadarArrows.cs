@@ -114,7 +114,7 @@ public class RadarArrows : MonoBehaviour
 		{
 			if(NeedDistance && dist.Length > 0)
 			{
-                for (int i = 0; i < objects.Length; i++)
+                for (int i = 0; i < objects.Length && i < dist.Length; i++)
                 {
                     cdist = dist[i];
                     ob = objects[i];

@@ -53,7 +53,7 @@ public class SaveSystem : MonoBehaviour
 			float AE = int.MaxValue - PlayerPrefs.GetFloat("Fuel", 2.1474835e+09f);
 			GarantedSave.Fuel = new SafeFloat(AE);
 			PlayerPrefs.DeleteKey("Fuel");
-			Save();
+			SaveGaranted();
 		}
 		if(SI.MissionEnded == null){
 			SI.MissionEnded = new Mission[0];
@@ -68,7 +68,7 @@ public class SaveSystem : MonoBehaviour
 			int EWWE = PlayerPrefs.GetInt("Coins", 915) ^ 123;
 			GarantedSave.Coins = new SafeInt(EWWE);
 			PlayerPrefs.DeleteKey("Coins");
-			Save();
+			SaveGaranted();
 		}
 		rect = new Rect(0, 0, 0, 0);
 		GC = FindObjectOfType<GoogleControler>();

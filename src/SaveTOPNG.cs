@@ -36,10 +36,8 @@ public class SaveTOPNG : MonoBehaviour {
 	
 		    void DoScreenShoot()
 		    {
-		        // The texture and read rectangle are twice the screen size, so the read region
-		        // extends past the screen's own pixel bounds.
-		        Texture2D img = new Texture2D(Screen.width*2, Screen.height*2);
-		        img.ReadPixels(new Rect(0, 0, Screen.width*2, Screen.height*2), 0, 0);
+		        Texture2D img = new Texture2D(Screen.width, Screen.height);
+		        img.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		        img.Apply();
 		
 		        byte[] bytes = img.EncodeToPNG();
@@ -60,13 +58,8 @@ public class SaveTOPNG : MonoBehaviour {
 		        else{
 		        	Name1 = Name;
 		        }
-		        // The curId branch overwrites the name chosen by RandomID, so a random suffix
-		        // never reaches the file name.
 		        if(AddcurId){
-		        	Name1 = Name+" ("+curId+")";
-		        }
-		        else{
-		        	Name1 = Name;
+		        	Name1 = Name1+" ("+curId+")";
 		        }
 		        if(AddFolder != string.Empty){
 		       		File.WriteAllBytes(Application.dataPath + "/Rendered/"+AddFolder+"/"+Name1+".png", bytes);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Select is 0 and only the starting state; Set and Transform are set by the inventory buttons.
+/// The inventory starts in Set; its buttons switch between Set and Transform.
 /// </summary>
 public enum SelectState
 {

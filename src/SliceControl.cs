@@ -32,7 +32,6 @@ public class SliceControl : MonoBehaviour
 
 	void Start () 
     {
-        MaxDistance *= MaxDistance;
         // Removes every child from the parent, including this object.
         transform.parent.DetachChildren();
         tr = transform;

@@ -525,6 +525,7 @@ public class Soldier_Main : MonoBehaviour {
             View.RPC("SyncFire", PhotonTargets.Others, FireNaw);
         }
         Dead = true;
+        Virtual.inv.MissionControl.MissionEndByEnemy("Soldier");
         if (!InNetwork)
         {
             SetRagdoll(RagdollState.Ragdolled);

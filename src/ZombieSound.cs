@@ -48,6 +48,7 @@ public class ZombieSound : MonoBehaviour {
 			else{
 				NawVolume = 0f;
 			}
+			PlayHere.volume = NawVolume;
 		}
 }
 

@@ -74,6 +74,11 @@ public class CombatJobTests : HostTest
 		// Once it has lain long enough, it breaks into two wood pickups.
 		Assert.True(Host.RunUntil(() => falling == null, 15f));
 		Assert.Equal(2, Object.FindObjectsOfType<ItemInfer>().Count(i => i.name == "Wood(Clone)"));
+		// In third person the ray from the orbit camera passes the player's own body and fells the next tree.
+		Host.PressKey(KeyCode.V);
+		Place(player, new Vector3(-20f, 0.1f, 28.8f), 0f);
+		Swing();
+		Assert.True(Host.RunUntil(() => terrain.terrainData.treeInstanceCount == 2, 3f));
 		NoErrors();
 	}
 
@@ -267,7 +272,7 @@ public class CombatJobTests : HostTest
 		Host.HoldMouseButton(0);
 		Host.Run(3f);
 		Host.ReleaseMouseButton(0);
-		Assert.InRange(flamer.AmmoIn, 92, 98);
+		Assert.InRange(flamer.AmmoIn, 96, 98);
 		Assert.True(zombie.Health < 50f);
 		Assert.True(Host.RunUntil(() => zombie.FireObject.activeSelf, 3f));
 		Assert.True(Played("FlameFire") >= 2);

@@ -95,6 +95,7 @@ public class HealthJobTests : HostTest
 		GameObject player = StartWorld(null, 2.5f);
 		Inventory inv = player.GetComponent<Inventory>();
 		MainHealth health = player.GetComponent<MainHealth>();
+		Assert.False(health.BloodOut.activeSelf);
 		health.Food = 0; health.Water = 0; health.Health = 50;
 		Host.Run(10f);
 		Assert.Equal(48f, health.Health, 1);
@@ -104,7 +105,7 @@ public class HealthJobTests : HostTest
 		health.Food = 100; health.Water = 100; health.BloodState = true;
 		Host.Run(10f);
 		Assert.Equal(46f, health.Health, 1);
-		Assert.True(health.BloodBad.enabled);
+		Assert.True(health.BloodBad.enabled && health.BloodOut.activeSelf);
 		Eat(inv, "Bandage");
 		Assert.False(health.BloodState || health.BloodBad.enabled);
 		health.Health = 20.5f;
@@ -142,7 +143,7 @@ public class HealthJobTests : HostTest
 	}
 
 	// J24 online: a starved player's death posts " died" to the room's chat, the ragdoll comes over Photon
-	// wearing the clothes, and NetworkManager spawns the new player.
+	// wearing the clothes, and NetworkManager spawns the new player; the DeathZone kills it through its PhotonView.
 	[Fact]
 	public void OnlineDeathPostsToChatAndNetworkManagerRespawns()
 	{
@@ -166,6 +167,11 @@ public class HealthJobTests : HostTest
 		Assert.Equal(cloth, ragdoll.GetComponent<ClothSync>().LastCloth);
 		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null && Virtual.MainPlayer != player, 11f));
 		Assert.True(ragdoll == null);
+		MainHealth next = Virtual.MainPlayer.GetComponent<MainHealth>();
+		Teleport(Virtual.MainPlayer, new Vector3(0f, -58f, 0f));
+		Assert.True(Host.RunUntil(() => next.Death, 2f));
+		Host.Step();
+		Assert.StartsWith(" killed  " + nm.advancedSettings.username, Object.FindObjectOfType<ChatSystem>().chatBox.text);
 		Assert.Empty(Errors());
 	}
 

@@ -419,7 +419,22 @@ public class MenuTests : HostTest
 		int shown = Host.AdsShown.Count;
 		Host.Run(61f);
 		Assert.Equal(shown, Host.AdsShown.Count);
+		Assert.False(MobileAd.registerdBanners["Menu_MenuBanner"].IsOnScreen);
 
 		Assert.Empty(Host.Errors);
+	}
+
+	// J11 rules: a banner on screen when ads are bought off goes with the menu.
+	[Fact]
+	public void BannerBoughtOffGoesWithTheMenu()
+	{
+		Load();
+		Host.Run(1f);
+		GoogleMobileAdBanner banner = MobileAd.registerdBanners["Menu_MenuBanner"];
+		Assert.True(banner.IsOnScreen);
+		save.GarantedSave.AdDisabled = true;
+		menu.StartGame();
+		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
+		Assert.False(banner.IsOnScreen);
 	}
 }

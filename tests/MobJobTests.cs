@@ -11,9 +11,6 @@ public class MobJobTests : HostTest
 
 	static int Near(string name, Vector3 at) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name && Vector3.Distance(t.position, at) < 3f); }
 
-	// RadarArrows (J32) reads ItemPoser's distances by the item list's index while a new item (the zombie's meat) is not counted yet.
-	static new string[] Errors() { return Host.Errors.Where(e => !e.StackTrace.Contains("RadarArrows.OnGUI")).Select(e => e.Message).ToArray(); }
-
 	/// <summary>The player stands 4.5 m in front of the vehicle, the first-person view tilted onto it.</summary>
 	static void LookAtVehicle(GameObject player, GameObject vehicle)
 	{
@@ -27,13 +24,16 @@ public class MobJobTests : HostTest
 	{
 		GameObject player = StartWorld();
 		MainHealth health = player.GetComponent<MainHealth>();
-		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(8f, 0f, 0f));
+		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(15f, 0f, 0f));
 		AIMain ai = zombie.GetComponent<AIMain>();
+		Host.Run(1.5f);
+		Assert.Equal(AIState.Patrol, ai.AiState);
+		Teleport(player, zombie.transform.position + new Vector3(-8f, 0.1f, 0f));
 		Assert.True(Host.RunUntil(() => ai.AiState == AIState.GoTo, 2f));
 		Assert.Same(player.transform, ai.curEnemy);
 		Assert.True(Host.RunUntil(() => health.Health < 100f, 5f));
 		Assert.Equal(80f, health.Health);
-		Assert.True(Vector3.Distance(zombie.transform.position, player.transform.position) < 4f);
+		Assert.True(Vector3.Distance(zombie.transform.position, player.transform.position) < 2f);
 		Assert.Contains(Host.Sounds, s => s.Clip.name == "ZombieAttack");
 		DamageRegion body = zombie.GetComponentsInChildren<DamageRegion>().Single(r => !r.head);
 		body.ApplyDamage(30f);
@@ -55,7 +55,7 @@ public class MobJobTests : HostTest
 	}
 
 	// J27 rules: a head shot kills whatever the damage and throws the head; fire burns 10 per 2 s tick;
-	// a dead zombie dies once; without a player in reach it patrols its waypoints; beyond MaxGo it gives up the chase.
+	// a dead zombie dies once; without a player in reach it patrols its waypoints; beyond MaxGo (30 m) it gives up the chase.
 	[Fact]
 	public void ZombieHeadShotFireDeathOncePatrolAndGivingUp()
 	{
@@ -95,7 +95,7 @@ public class MobJobTests : HostTest
 		GameObject chaser = Spawn("Zombie", new Vector3(-450f, 0f, -450f));
 		AIMain chase = chaser.GetComponent<AIMain>();
 		Host.Step(2);
-		Teleport(player, new Vector3(450f, 0.1f, 450f));
+		Teleport(player, new Vector3(-390f, 0.1f, -450f));
 		chase.curEnemy = player.transform;
 		chase.AiState = AIState.GoTo;
 		Assert.True(Host.RunUntil(() => chase.AiState == AIState.Patrol, 1.5f));
@@ -109,7 +109,7 @@ public class MobJobTests : HostTest
 		Teleport(player, new Vector3(0f, 0.1f, 40f));
 		Host.Step();
 		Soldier_Main spotter = Spawn("Soldier", new Vector3(0f, 0f, 3f)).GetComponent<Soldier_Main>();
-		Soldier_Main ally = Spawn("Soldier", new Vector3(3f, 0f, -2f)).GetComponent<Soldier_Main>();
+		Soldier_Main ally = Spawn("Soldier", new Vector3(20f, 0f, -2f)).GetComponent<Soldier_Main>();
 		Soldier_Main far = Spawn("Soldier", new Vector3(-60f, 0f, -60f)).GetComponent<Soldier_Main>();
 		Host.Step(3);
 		Assert.Equal(Soldier_AI.Attack, spotter.AI_Target);

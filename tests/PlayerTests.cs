@@ -44,13 +44,14 @@ public class PlayerTests : HostTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// J12 rules: another "BCP" key resets the currency; old PlayerPrefs coins/fuel move once; DeleteSave is not undone on quit.
+	// J12 rules: another "BCP" key resets the currency; old PlayerPrefs coins/fuel move once and leave the save; DeleteSave is not undone on quit.
 	[Fact]
 	public void SaveRulesKeyOldPrefsDeleteAndQuit()
 	{
 		LoadMenu();
 		Virtual.SaveSystem.GarantedSave.Coins = new SafeInt(5);
 		Virtual.SaveSystem.Save();
+		string shirt = Virtual.SaveSystem.SI.Cloths[1].Name;
 		Object.DestroyImmediate(Virtual.SaveSystem.gameObject);
 		PlayerPrefs.SetString("BCP", NoSecurity.GenerateKey());
 		PlayerPrefs.SetInt("Coins", 300 ^ 123);
@@ -60,6 +61,7 @@ public class PlayerTests : HostTest
 		Assert.Equal(300, save.GarantedSave.Coins.GetValue());
 		Assert.InRange(save.GarantedSave.Fuel.GetValue(), 0f, 200f);
 		Assert.False(PlayerPrefs.HasKey("Coins") || PlayerPrefs.HasKey("Fuel"));
+		Assert.Equal(shirt, save.SI.Cloths[1].Name);
 		save.DeleteSave();
 		Assert.False(File.Exists(SaveFile("Save.ks")));
 		Host.Quit();
@@ -152,7 +154,8 @@ public class PlayerTests : HostTest
 		Assert.True(mobile.Buttons[0].Show.activeSelf);
 	}
 
-	// J14: V toggles the view, crouch lowers the first-person view, caves switch rendering, Locker forces a view, the flashlight follows.
+	// J14: V toggles the view, crouch lowers the first-person view, the orbit camera starts at its distance, caves switch rendering,
+	// Locker forces a view, the flashlight follows.
 	[Fact]
 	public void SwitcherTogglesViewsAndFlashlightFollows()
 	{
@@ -170,6 +173,9 @@ public class PlayerTests : HostTest
 		Assert.Equal(SeePack.Third, sw.See);
 		Assert.Same(sw.ThirdCameraC, sw.CurCam);
 		Assert.True(sw.ThirdCameraG.activeSelf && !sw.FirstCamera.enabled && !light.First.enabled && light.Third.enabled);
+		MouseOrbit orbit = sw.ThirdCameraG.GetComponent<MouseOrbit>();
+		Host.Run(1f);
+		Assert.Equal(5f, Vector3.Distance(orbit.transform.position, orbit.target.position), 1);
 		Virtual.Cave.Entered = true;
 		Host.Step();
 		Assert.Equal(RenderingPath.VertexLit, sw.FirstCamera.renderingPath);
@@ -235,7 +241,7 @@ public class PlayerTests : HostTest
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 5f));
 	}
 
-	// J15 rules: a cloth slot refuses another item type; a worn-out item empties its cell; Minus spans stacks.
+	// J15 rules: a first selection shows Move, Delete and Eat; a cloth slot refuses another item type; a worn-out item empties its cell; Minus spans stacks.
 	[Fact]
 	public void InventoryRefusesWrongClothSlotsAndClearsWornOutItems()
 	{
@@ -246,7 +252,11 @@ public class PlayerTests : HostTest
 		Host.Step(2);
 		Assert.Equal(new[] { 10, 5 }, new[] { inv.Items[0].howMuch, inv.Items[1].howMuch });
 		inv.GoInv();
+		inv.SetCurItem(5);
+		Host.Step();
 		inv.SetCurItem(0);
+		Host.Step();
+		Assert.True(inv.DMove.activeSelf && inv.DDelete.activeSelf && inv.EatButton.activeSelf);
 		inv.StartTransform();
 		inv.SetCurCloth(0);
 		Assert.True(inv.Cloths[0].Nulled);

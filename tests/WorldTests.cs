@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using WalkAI;
 using Xunit;
@@ -70,6 +71,7 @@ public class WorldTests : HostTest
 		// The player leaves: its mobs are removed.
 		Teleport(player, new Vector3(-400f, 0.1f, -400f));
 		Assert.True(Host.RunUntil(() => mob == null, 10f));
+		Assert.True(Host.RunUntil(() => sound.volume == 0f, 3f));
 		Assert.Empty(Errors());
 	}
 
@@ -85,11 +87,14 @@ public class WorldTests : HostTest
 		Terrain slice = GameObject.Find("TerrainSlice").GetComponent<Terrain>();
 		Assert.False(slice.enabled);
 
-		// Next to the far city and the slice: City2 loads, City1 unloads, the slice shows, the bushes go.
+		// Next to the far city, 70 m from the slice: City2 loads, City1 unloads, the bushes go, the slice stays off;
+		// within its 15 m it shows.
 		Teleport(player, new Vector3(300f, 0.1f, 300f));
 		Assert.True(Host.RunUntil(() => city2.GetComponentsInChildren<BoxCollider>().Length == 1 && city1.GetComponentsInChildren<BoxCollider>().Length == 0, 6f));
-		Assert.True(Host.RunUntil(() => slice.enabled, 3f));
 		Assert.True(Host.RunUntil(() => GameObject.Find("Bush(Clone)") == null, 3f));
+		Assert.False(slice.enabled);
+		Teleport(player, new Vector3(255f, 0.1f, 255f));
+		Assert.True(Host.RunUntil(() => slice.enabled, 3f));
 
 		// MeshCreator: slice (x 2, y 3) UV (1, 0) turns a quarter and lands in its 1/16 cell.
 		Vector2 uv = GameObject.Find("Terrain_Full_Slice_3_2 Model").GetComponentInChildren<MeshFilter>().sharedMesh.uv[1];
@@ -144,6 +149,11 @@ public class WorldTests : HostTest
 		Assert.True(Host.RunUntil(() => cave.Entered, 4f));
 		Assert.False(cave.Light1.activeSelf || cave.Light2.activeSelf);
 		Assert.False(health.InWater);
+		// A new item listed before it is counted: the radar's refresh then reads only the distances both hold.
+		Object.Instantiate(Host.FindPrefab("Meat"), p + new Vector3(3f, 0f, 3f), Quaternion.identity);
+		Assert.True(Host.RunUntil(() => poser.Items.Count > poser.ItemsDist.Length, 4f));
+		Object.FindObjectOfType<RadarArrows>().SendMessage("AutoUpdate");
+		Host.Step();
 		Assert.Empty(Errors());
 
 		// Debug key 0 loads the menu; Exit quits.
@@ -162,15 +172,28 @@ public class WorldTests : HostTest
 		Host.Step(2);
 		string file = Path.Combine(Application.dataPath, "Rendered", "Shot (1).png");
 		Assert.True(File.Exists(file));
-		byte[] head = File.ReadAllBytes(file).Take(8).ToArray();
-		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, head);
-		Assert.Equal(2, Object.FindObjectOfType<SaveTOPNG>().curId);
+		byte[] png = File.ReadAllBytes(file);
+		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png.Take(8));
+		Assert.Equal(Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+		SaveTOPNG shot = Object.FindObjectOfType<SaveTOPNG>();
+		Assert.Equal(2, shot.curId);
+		// A random id names the next shots, with the count and without it.
+		shot.RandomID = true;
+		Host.PressKey(KeyCode.Tab);
+		Host.Step(2);
+		shot.AddcurId = false;
+		Host.PressKey(KeyCode.Tab);
+		Host.Step(2);
+		string[] names = Directory.GetFiles(Path.GetDirectoryName(file)).Select(Path.GetFileName).ToArray();
+		Assert.Contains(names, n => Regex.IsMatch(n, @"^Shot\d+ \(2\)\.png$"));
+		Assert.Contains(names, n => Regex.IsMatch(n, @"^Shot\d+\.png$"));
+		Assert.Empty(Errors());
 	}
 
 	[Fact]
 	public void TerrainLookupAndMissionKeysFollowTheirRules()
 	{
-		StartWorld(null, 2.5f);
+		StartWorld(() => Virtual.SaveSystem.SI.MissionNaw = new[] { new Mission("KILL ZOMBIES", null), new Mission("KILL SOLDIERS", null), new Mission("FIND AXE", null) }, 2.5f);
 		Helper helper = GameObject.FindWithTag("System").GetComponent<Helper>();
 		Assert.Equal("Water", helper.GetName(WorldScene.LakeCenter, "Terrain"));
 		Assert.Equal("Rock", helper.GetName(WorldScene.CaveCenter, "Terrain"));
@@ -187,6 +210,16 @@ public class WorldTests : HostTest
 		Assert.Equal("OTHER", bank.GetKey());
 		Assert.Contains("KeyEmpty", Errors());
 		Assert.Throws<System.IndexOutOfRangeException>(() => new MissionBank("Empty", 0) { Keys = new ItemKey[0] }.GetKey());
+
+		// Kill missions: each zombie's and soldier's death counts by the key its mission carries until the mission ends.
+		foreach (string key in new[] { "Zombie", "Zombie", "Zombie", "Zombie", "Soldier", "Soldier", "Soldier" })
+		{
+			GameObject mob = Object.Instantiate(Host.FindPrefab(key), new Vector3(-300f, 0f, 300f), Quaternion.identity);
+			Host.Step();
+			if (key == "Zombie") mob.GetComponentInChildren<DamageRegion>().ApplyDamage(1000f); else mob.GetComponentInChildren<ToAI>().ApplyDamage(1000f);
+			Host.Step();
+		}
+		Assert.Equal(new[] { true, true, false }, Virtual.inv.MissionControl.MissionNaw.Select(m => m.Ended));
 	}
 
 	[Fact]

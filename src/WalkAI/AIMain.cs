@@ -112,14 +112,10 @@ namespace WalkAI
             View = GetComponent<PhotonView>();
             AttackSound = GetComponent<AudioSource>();
             AddHealth();
-            // Tuning values are scaled only here and only once: Health 5 becomes 50, MaxGo 30
-            // becomes 900, Agr 10 becomes 100, StopDistance 2 becomes 4.
+            // Health is scaled only here and only once: 5 becomes 50.
             if ((View.isMine && InNetwork) || (!InNetwork))
             {
                 Health *= 10;
-                MaxGo *= MaxGo;
-                Agr *= Agr;
-                StopDistance *= StopDistance;
                 myTransform = transform;
                 agent = GetComponent<NavMeshAgent>();
                 // Bodies start in state 0. Update passes 1 on death.
@@ -417,6 +413,7 @@ namespace WalkAI
                 Virtual.GController.IncrementAchivement("ACHIEVEMENT_ID_4", 1);
                 Virtual.GController.IncrementAchivement("ACHIEVEMENT_ID_5", 1);
                 Virtual.GController.IncrementAchivement("ACHIEVEMENT_ID_6", 1);
+                Virtual.inv.MissionControl.MissionEndByEnemy("Zombie");
                 agent.Stop();
                 agent.enabled = false;
                 if (!InNetwork)
