@@ -20,17 +20,26 @@ public abstract class HostTest
 		Host.Reset();
 	}
 
-	/// <summary>Starts a single-player game as the player does: the menu, then MainMenu.StartGame; waits for the player.</summary>
+	/// <summary>Starts a single-player game as the player does: the menu, then its Play button; waits for the player.</summary>
 	protected static GameObject StartWorld(System.Action beforeStart = null, float menuSeconds = 0.5f)
 	{
 		GameScenes.Register();
 		Host.LoadScene("Menu");
 		Host.Run(menuSeconds);
 		if (beforeStart != null) beforeStart();
-		Object.FindObjectOfType<MainMenu>().StartGame();
+		Play();
 		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
 		Host.Step(2);
 		return Virtual.MainPlayer;
+	}
+
+	/// <summary>Taps the menu's Singleplayer (on a first run, the customisation's Save, which leads there), then Play.</summary>
+	protected static void Play()
+	{
+		Transform canvas = GameObject.Find("Canvas").transform;
+		Assert.True(Host.Click(canvas.Find("CustomPlayerPage/SaveCustom").GetComponent<Button>()) || Host.Click(canvas.Find("MainPanel/SingleplayerButton").GetComponent<Button>()));
+		Host.Step(1);
+		Assert.True(Host.Click(canvas.Find("SingleplayerPage/PlayButton").GetComponent<Button>()));
 	}
 
 	protected static void Teleport(GameObject body, Vector3 at)

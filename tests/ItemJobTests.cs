@@ -216,7 +216,7 @@ public class ItemJobTests : HostTest
 		inv.GoExit();
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 10f));
 		Host.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().StartGame();
+		Play();
 		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null && Walls().Length > 0, 10f));
 		Assert.True((Walls().Single().transform.position - saved.position.Get).magnitude < 0.01f);
 		Assert.Empty(Errors());

@@ -466,7 +466,7 @@ public class MenuTests : HostTest
 		GoogleMobileAdBanner banner = MobileAd.registerdBanners["Menu_MenuBanner"];
 		Assert.True(banner.IsOnScreen);
 		save.GarantedSave.AdDisabled = true;
-		menu.StartGame();
+		Play();
 		Assert.True(Host.RunUntil(() => Virtual.MainPlayer != null, 10f));
 		Assert.False(banner.IsOnScreen);
 	}
