@@ -213,7 +213,9 @@ public class ItemJobTests : HostTest
 		PlayerBuild saved = Virtual.SaveSystem.SI.Build.Builds.Single();
 		Assert.Equal("WoodWall", saved.NameInBase);
 		Assert.True((saved.position.Get - placed.transform.position).magnitude < 0.01f);
-		inv.GoExit();
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		Click(player, "OMenu/ExitButton");
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 10f));
 		Host.Run(0.5f);
 		Play();

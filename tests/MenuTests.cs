@@ -420,7 +420,7 @@ public class MenuTests : HostTest
 		Assert.Equal(600L, Host.GooglePlayScores.Last().Value, 1L);
 		Assert.Contains("ACHIEVEMENT_ID_PLACEHOLDER_1", Host.GooglePlayUnlockedAchievements);
 		Assert.DoesNotContain("ACHIEVEMENT_ID_PLACEHOLDER_2", Host.GooglePlayUnlockedAchievements);
-		gc.ShowAllLeaderboard();
+		Host.Click(Find<Button>("Canvas/MainPanel/AllLeaderboardsButton"));
 		Assert.Equal("LeaderBoards", Host.GooglePlayShownUIs.Last());
 		Assert.Empty(Host.Errors);
 	}

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using WalkAI;
 using Xunit;
 
@@ -11,7 +12,7 @@ public class WorldTests : HostTest
 	[Fact]
 	public void J26_MissionsAreDealtEndedPaidOnceAndDealtAgain()
 	{
-		GameObject player = StartWorld(null, 2.5f);
+		GameObject player = StartWorld(() => Virtual.SaveSystem.SI.MissionNaw = new[] { new Mission("FIND AXE", null), new Mission("KILL ZOMBIES", null), new Mission("GO TO TOWN", null) }, 2.5f);
 		MissionControl missions = player.GetComponentInChildren<MissionControl>();
 		MissionBank[] bank = Object.FindObjectOfType<MissionBanker>().Bank;
 		Assert.Equal(3, missions.MissionNaw.Select(m => m.Name).Distinct().Count());
@@ -29,8 +30,7 @@ public class WorldTests : HostTest
 		{
 			if (m.Ended) continue;
 			if (m.MyBank.MissionType == MissionType.GetItem) missions.MissionEndByKey(m.MyBank.Key);
-			else if (m.MyBank.MissionType == MissionType.KillEnemy)
-				for (int k = 0; k <= m.MyBank.KillMob; k++) missions.MissionEndByEnemy(m.MyBank.Key);
+			else if (m.MyBank.MissionType == MissionType.KillEnemy) Kill(m.MyBank.Key, m.MyBank.KillMob + 1);
 			else
 			{
 				Teleport(player, m.MyBank.GoHere.position + Vector3.up * 0.1f);
@@ -156,12 +156,11 @@ public class WorldTests : HostTest
 		Host.Step();
 		Assert.Empty(Errors());
 
-		// Debug key 0 loads the menu; Exit quits.
+		// The Quit button (Exit) quits; debug key 0 loads the menu.
+		Assert.True(Host.Click(GameObject.Find("WorldHUD").transform.Find("QuitButton").GetComponent<Button>()));
+		Assert.True(Application.isQuitting);
 		Host.PressKey(KeyCode.Alpha0);
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 1f));
-		GameObject exit = new GameObject("ExitButton");
-		exit.AddComponent<Exit>().SendMessage("DoEdit");
-		Assert.True(Application.isQuitting);
 	}
 
 	[Fact]
@@ -211,15 +210,21 @@ public class WorldTests : HostTest
 		Assert.Contains("KeyEmpty", Errors());
 		Assert.Throws<System.IndexOutOfRangeException>(() => new MissionBank("Empty", 0) { Keys = new ItemKey[0] }.GetKey());
 
-		// Kill missions: each zombie's and soldier's death counts by the key its mission carries until the mission ends.
-		foreach (string key in new[] { "Zombie", "Zombie", "Zombie", "Zombie", "Soldier", "Soldier", "Soldier" })
+		// Kill missions: a soldier's death counts for the soldiers' mission only, until it ends.
+		Kill("Soldier", 3);
+		Assert.Equal(new[] { false, true, false }, Virtual.inv.MissionControl.MissionNaw.Select(m => m.Ended));
+	}
+
+	/// <summary>Kills that many of the mob far from the player, as shots do: a zombie through its DamageRegion, a soldier through ToAI.</summary>
+	static void Kill(string mob, int count)
+	{
+		for (int i = 0; i < count; i++)
 		{
-			GameObject mob = Object.Instantiate(Host.FindPrefab(key), new Vector3(-300f, 0f, 300f), Quaternion.identity);
+			GameObject body = Object.Instantiate(Host.FindPrefab(mob), new Vector3(-300f, 0f, 300f), Quaternion.identity);
 			Host.Step();
-			if (key == "Zombie") mob.GetComponentInChildren<DamageRegion>().ApplyDamage(1000f); else mob.GetComponentInChildren<ToAI>().ApplyDamage(1000f);
+			if (mob == "Zombie") body.GetComponentInChildren<DamageRegion>().ApplyDamage(1000f); else body.GetComponentInChildren<ToAI>().ApplyDamage(1000f);
 			Host.Step();
 		}
-		Assert.Equal(new[] { true, true, false }, Virtual.inv.MissionControl.MissionNaw.Select(m => m.Ended));
 	}
 
 	[Fact]
