@@ -5,14 +5,12 @@ using UnityEngine;
 public class AMN_InitializeResult
 {
     readonly bool success;
-    public AMN_InitializeResult(bool success) { this.success = success; }
     public bool isSuccess { get { return success; } }
 }
 
 public class AMN_PurchaseResponse
 {
     readonly string sku;
-    public AMN_PurchaseResponse(string sku) { this.sku = sku; }
     public string Sku { get { return sku; } }
 }
 
