@@ -55,7 +55,6 @@ namespace UnityEngine
             bool nowActive = activeInHierarchy;
             if (wasActive != nowActive) Engine.HierarchyActiveChanged(this, nowActive);
         }
-        [Obsolete] public bool active { get { return activeSelf; } set { SetActive(value); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType) { return AddComponentInternal(componentType, true); }

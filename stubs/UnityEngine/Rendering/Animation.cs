@@ -36,7 +36,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode;
 
-        public AnimationState this[string name] { get { return Get(name); } }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         AnimationState Get(string name)

@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public enum RPCMode { Server = 0, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
 
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class RPC : Attribute { }
-
     public static class Network
     {
         public static bool isClient { get { return false; } }

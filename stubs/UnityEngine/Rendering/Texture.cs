@@ -6,7 +6,6 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGHalf = 17, RFloat = 18, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
 
     public class Texture : Object
@@ -14,7 +13,6 @@ namespace UnityEngine
         internal int widthValue, heightValue;
         public virtual int width { get { return widthValue; } set { widthValue = value; } }
         public virtual int height { get { return heightValue; } set { heightValue = value; } }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
