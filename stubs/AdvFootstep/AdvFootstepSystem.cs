@@ -3,14 +3,12 @@ using UnityEngine;
 
 public class AdvFootstepSystem : MonoBehaviour
 {
-    /// <summary>How far below the object the ground is looked for.</summary>
-    public float RayDistance = 3f;
     public LayerMask GroundLayers = Physics.DefaultRaycastLayers;
 
     private string lastTexture = "";
 
     /// <summary>
-    /// The name of the texture under the object: a ray goes down from just above it; on a terrain the splat layer
+    /// The name of the texture under the object: a ray goes down from just above it to 3 below it; on a terrain the splat layer
     /// with the largest weight at the hit point, on anything else the main texture of its renderer's material.
     /// Over nothing (or an untextured hit) the last ground texture stays.
     /// </summary>
@@ -20,7 +18,7 @@ public class AdvFootstepSystem : MonoBehaviour
         {
             RaycastHit hit;
             Vector3 origin = transform.position + Vector3.up * 0.5f;
-            if (Physics.Raycast(origin, Vector3.down, out hit, RayDistance + 0.5f, GroundLayers))
+            if (Physics.Raycast(origin, Vector3.down, out hit, 3.5f, GroundLayers))
             {
                 string name = TextureAt(hit);
                 if (name != null)

@@ -5,8 +5,6 @@ public class SimpleAimingSystem : MonoBehaviour
 {
     public Transform Bone;
     public Transform Target;
-    /// <summary>Extra rotation (degrees) applied after aiming the bone's forward at the target.</summary>
-    public Vector3 Offset;
     /// <summary>Aims every frame while true.</summary>
     public bool Updating = true;
     /// <summary>Aims once on the next frame, then clears itself.</summary>
@@ -22,6 +20,6 @@ public class SimpleAimingSystem : MonoBehaviour
         Vector3 direction = Target.position - Bone.position;
         if (direction.sqrMagnitude < 1e-8f)
             return;
-        Bone.rotation = Quaternion.LookRotation(direction) * Quaternion.Euler(Offset);
+        Bone.rotation = Quaternion.LookRotation(direction);
     }
 }
