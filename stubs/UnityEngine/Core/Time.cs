@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
@@ -16,7 +15,6 @@ namespace UnityEngine
         internal static void BeginFrame(float delta)
         {
             frameCount++;
-            unscaledDeltaTime = delta;
             unscaledTime += delta;
             deltaTime = delta * timeScale;
             time += deltaTime;
@@ -25,7 +23,7 @@ namespace UnityEngine
 
         internal static void HostReset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledTime = fixedTime = timeSinceLevelLoad = 0f;
             fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
         }
     }

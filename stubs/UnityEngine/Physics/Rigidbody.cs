@@ -9,11 +9,10 @@ namespace UnityEngine
     {
         internal Vector3 velocityValue, angularVelocityValue;
         // Velocity changes waiting for the next physics step: continuous (per second) and instant.
-        internal Vector3 pendingAcceleration, pendingVelocityChange, pendingAngularAcceleration, pendingAngularChange;
+        internal Vector3 pendingAcceleration, pendingVelocityChange, pendingAngularAcceleration;
         internal int pushes;   // times the physics step pushed it out of a collider
 
         public float mass = 1f;
-        public float drag = 0f;
         public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
@@ -41,24 +40,17 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 
         // Torque turns the body as if its inertia were its mass.
-        public void AddTorque(Vector3 torque, ForceMode mode)
+        public void AddTorque(Vector3 torque)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingAngularAcceleration += torque * InvMass; break;
-                case ForceMode.Acceleration: pendingAngularAcceleration += torque; break;
-                case ForceMode.Impulse: pendingAngularChange += torque * InvMass; break;
-                default: pendingAngularChange += torque; break;
-            }
+            pendingAngularAcceleration += torque * InvMass;
         }
-        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
+        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
 
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
         {
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
+            AddForce(force, ForceMode.Force);
+            AddTorque(Vector3.Cross(position - worldCenterOfMass, force));
         }
 
         /// <summary>Pushes away from the explosion (its center lowered by upwardsModifier), fading linearly to
@@ -80,19 +72,18 @@ namespace UnityEngine
         {
             if (isKinematic)
             {
-                pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = pendingAngularChange = Vector3.zero;
+                pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = Vector3.zero;
                 return;
             }
             Vector3 v = velocityValue + pendingVelocityChange + pendingAcceleration * dt;
             if (useGravity) v += Physics.gravity * dt;
-            v *= Mathf.Clamp01(1f - drag * dt);
             velocityValue = v;
-            Vector3 w = angularVelocityValue + pendingAngularChange + pendingAngularAcceleration * dt;
+            Vector3 w = angularVelocityValue + pendingAngularAcceleration * dt;
             w *= Mathf.Clamp01(1f - angularDrag * dt);
             if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
             if (freezeRotation) w = Vector3.zero;
             angularVelocityValue = w;
-            pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = pendingAngularChange = Vector3.zero;
+            pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = Vector3.zero;
 
             transform.position += v * dt;
             float radians = w.magnitude * dt;

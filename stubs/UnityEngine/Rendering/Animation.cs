@@ -1,18 +1,13 @@
-// Stand-in for UnityEngine.AnimationClip, the legacy Animation component, AnimationState and WrapMode: clips play over simulated time.
-using System.Collections;
+// Stand-in for UnityEngine.AnimationClip, the legacy Animation component and AnimationState: clips play over simulated time.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
     public class AnimationClip : Object
     {
         internal float lengthValue;
         public AnimationClip() { }
         public float length { get { return lengthValue; } }
-        public WrapMode wrapMode { get; set; }
     }
 
     [System.Serializable]
@@ -22,21 +17,15 @@ namespace UnityEngine
         internal string nameValue;
         internal bool playing;
         public float time;
-        public float speed = 1f;
-        public int layer;
-        public WrapMode wrapMode;
         public float length { get { return clipValue != null ? clipValue.length : 0f; } }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         internal List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip;
         public bool playAutomatically = true;
-        public WrapMode wrapMode;
-
-        public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         AnimationState Get(string name)
         {
@@ -49,14 +38,12 @@ namespace UnityEngine
             AnimationState s = Get(newName);
             if (s == null) { s = new AnimationState { nameValue = newName }; states.Add(s); }
             s.clipValue = clip;
-            s.wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
         }
 
         public bool IsPlaying(string name) { AnimationState s = Get(name); return s != null && s.playing; }
 
         public bool Play() { return clip != null && Play(StateFor(clip).nameValue); }
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             AnimationState s = Get(animation);
             if (s == null)
@@ -64,7 +51,7 @@ namespace UnityEngine
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\nPlease attach an animation clip with the name '" + animation + "' or call this function only for existing animations.");
                 return false;
             }
-            foreach (AnimationState o in states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.playing = false; o.time = 0f; }
+            foreach (AnimationState o in states) if (o != s) { o.playing = false; o.time = 0f; }
             if (!s.playing) s.time = 0f;
             s.playing = true;
             return true;
@@ -92,9 +79,7 @@ namespace UnityEngine
             foreach (AnimationState s in states)
             {
                 if (!s.playing) continue;
-                s.time += Time.deltaTime * s.speed;
-                WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-                if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) continue;
+                s.time += Time.deltaTime;
                 if (s.time >= s.length || s.time < 0f) { s.playing = false; s.time = 0f; }
             }
         }

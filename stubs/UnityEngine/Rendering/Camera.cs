@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera: real perspective and orthographic projection from the camera's transform onto the screen size.
+// Stand-in for UnityEngine.Camera: real perspective projection from the camera's transform onto the screen size.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,10 +10,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public RenderTexture targetTexture;
-        public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
@@ -31,11 +27,9 @@ namespace UnityEngine
             }
         }
 
-        int TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
-        int TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
         public Rect pixelRect
         {
-            get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight); }
+            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
@@ -44,8 +38,8 @@ namespace UnityEngine
             get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
         }
 
-        // Half the view's height at distance 1 (perspective) or in world units (orthographic).
-        float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+        // Half the view's height at the given distance.
+        float HalfHeight(float distance) { return distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
         /// <summary>Viewport x,y in 0..1 across the view, z the distance in front of the camera.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -71,12 +65,11 @@ namespace UnityEngine
             Rect r = pixelRect;
             return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
         }
-        /// <summary>A ray from the near plane through the viewport point (along the view when orthographic).</summary>
+        /// <summary>A ray from the near plane through the viewport point.</summary>
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 direction = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
-            return new Ray(origin, direction);
+            return new Ray(origin, origin - transform.position);
         }
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }

@@ -5,33 +5,27 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGHalf = 17, RFloat = 18, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
     public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
 
     public class Texture : Object
     {
         internal int widthValue, heightValue;
-        public virtual int width { get { return widthValue; } set { widthValue = value; } }
-        public virtual int height { get { return heightValue; } set { heightValue = value; } }
+        public int width { get { return widthValue; } }
+        public int height { get { return heightValue; } }
     }
 
     public class Texture2D : Texture
     {
         internal Color32[] pixels;
-        internal TextureFormat formatValue;
 
         // A blank placeholder (missing art).
         internal Texture2D() : this(1, 1) { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        public Texture2D(int width, int height)
         {
             if (width < 0 || height < 0) throw new ArgumentException("Texture dimensions must be positive.");
-            widthValue = width; heightValue = height; formatValue = format;
+            widthValue = width; heightValue = height;
             pixels = new Color32[width * height];
         }
-
-        public override int width { get { return widthValue; } set { throw new InvalidOperationException("Texture2D width is read-only; use Resize."); } }
-        public override int height { get { return heightValue; } set { throw new InvalidOperationException("Texture2D height is read-only; use Resize."); } }
 
         public void SetPixel(int x, int y, Color color)
         {
@@ -60,12 +54,10 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>Encodes the pixels as a PNG file (8-bit RGBA, or RGB for formats without alpha).</summary>
+        /// <summary>Encodes the pixels as a PNG file (8-bit RGBA).</summary>
         public byte[] EncodeToPNG()
         {
-            bool alpha = formatValue != TextureFormat.RGB24 && formatValue != TextureFormat.RGB565 && formatValue != TextureFormat.DXT1 && formatValue != TextureFormat.ETC_RGB4;
-            int channels = alpha ? 4 : 3;
-            byte[] raw = new byte[heightValue * (1 + widthValue * channels)];
+            byte[] raw = new byte[heightValue * (1 + widthValue * 4)];
             int o = 0;
             for (int y = heightValue - 1; y >= 0; y--)
             {
@@ -73,8 +65,7 @@ namespace UnityEngine
                 for (int x = 0; x < widthValue; x++)
                 {
                     Color32 c = pixels[y * widthValue + x];
-                    raw[o++] = c.r; raw[o++] = c.g; raw[o++] = c.b;
-                    if (alpha) raw[o++] = c.a;
+                    raw[o++] = c.r; raw[o++] = c.g; raw[o++] = c.b; raw[o++] = c.a;
                 }
             }
             byte[] compressed;
@@ -89,7 +80,7 @@ namespace UnityEngine
                 byte[] ihdr = new byte[13];
                 WriteBE(ihdr, 0, (uint)widthValue);
                 WriteBE(ihdr, 4, (uint)heightValue);
-                ihdr[8] = 8; ihdr[9] = (byte)(alpha ? 6 : 2); ihdr[10] = 0; ihdr[11] = 0; ihdr[12] = 0;
+                ihdr[8] = 8; ihdr[9] = 6; ihdr[10] = 0; ihdr[11] = 0; ihdr[12] = 0;
                 WriteChunk(png, "IHDR", ihdr);
                 WriteChunk(png, "IDAT", compressed);
                 WriteChunk(png, "IEND", new byte[0]);

@@ -16,7 +16,7 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         ButtonClickedEvent onClickValue = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return onClickValue; } set { onClickValue = value; } }
+        public ButtonClickedEvent onClick { get { return onClickValue; } }
     }
 
     public class Toggle : Selectable
@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
         bool isOnValue = true;
         ToggleEvent onValueChangedValue = new ToggleEvent();
-        public ToggleEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
+        public ToggleEvent onValueChanged { get { return onValueChangedValue; } }
 
         /// <summary>Setting a new value sends onValueChanged, as in Unity.</summary>
         public bool isOn
@@ -48,7 +48,7 @@ namespace UnityEngine.UI
         float maxValueField = 1f;
         float valueField;
         SliderEvent onValueChangedValue = new SliderEvent();
-        public SliderEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
+        public SliderEvent onValueChanged { get { return onValueChangedValue; } }
 
         public float minValue { get { return minValueField; } set { if (minValueField == value) return; minValueField = value; Set(valueField); } }
         public float maxValue { get { return maxValueField; } set { if (maxValueField == value) return; maxValueField = value; Set(valueField); } }
@@ -71,18 +71,16 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         string textValue = "";
         OnChangeEvent onValueChangedValue = new OnChangeEvent();
         SubmitEvent onEndEditValue = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get { return onValueChangedValue; } set { onValueChangedValue = value; } }
-        public SubmitEvent onEndEdit { get { return onEndEditValue; } set { onEndEditValue = value; } }
-        public ContentType contentType { get; set; }
+        public OnChangeEvent onValueChanged { get { return onValueChangedValue; } }
+        public SubmitEvent onEndEdit { get { return onEndEditValue; } }
 
-        /// <summary>Setting a new text keeps only what the content type accepts and sends onValueChanged, as in Unity.</summary>
+        /// <summary>Setting a new text sends onValueChanged, as in Unity.</summary>
         public string text
         {
             get { return textValue; }
@@ -90,26 +88,8 @@ namespace UnityEngine.UI
             {
                 string v = value ?? "";
                 if (v == textValue) return;
-                v = v.Replace("\0", "").Replace("\n", "").Replace("\t", "");
-                System.Text.StringBuilder sb = new System.Text.StringBuilder();
-                foreach (char c in v)
-                {
-                    if (Accepts(sb.ToString(), c)) sb.Append(c);
-                }
-                textValue = sb.ToString();
+                textValue = v.Replace("\0", "").Replace("\n", "").Replace("\t", "");
                 onValueChangedValue.Invoke(textValue);
-            }
-        }
-
-        bool Accepts(string sofar, char c)
-        {
-            switch (contentType)
-            {
-                case ContentType.IntegerNumber: return char.IsDigit(c) || (c == '-' && sofar.Length == 0);
-                case ContentType.Pin: return char.IsDigit(c);
-                case ContentType.DecimalNumber: return char.IsDigit(c) || (c == '-' && sofar.Length == 0) || (c == '.' && !sofar.Contains("."));
-                case ContentType.Alphanumeric: return char.IsLetterOrDigit(c);
-                default: return true;
             }
         }
     }
