@@ -40,7 +40,7 @@ namespace DigitalOpus.MB.Core
         public List<GameObject> objectsInCombinedMesh = new List<GameObject>();
         private Renderer _targetRenderer;
 
-        public Renderer targetRenderer { get { return _targetRenderer; } set { _targetRenderer = value; } }
+        public Renderer targetRenderer { get { return _targetRenderer; } }
 
         public bool AddDeleteGameObjects(GameObject[] gos, GameObject[] deleteGOs, bool disableRendererInSource)
         {
