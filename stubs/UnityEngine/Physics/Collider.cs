@@ -65,19 +65,14 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
-        /// <summary>The axis of the capsule's length: 0 = x, 1 = y, 2 = z.</summary>
-        public int direction = 1;
 
         internal override Shape WorldShape()
         {
             Vector3 s = transform.lossyScale;
-            Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-            float along = Math.Abs(s[Mathf.Clamp(direction, 0, 2)]);
-            float across = direction == 0 ? MaxAbs(s.y, s.z) : direction == 2 ? MaxAbs(s.x, s.y) : MaxAbs(s.x, s.z);
-            float r = radius * across;
-            float half = Math.Max(height * 0.5f * along - r, 0f);
+            float r = radius * MaxAbs(s.x, s.z);
+            float half = Math.Max(height * 0.5f * Math.Abs(s.y) - r, 0f);
             Vector3 c = transform.TransformPoint(center);
-            Vector3 worldAxis = transform.rotation * axis;
+            Vector3 worldAxis = transform.rotation * Vector3.up;
             return Shape.Capsule(c - worldAxis * half, c + worldAxis * half, r);
         }
     }

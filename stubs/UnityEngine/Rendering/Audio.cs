@@ -26,7 +26,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
         public float minDistance = 1f;
 
         // Playback: the clip started at Time.time playStart.
@@ -67,7 +66,7 @@ namespace UnityEngine
 
         void OnEnable()
         {
-            if (playOnAwake && clip != null && !playing) Play();
+            if (clip != null && !playing) Play();
         }
         void OnDisable() { Stop(); }
     }

@@ -13,35 +13,12 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         internal bool playing;
-        public bool playOnAwake = true;
-        public bool loop = true;
-        public float duration = 5f;
-        public float startDelay;
-        public float playbackSpeed = 1f;
-        public float time;
 
-        ParticleSystem[] Targets(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
+        public void Play() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.playing = true; }
+        public void Stop() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.playing = false; }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-            {
-                if (!p.playing) p.time = 0f;
-                p.playing = true;
-            }
-        }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { foreach (ParticleSystem p in Targets(withChildren)) p.playing = false; }
-
-        void OnEnable() { if (playOnAwake) Play(false); }
+        void OnEnable() { playing = true; }
         void OnDisable() { playing = false; }
-        void Update()
-        {
-            if (!playing) return;
-            time += Time.deltaTime * playbackSpeed;
-            if (!loop && time >= duration + startDelay) playing = false;
-        }
     }
 
     public static class Gizmos

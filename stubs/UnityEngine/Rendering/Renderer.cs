@@ -15,7 +15,6 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return materialsValue.Length > 0 ? materialsValue[0] : null; }
-            set { if (materialsValue.Length == 0) materialsValue = new Material[1]; else materialsValue = (Material[])materialsValue.Clone(); materialsValue[0] = value; materialsInstanced = false; }
         }
         public Material[] sharedMaterials
         {
@@ -70,7 +69,6 @@ namespace UnityEngine
                 }
                 return sharedMesh;
             }
-            set { sharedMesh = value; meshInstanced = true; }
         }
     }
 
@@ -91,7 +89,7 @@ namespace UnityEngine
         }
 
         public int vertexCount { get { return verts.Length; } }
-        public Bounds bounds { get { return boundsValue; } set { boundsValue = value; } }
+        public Bounds bounds { get { return boundsValue; } }
 
         public Vector3[] vertices
         {
