@@ -6,8 +6,6 @@ using UnityEngine;
 
 namespace DigitalOpus.MB.Core
 {
-    public enum MB_RenderType { meshRenderer, skinnedMeshRenderer }
-
     public class MB3_MeshBaker : MonoBehaviour
     {
         public MB3_MeshCombinerSingle _meshCombiner = new MB3_MeshCombinerSingle();
@@ -33,9 +31,7 @@ namespace DigitalOpus.MB.Core
     public class MB3_MeshCombinerSingle
     {
         public string name = "";
-        /// <summary>The renderer the result gets; the game bakes skinned cloth.</summary>
-        public MB_RenderType renderType = MB_RenderType.skinnedMeshRenderer;
-        /// <summary>The object holding the result: "CombinedMesh-" + name, with the renderer on its child.</summary>
+        /// <summary>The object holding the result: "CombinedMesh-" + name, with the skinned renderer on its child (the game bakes skinned cloth).</summary>
         public GameObject resultSceneObject;
         public List<GameObject> objectsInCombinedMesh = new List<GameObject>();
         private Renderer _targetRenderer;
@@ -99,15 +95,7 @@ namespace DigitalOpus.MB.Core
             {
                 GameObject meshObject = new GameObject(name + "-mesh");
                 meshObject.transform.SetParent(resultSceneObject.transform, false);
-                if (renderType == MB_RenderType.skinnedMeshRenderer)
-                {
-                    _targetRenderer = meshObject.AddComponent<SkinnedMeshRenderer>();
-                }
-                else
-                {
-                    meshObject.AddComponent<MeshFilter>();
-                    _targetRenderer = meshObject.AddComponent<MeshRenderer>();
-                }
+                _targetRenderer = meshObject.AddComponent<SkinnedMeshRenderer>();
             }
 
             Transform target = _targetRenderer.transform;
@@ -168,17 +156,10 @@ namespace DigitalOpus.MB.Core
             combined.RecalculateBounds();
 
             _targetRenderer.sharedMaterials = materials.ToArray();
-            SkinnedMeshRenderer result = _targetRenderer as SkinnedMeshRenderer;
-            if (result != null)
-            {
-                result.sharedMesh = combined;
-                result.bones = bones.ToArray();
-                result.localBounds = combined.bounds;
-            }
-            else
-            {
-                _targetRenderer.GetComponent<MeshFilter>().sharedMesh = combined;
-            }
+            SkinnedMeshRenderer result = (SkinnedMeshRenderer)_targetRenderer;
+            result.sharedMesh = combined;
+            result.bones = bones.ToArray();
+            result.localBounds = combined.bounds;
         }
     }
 }
