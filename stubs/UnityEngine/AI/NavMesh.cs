@@ -70,9 +70,8 @@ namespace UnityEngine
             return true;
         }
 
-        public bool isStopped { get { return stopped; } set { stopped = value; if (value) velocityValue = Vector3.zero; } }
-        public void Stop() { if (Active("Stop")) isStopped = true; }
-        public void Resume() { if (Active("Resume")) isStopped = false; }
+        public void Stop() { if (Active("Stop")) { stopped = true; velocityValue = Vector3.zero; } }
+        public void Resume() { if (Active("Resume")) stopped = false; }
 
         /// <summary>The straight distance left to the destination (0 without one).</summary>
         public float remainingDistance
