@@ -15,6 +15,15 @@ public static class MenuScene
 	public const string DeleteAdsKey = "delete_ads";
 	public const string ChangeViewKey = "ChangeView";
 
+	/// <summary>Taps Singleplayer (on a first run, the customisation's Save, which leads there), then Play; false when a button was not shown.</summary>
+	public static bool Play()
+	{
+		Transform canvas = GameObject.Find("Canvas").transform;
+		bool shown = Host.Click(canvas.Find("CustomPlayerPage/SaveCustom").GetComponent<Button>()) || Host.Click(canvas.Find("MainPanel/SingleplayerButton").GetComponent<Button>());
+		Host.Step(1);
+		return Host.Click(canvas.Find("SingleplayerPage/PlayButton").GetComponent<Button>()) && shown;
+	}
+
 	public static void Build()
 	{
 		// The save comes first: the menu, the model and the ads read it in their Start.

@@ -20,12 +20,7 @@ public static class Program
 		Host.LoadScene("Menu");
 		Host.Run(1f);
 		Console.WriteLine("== Menu: single player");
-		Transform canvas = GameObject.Find("Canvas").transform;
-		// A first run opens the customisation, whose Save leads to the single-player page.
-		if (!Host.Click(canvas.Find("CustomPlayerPage/SaveCustom").GetComponent<UnityEngine.UI.Button>()))
-			Host.Click(canvas.Find("MainPanel/SingleplayerButton").GetComponent<UnityEngine.UI.Button>());
-		Host.Step(1);
-		Host.Click(canvas.Find("SingleplayerPage/PlayButton").GetComponent<UnityEngine.UI.Button>());
+		MenuScene.Play();
 		if (!Host.RunUntil(() => Virtual.MainPlayer != null, 10f))
 		{
 			Console.WriteLine("The world did not start.");

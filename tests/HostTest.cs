@@ -33,14 +33,8 @@ public abstract class HostTest
 		return Virtual.MainPlayer;
 	}
 
-	/// <summary>Taps the menu's Singleplayer (on a first run, the customisation's Save, which leads there), then Play.</summary>
-	protected static void Play()
-	{
-		Transform canvas = GameObject.Find("Canvas").transform;
-		Assert.True(Host.Click(canvas.Find("CustomPlayerPage/SaveCustom").GetComponent<Button>()) || Host.Click(canvas.Find("MainPanel/SingleplayerButton").GetComponent<Button>()));
-		Host.Step(1);
-		Assert.True(Host.Click(canvas.Find("SingleplayerPage/PlayButton").GetComponent<Button>()));
-	}
+	/// <summary>Taps the menu's Singleplayer, then Play (MenuScene.Play); both must be shown.</summary>
+	protected static void Play() { Assert.True(MenuScene.Play()); }
 
 	protected static void Teleport(GameObject body, Vector3 at)
 	{
