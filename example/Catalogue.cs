@@ -13,7 +13,7 @@ public static class Catalogue
 		public Def(string name, ItemType type, bool stack = false, int max = 1) { Name = name; Type = type; Stack = stack; Max = max; }
 	}
 
-	public static readonly Def[] Defs = {
+	public static readonly Def[] Defs = WithOutfit(new[] {
 		new Def("Axe", ItemType.Axe), new Def("PickAxe", ItemType.PickAxe), new Def("Sword", ItemType.Sword),
 		new Def("Spear", ItemType.Spear), new Def("Pistol", ItemType.Weapon), new Def("Rifle", ItemType.Weapon),
 		new Def("Flamethrower", ItemType.Weapon), new Def("Grenade", ItemType.Weapon, true, 5),
@@ -28,7 +28,16 @@ public static class Catalogue
 		new Def("PistolAmmo", ItemType.Default, true, 50), new Def("RifleAmmo", ItemType.Default, true, 50),
 		new Def("Napalm", ItemType.Default, true, 10), new Def("SkullHead", ItemType.Head),
 		new Def("Hat", ItemType.Kaska),
-	};
+	});
+
+	/// <summary>Adds the new-game outfit's pieces (ClothNames but the Hat, defined above) as items of their cloth types.</summary>
+	static Def[] WithOutfit(Def[] items)
+	{
+		List<Def> defs = new List<Def>(items);
+		foreach (string name in ClothNames())
+			if (name != "Hat") defs.Add(new Def(name, name.StartsWith("Shirt") ? ItemType.Shirt : name.StartsWith("Pants") ? ItemType.Plant : ItemType.Shoe));
+		return defs.ToArray();
+	}
 
 	/// <summary>Builds the item definitions, registering a pickup prefab per item under its name.</summary>
 	public static ItemBase[] Items()

@@ -131,7 +131,7 @@ public static class PlayerPrefab
 		mobile.MainInterfaces = new[] {
 			new MainInterface { Platform = RunOn.Desktop, InputType = InputType.Normal, Main = SceneKit.Obj("DesktopControls", oGame.transform) },
 			new MainInterface { Platform = RunOn.Device, InputType = InputType.Normal, Main = MakeTouchControls(mobile, oGame.transform) },
-			new MainInterface { Platform = RunOn.Device, InputType = InputType.ForStandart, Main = SceneKit.Obj("VehicleControls", oGame.transform) },
+			new MainInterface { Platform = RunOn.Device, InputType = InputType.ForStandart, Main = MakeVehicleControls(mobile, oGame.transform) },
 		};
 		mobile.Axises = new[] {
 			new Axis { AxisName = "Horizontal", Positive = KeyCode.D, Negative = KeyCode.A },
@@ -226,6 +226,7 @@ public static class PlayerPrefab
 		// the shop ShopButton opens, selling into this inventory; the player list PlayersButton opens
 		Shop shop = MenuScene.MakeShop(oShop.transform, null, inv.ItemBase);
 		shop.InGame = true; shop.Inv = inv;
+		SceneKit.UiButton("CloseShop", oShop.transform, inv.GoShop);
 		PlayerLister lister = SceneKit.Obj<PlayerLister>("PlayerList", ui);
 		lister.inv = inv; lister.All = SceneKit.Obj("Panel", lister.transform);
 		RectTransform listRows = SceneKit.Obj<RectTransform>("Rows", lister.All.transform);
@@ -429,6 +430,16 @@ public static class PlayerPrefab
 		Host.AddListener(SceneKit.UiButton("Mouse0", touch.transform, mobile.SetKeyDown, "Mouse0").onClick, mobile.SetKey, "Mouse0");
 		SceneKit.UiButton("T", touch.transform, mobile.SetKey, "T");
 		return touch;
+	}
+
+	/// <summary>The phone's controls in a vehicle: the stick the car steers by, E to get out, and the arrow keys the helicopter reads.</summary>
+	static GameObject MakeVehicleControls(Mobile mobile, Transform game)
+	{
+		GameObject vehicle = SceneKit.Obj("VehicleControls", game);
+		SceneKit.Obj<UIJoystick>("MoveStick", vehicle.transform).onMove.AddListener(mobile.SetMove);
+		SceneKit.UiButton("E", vehicle.transform, mobile.SetKeyDown, "E");
+		foreach (string key in new[] { "UpArrow", "DownArrow", "LeftArrow", "RightArrow" }) SceneKit.UiButton(key, vehicle.transform, mobile.SetKey, key);
+		return vehicle;
 	}
 
 	/// <summary>The inventory's and menus' on-screen buttons, wired to the calls a Button makes.</summary>

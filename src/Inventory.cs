@@ -876,7 +876,7 @@ public class Inventory : MonoBehaviour
     }
     public void GoShop()
     {
-        if (curInv == "Shop")
+        if (curMenu == "Shop")
         {
             curMenu = "Game";
         }

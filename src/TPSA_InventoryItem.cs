@@ -33,9 +33,11 @@ public class TPSA_InventoryItem : MonoBehaviour
 	}
 
 	// A click selects the slot; a click on the selected slot starts moving its item, and the next
-	// click on a slot moves the item there.
+	// click on a slot moves the item there. A locked slot (an empty one) takes no click.
 	public void OnClick()
 	{
+		if (Locked)
+			return;
 		if (Inventory.IsMovingItem)
 		{
 			Inventory.MoveItem(this);

@@ -82,6 +82,11 @@ public class KitTests : HostTest
 		Host.Click(ammo.GetComponent<Button>());
 		Host.Step();
 		Assert.Equal(inv.SlotTMoveTexture, ammo.SlotImage.texture);
+		// a click on an empty (locked) slot changes neither slot, and the ammo is still moving
+		TPSA_InventoryItem empty = inv.Items.First(x => x.Empty && x.Active);
+		Host.Click(empty.GetComponent<Button>());
+		Assert.True(empty.Empty && empty.Locked && inv.IsMovingItem);
+		Assert.Equal(new[] { "9mm Ammo", "Item" }, new[] { ammo.Name, empty.Name });
 		Host.Click(bandage.GetComponent<Button>());
 		Press(KeyCode.I);
 		Assert.Equal(bandage.transform, inv.SelectedSlotPrefab.transform.parent);

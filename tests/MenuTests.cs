@@ -247,6 +247,12 @@ public class MenuTests : HostTest
 		Buy(Virtual.MainPlayer.GetComponentInChildren<Shop>(), "Meat");
 		Assert.Equal(700, Coins());
 		Assert.Equal(1, Virtual.inv.CountItem("Meat"));
+		// its close button brings the game back
+		Click(Virtual.MainPlayer, "OShop/CloseShop");
+		Host.Step();
+		Assert.Equal("Game", Virtual.inv.curMenu);
+		Assert.True(Virtual.inv.OGame.activeSelf);
+		Assert.False(Virtual.inv.OShop.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 

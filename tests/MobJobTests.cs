@@ -26,7 +26,8 @@ public class MobJobTests : HostTest
 		MainHealth health = player.GetComponent<MainHealth>();
 		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(15f, 0f, 0f));
 		AIMain ai = zombie.GetComponent<AIMain>();
-		Host.Run(1.5f);
+		// it finds the player while it waits at a patrol point, its agent stopped
+		Assert.True(Host.RunUntil(() => ai.stops, 20f));
 		Assert.Equal(AIState.Patrol, ai.AiState);
 		Teleport(player, zombie.transform.position + new Vector3(-8f, 0.1f, 0f));
 		Assert.True(Host.RunUntil(() => ai.AiState == AIState.GoTo, 2f));
@@ -164,33 +165,41 @@ public class MobJobTests : HostTest
 		Assert.Equal(Soldier_AI.ChangePos, close.AI_Target);
 	}
 
+	/// <summary>A finger on the left half of the screen, on the move stick's centre (150, 150) plus the push.</summary>
+	static void Stick(float x, float y) { Host.SetTouches(new Touch { position = new Vector2(150f + 100f * x, 150f + 100f * y), phase = TouchPhase.Moved }); }
+
+	// On a phone: the touch E gets into the car, the vehicle panel's stick drives and brakes it, and its E gets out.
 	[Fact]
 	public void J31_LookingAtTheCarAndPressingEDrivesItAndEExitsAtItsSpawnPoint()
 	{
+		Host.Platform = RuntimePlatform.Android;
 		GameObject player = StartWorld();
 		Mobile mobile = player.GetComponent<Mobile>();
 		GameObject car = GameObject.Find("Car");
 		VInfo info = car.GetComponent<VInfo>();
 		LookAtVehicle(player, car);
 		Assert.True(mobile.ECar.activeSelf);
-		Host.PressKey(KeyCode.E);
+		Click(player, "OGame/TouchControls/E");
 		Host.Step();
 		Assert.True(info.PlayerIn && info.MinePlayer);
 		Assert.Equal(InputType.ForStandart, mobile.InputNaw);
 		Assert.True(player.GetComponent<Rigidbody>().isKinematic);
 		Assert.Same(info.Model.transform, mobile.MyCurTargetPosition);
+		GameObject panel = player.transform.Find("Canvas/OGame/VehicleControls").gameObject;
+		Assert.True(Host.RunUntil(() => panel.activeSelf, 2.5f));
+		Assert.False(player.transform.Find("Canvas/OGame/TouchControls").gameObject.activeSelf);
 		Vector3 start = car.transform.position;
-		Host.SetAxis("Vertical", 1f);
+		Stick(0f, 1f);
 		Host.Run(2f);
 		Assert.InRange(car.transform.position.z - start.z, 5f, 20f);
 		Renderer brake = car.GetComponentInChildren<BrakeLight>().GetComponent<Renderer>();
 		Assert.False(brake.enabled);
-		Host.SetAxis("Vertical", -1f);
+		Stick(0f, -1f);
 		Host.Step(5);
 		Assert.True(brake.enabled);
-		Host.SetAxis("Vertical", 0f);
+		Host.SetTouches();
 		Host.Step();
-		Host.PressKey(KeyCode.E);
+		Click(player, "OGame/VehicleControls/E");
 		Host.Step();
 		Assert.False(info.PlayerIn || info.MinePlayer);
 		Assert.Equal(InputType.Normal, mobile.InputNaw);

@@ -192,7 +192,6 @@ public class PlayerTests : HostTest
 		GameObject player = StartWorld();
 		Inventory inv = player.GetComponent<Inventory>();
 		inv.AddItem("Meat", 3);
-		inv.AddItem("AntiRad", 1);
 		inv.AddItem("Hat", 1);
 		Host.Step(2);
 		Assert.Equal("3", inv.Cells[0].HowMuch.text);
@@ -215,7 +214,7 @@ public class PlayerTests : HostTest
 		Click(player, "OInventory/IInventory/Cell5");
 		Assert.Equal("Meat", inv.Items[5].Name);
 		Assert.True(inv.Items[0].Nulled);
-		Click(player, "OSlots/Cell2");
+		Click(player, "OSlots/Cell1");
 		Host.Step();
 		Click(player, "OInventory/IInventory/DMove");
 		Click(player, "OInventory/IInventory/ClothCell0");
@@ -227,12 +226,22 @@ public class PlayerTests : HostTest
 		Assert.Contains(sync.ClothBase.First(c => c.Name == inv.Cloths[1].Name).AllObject, sync.Baker.meshCombiner.objectsInCombinedMesh);
 		Assert.False(sync.PlayerCustoms.First(c => c.Name == "Hair1").Object.activeSelf);
 		Assert.Same(inv.ClothBase.First(c => c.Name == "Hat").Icon, inv.ClothCells[0].Image.sprite);
-		Click(player, "OSlots/Cell1");
+		// the new-game shirt, taken off into the inventory and dropped, lies in the world
+		string shirt = inv.Cloths[1].Name;
+		Click(player, "OInventory/IInventory/ClothCell1");
+		Host.Step();
+		Click(player, "OInventory/IInventory/DMove");
+		Click(player, "OInventory/IInventory/Cell6");
+		Assert.True(inv.Cloths[1].Nulled);
+		// the buttons follow a change of the selected item's name, so the meat is selected in between
+		Click(player, "OInventory/IInventory/Cell5");
+		Host.Step();
+		Click(player, "OInventory/IInventory/Cell6");
 		Host.Step();
 		Click(player, "OInventory/IInventory/DDelete");
 		Host.Step(2);
-		Assert.True(inv.Items[1].Nulled);
-		Assert.Contains(Object.FindObjectsOfType<ItemInfer>(), i => i.Name == "AntiRad" && i.howMuch == 1 && Vector3.Distance(i.transform.position, inv.ItemSpawnPos.position) < 0.1f);
+		Assert.True(inv.Items[6].Nulled);
+		Assert.Contains(Object.FindObjectsOfType<ItemInfer>(), i => i.Name == shirt && i.howMuch == 1 && Vector3.Distance(i.transform.position, inv.ItemSpawnPos.position) < 0.1f);
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
 		Assert.True(inv.OMenu.activeSelf && !inv.OInventory.activeSelf);

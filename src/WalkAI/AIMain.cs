@@ -367,6 +367,7 @@ namespace WalkAI
                         }
                         else
                         {
+                            stops = false;
                             agent.destination = enemyPos;
                             speed += Time.fixedDeltaTime; if (speed > 1)
                             {
