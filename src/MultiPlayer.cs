@@ -33,7 +33,7 @@ public class MultiPlayer : MonoBehaviour {
 
 	public void Connect(RoomInfo data){
 		GO (MPMenu.TryConnect.ToString());
-		StartCoroutine(connect(data));
+		StartCoroutine("connect", data);
 	}
 
 	private IEnumerator connect(RoomInfo data){

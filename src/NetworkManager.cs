@@ -123,8 +123,9 @@ public class NetworkManager : Photon.MonoBehaviour
             // limit the maximum players for a room
             tmpOption.maxPlayers = tmpOption.maxPlayers > 8 ? (byte)8 : tmpOption.maxPlayers;
 
+            int port;
             // prepare to join or create room with name
-            if (advancedSettings.serverPort == string.Empty || int.Parse(advancedSettings.serverPort) <= 0 || int.Parse(advancedSettings.serverPort) > 65535)
+            if (advancedSettings.serverPort == string.Empty || !int.TryParse(advancedSettings.serverPort, out port) || port <= 0 || port > 65535)
             {
                 // Checks run in order and only the first failure is reported, prepended so the
                 // newest error is on top.
@@ -213,7 +214,7 @@ public class NetworkManager : Photon.MonoBehaviour
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "TheWorld")
         {
             hostList = PhotonNetwork.GetRoomList();
-            if (hostList != null && hostList.Length > 0)
+            if (hostList != null)
             {
                 yield return new WaitForFixedUpdate();
 
@@ -275,9 +276,9 @@ public class NetworkManager : Photon.MonoBehaviour
 
     void DestroyCurrentButtons()
     {
-        // Every ServerButtonHandler in the scene is destroyed, not only rows under
-        // buttonListHolder.
-        ServerButtonHandler[] toDestroy = FindObjectsOfType<ServerButtonHandler>();
+        // Every row under buttonListHolder is destroyed, hidden ones too, so rows built while the
+        // list page is closed do not pile up.
+        ServerButtonHandler[] toDestroy = buttonListHolder.gameObject.GetComponentsInChildren<ServerButtonHandler>(true);
         foreach (ServerButtonHandler destroy in toDestroy)
             Destroy(destroy.gameObject);
     }

@@ -22,10 +22,14 @@ public class PlayerLister : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Runs every frame while the menu is open; each pass instantiates one row per player and
-		// appends it to PlayerOnServer.
+		// Runs every frame while the menu is open; each pass destroys the last pass's rows, then
+		// instantiates one row per player and appends it to PlayerOnServer.
 		if (inv.curMenu == "PlayerList") {
 			All.SetActive (true);
+			foreach (PlayerInServerList row in PlayerOnServer) {
+				Destroy (row.All);
+			}
+			PlayerOnServer.Clear ();
 			length = PhotonNetwork.playerList.Length;
 			if (length > 0) {
 				int i = 0;

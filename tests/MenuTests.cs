@@ -374,6 +374,11 @@ public class MenuTests : HostTest
 		Assert.Equal("Connecting 2..", mp.TryConnect.text);
 		Host.Click(Find<Button>("Canvas/MultiplayerPage/TryConnectPage/CancelConnect"));
 		Assert.Equal(MPMenu.ServerList, mp.Menu);
+		// The closed room's row is gone, and the cancelled attempt joins no more when the room comes back.
+		Assert.Empty(GameObject.Find("Canvas/MultiplayerPage/ServerListPage/ServerList").GetComponentsInChildren<ServerButtonHandler>());
+		Host.AddRoom("Arena", 2, 8);
+		Host.Run(6f);
+		Assert.False(PhotonNetwork.inRoom);
 
 		Image icon = Find<Image>("Canvas/NoInternet");
 		Host.Reachability = NetworkReachability.NotReachable;
@@ -402,9 +407,17 @@ public class MenuTests : HostTest
 		Host.AddPlayer("Bob");
 		Host.Step(2);
 		Assert.Equal(new[] { nm.advancedSettings.username, "Bob" }, PhotonNetwork.playerList.Select(p => p.name));
+		// The player list keeps one row a player however many frames it stays open.
+		Click(Virtual.MainPlayer, "OGame/MenuButton");
+		Host.Step();
+		Click(Virtual.MainPlayer, "OMenu/PlayersButton");
+		Host.Step(5);
+		Transform rows = Virtual.MainPlayer.transform.Find("Canvas/PlayerList/Panel/Rows");
+		Assert.Equal(new[] { nm.advancedSettings.username, "Bob" }, rows.Cast<Transform>().Select(r => r.Find("Name").GetComponent<Text>().text));
 		Host.RemovePlayer("Bob");
 		Host.Run(0.5f);
 		Assert.StartsWith(" disconnected Bob\n", chat.chatBox.text);
+		Assert.Equal(new[] { nm.advancedSettings.username }, rows.Cast<Transform>().Select(r => r.Find("Name").GetComponent<Text>().text));
 		Assert.Equal(new[] { nm.advancedSettings.username }, PhotonNetwork.playerList.Select(p => p.name));
 		Assert.Empty(Host.Errors);
 	}
