@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the shared chat log; every line arrives through an RPC so all clients show it.
+/// Keeps the shared chat log; every line arrives through an RPC so all clients show it, except the
+/// disconnect notice, which each client adds from its own callback.
 /// </summary>
 public class ChatSystem : MonoBehaviour
 {
@@ -80,7 +81,8 @@ public class ChatSystem : MonoBehaviour
 
     void OnPhotonPlayerDisconnected(PhotonPlayer player)
     {
-        View.RPC("DelCon", PhotonTargets.AllViaServer, player.name);
+        // Every remaining client gets this callback, so each shows the line only to itself.
+        DelCon(player.name);
     }
 
     void SendText()
@@ -155,8 +157,12 @@ public class ChatSystem : MonoBehaviour
         Vector2 size = chatBox.rectTransform.sizeDelta;
         size.y = size.y + 16f;
         chatBox.rectTransform.sizeDelta = size;
-        inputBox.text = string.Empty;
-        chatString = string.Empty;
-        chatting = false;
+        // Only this player's own line, as sent, clears the input; others' lines keep what is typed.
+        if (newText == "[" + username + "]: " + inputBox.text)
+        {
+            inputBox.text = string.Empty;
+            chatString = string.Empty;
+            chatting = false;
+        }
     }
 }

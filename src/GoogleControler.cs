@@ -34,6 +34,10 @@ public class GoogleControler : MonoBehaviour
 
         NoUpdate();
     }
+    void OnDestroy()
+    {
+        GooglePlayConnection.ActionConnectionResultReceived -= Auth;
+    }
     /// <summary>
     /// Every 60 s the score submitted is Time.time in seconds, while time holds minutes. Once past
     /// its threshold, each achievement is unlocked again on every pass. At 1250 s (about 20.8

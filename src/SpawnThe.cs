@@ -65,7 +65,7 @@ public class SpawnThe : MonoBehaviour {
         }
     }
     [PunRPC]
-    void Spawn2(string Name, PhotonPlayer parent)
+    void Spawn2(string Name, int parent)
     {
         if (PhotonNetwork.isMasterClient)
         {
@@ -85,7 +85,7 @@ public class SpawnThe : MonoBehaviour {
             {
                 if (!NoBuffered[id])
                 {
-                    Network.Instantiate(Done, transform.position, transform.rotation, 4);
+                    PhotonNetwork.Instantiate(Done.name, transform.position, transform.rotation, 4);
                 }
                 else
                 {
@@ -96,7 +96,7 @@ public class SpawnThe : MonoBehaviour {
             else
             {
                 Debug.Log("Не был найден в списке " + Name);
-                Network.Destroy(gameObject);
+                PhotonNetwork.Destroy(gameObject);
             }
         }
         else
@@ -117,7 +117,7 @@ public class SpawnThe : MonoBehaviour {
     }
 
     [PunRPC]
-    void SpawnOnAll2(int id, PhotonPlayer parent, int ide)
+    void SpawnOnAll2(int id, int parent)
     {
         if (id < 0 || id >= ObjectsBase.Length)
         {

@@ -10,8 +10,10 @@ public class ToPlayer : MonoBehaviour {
 
     public void Start()
     {
-        // Buffered via the server so players joining later also receive the name.
-        View.RPC("SYNCName", PhotonTargets.AllBufferedViaServer, Virtual.NetworkManager.advancedSettings.username);
+        // Only the owner sends its name, buffered via the server so players joining later also
+        // receive it.
+        if (View.isMine)
+            View.RPC("SYNCName", PhotonTargets.AllBufferedViaServer, Virtual.NetworkManager.advancedSettings.username);
     }
 
     [PunRPC]
