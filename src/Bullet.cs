@@ -105,7 +105,7 @@ public class Bullet : MonoBehaviour
         {
             ToMesh(mr.sharedMaterial.mainTexture.name);
         }
-        else
+        else if (hit.collider)
         {
             ToDefault(hit.collider.tag);
         }

@@ -62,8 +62,8 @@ public class Flamethrower : MonoBehaviour
 	bool NawNoUpdate;
 	GameObject go;
 	/// <summary>
-	/// Runs once per second instead of per frame, so each tick spends one ammo and deals DMG *
-	/// Time.deltaTime of that frame.
+	/// Runs once per second instead of per frame, so each tick spends one ammo and deals DMG, the
+	/// damage of that second.
 	/// </summary>
 	void NoUpdate()
 	{
@@ -81,13 +81,13 @@ public class Flamethrower : MonoBehaviour
 				View.RPC ("StartFire", PhotonTargets.Others);
 			}
 			FirstPerson.SetBool("Fire", true);
-			// Both views use FirstBox as the half-extents; ThirdBox is only drawn as a gizmo.
+			// Each view uses its own box, FirstBox or ThirdBox, as the half-extents.
 			Collider[] cols = new Collider[0];
 			if (Switcher.See == SeePack.First) {
 				cols = Physics.OverlapBox (FirePointFirst.position, FirstBox, FirePointFirst.rotation, Layers);
 			}
 			else {
-				cols = Physics.OverlapBox (FirePointThird.position, FirstBox, FirePointThird.rotation, Layers);
+				cols = Physics.OverlapBox (FirePointThird.position, ThirdBox, FirePointThird.rotation, Layers);
 			}
 			MainHealth m = null;
 			DamageRegion dmgReg = null;
@@ -98,13 +98,13 @@ public class Flamethrower : MonoBehaviour
 				enm = t.GetComponent<ToAI>();
 				// A collider gets damage through only one component, checked in this order.
 				if (m) {
-					m.ApplyDamage (DMG * Time.deltaTime, true);
+					m.ApplyDamage (DMG, true);
 				} else if (dmgReg) {
-					dmgReg.FlamethrowerDMG (DMG * Time.deltaTime);
+					dmgReg.FlamethrowerDMG (DMG);
 				}
 				else if (enm)
 				{
-					enm.FlamethrowerDMG(DMG * Time.deltaTime);
+					enm.FlamethrowerDMG(DMG);
 				}
 			}
 			LastFire = true;

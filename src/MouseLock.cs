@@ -46,7 +46,7 @@ public class MouseLock : MonoBehaviour
 		{
 			mobile = Virtual.mobile;
 		}
-		else if (myInput == mobile.InputNaw)
+		else if ((bool)mobile && myInput == mobile.InputNaw)
 		{
 			if (axes == RotationAxes.MouseXAndY)
 			{
@@ -55,7 +55,7 @@ public class MouseLock : MonoBehaviour
 				rotationX += mobile.Mouse.x * sensitivityX * sens * 2f;
 				rotationY += mobile.Mouse.y * sensitivityY * sens * 2f;
 				rotationX = Clamp(rotationX, minimumX, maximumX);
-				rotationY = Clamp(rotationY, minimumY, maximumY);
+				rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
 				Quaternion quaternion = Quaternion.AngleAxis(rotationX, up);
 				// Yaw is applied first and pitch second, about the local axes, so pitch follows
 				// the current heading.

@@ -74,15 +74,14 @@ public class MouseOrbit : MonoBehaviour
 				y = ClampAngle(y, yMinLimit, yMaxLimit);
 				Quaternion quaternion = Quaternion.Euler(y, x, 0f);
 				// The obstruction test uses last frame's distance. A hit moves the camera 3 units
-				// closer than the hit point; at a hit distance below 3 the result goes negative
-				// and the camera passes the target.
+				// closer than the hit point, but never nearer the target than distanceMin.
 				negDistance = new Vector3(0f, 0f, 0f - LastDistance);
 				position = quaternion * negDistance + localTarget;
-				if (Physics.Linecast(tarPos, _transform.TransformPoint(position), out hit))
+				if (Physics.Linecast(tarPos, _transform.parent.TransformPoint(position), out hit))
 				{
 					if (hit.distance < LastDistance)
 					{
-						distance = hit.distance - 3f;
+						distance = Mathf.Max(hit.distance - 3f, distanceMin);
 					}
 					else
 					{

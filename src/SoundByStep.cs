@@ -33,7 +33,7 @@ public class SoundByStep : MonoBehaviour {
 			}
 			else if ((Naw != Last && curVolume <= 0) || Timer<Time.timeSinceLevelLoad)
 			{
-				curVolume = 0f;
+				if(Naw != Last){curVolume = 0f;}
 				Last = Naw;
 				PlayHere.Stop();
 				bool Did = false;

@@ -179,6 +179,17 @@ public class CombatJobTests : HostTest
 		Assert.Equal(0, Clones("Bullet"));
 		// DestroyTime removes the effect after 5 s.
 		Assert.True(Host.RunUntil(() => Clones("HitEffect") == 0, 6f));
+		// A zombie gone while the bullet flies to it: the bullet still goes.
+		Object.Destroy(zombie.gameObject);
+		zombie = Zombie(new Vector3(0f, 0f, 10f));
+		Host.Step();
+		Look(player, 1.5f);
+		Host.ClickMouse(0);
+		Assert.True(Host.RunUntil(() => Clones("Bullet") == 1, 1f));
+		Host.Run(0.1f);
+		Object.Destroy(zombie.gameObject);
+		Host.Run(1f);
+		Assert.Equal(0, Clones("Bullet"));
 		NoErrors();
 	}
 
@@ -269,11 +280,15 @@ public class CombatJobTests : HostTest
 		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
 		AIMain zombie = Zombie(new Vector3(0f, 0f, -17.5f));
 		Host.Step();
+		// A tough zombie, so that it lives to burn.
+		zombie.Health = 500f;
 		Host.HoldMouseButton(0);
 		Host.Run(3f);
 		Host.ReleaseMouseButton(0);
 		Assert.InRange(flamer.AmmoIn, 96, 98);
-		Assert.True(zombie.Health < 50f);
+		// Each one-second tick (one ammo) deals DMG 40 to both regions in the box, body and head; the burn adds 10 every 2 s.
+		float ticks = 100 - flamer.AmmoIn;
+		Assert.InRange(500f - zombie.Health, 80f * ticks, 80f * ticks + 20f);
 		Assert.True(Host.RunUntil(() => zombie.FireObject.activeSelf, 3f));
 		Assert.True(Played("FlameFire") >= 2);
 		// Reload: refused without napalm, then one napalm refills to 100.
@@ -288,6 +303,31 @@ public class CombatJobTests : HostTest
 		Host.Run(2.5f);
 		Assert.Equal(100, flamer.AmmoIn);
 		Assert.Equal(1, inv.CountItem("Napalm"));
+		NoErrors();
+	}
+
+	// Each view burns in its own box: here the first-person one is too small to reach the zombie, the third-person one reaches it.
+	[Fact]
+	public void FlamethrowerBurnsInTheBoxOfTheView()
+	{
+		GameObject player = StartWorld();
+		Flamethrower flamer = Take<Flamethrower>(player, "Flamethrower");
+		flamer.FirstBox = new Vector3(0.1f, 0.1f, 0.1f);
+		flamer.ThirdBox = new Vector3(3f, 3f, 3f);
+		Place(player, new Vector3(0f, 0.1f, -20f), 0f);
+		AIMain zombie = Zombie(new Vector3(0f, 0f, -18.5f));
+		Host.Step();
+		zombie.enabled = zombie.GetComponent<NavMeshAgent>().enabled = false;
+		Host.HoldMouseButton(0);
+		Host.Run(1.5f);
+		Host.ReleaseMouseButton(0);
+		Assert.Equal(50f, zombie.Health);
+		Host.PressKey(KeyCode.V);
+		Host.Step(2);
+		Host.HoldMouseButton(0);
+		Host.Run(1.5f);
+		Host.ReleaseMouseButton(0);
+		Assert.True(zombie.Health < 50f);
 		NoErrors();
 	}
 

@@ -175,6 +175,19 @@ public class PlayerTests : HostTest
 		MouseOrbit orbit = sw.ThirdCameraG.GetComponent<MouseOrbit>();
 		Host.Run(1f);
 		Assert.Equal(5f, Vector3.Distance(orbit.transform.position, orbit.target.position), 1);
+		// A wall 4 m behind the head: the camera stops 3 m nearer; a wall within 3 m: it stays behind the head at distanceMin.
+		Vector3 back = -player.transform.forward;
+		GameObject wall = new GameObject("Wall");
+		wall.transform.rotation = player.transform.rotation;
+		wall.transform.position = orbit.target.position + back * 4f;
+		wall.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 0.2f);
+		Host.Run(1f);
+		Assert.InRange(Vector3.Distance(orbit.transform.position, orbit.target.position), 0.8f, 1f);
+		wall.transform.position = orbit.target.position + back * 1.5f;
+		Host.Run(1f);
+		Assert.Equal(orbit.distanceMin, Vector3.Distance(orbit.transform.position, orbit.target.position), 1);
+		Assert.True(Vector3.Dot(orbit.transform.position - orbit.target.position, back) > 0f);
+		Object.Destroy(wall);
 		Virtual.Cave.Entered = true;
 		Host.Step();
 		Assert.Equal(RenderingPath.VertexLit, sw.FirstCamera.renderingPath);

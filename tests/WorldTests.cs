@@ -131,6 +131,10 @@ public class WorldTests : HostTest
 		CaveControl cave = Object.FindObjectOfType<CaveControl>();
 		// Footsteps on grass play the grass clip.
 		Assert.True(Host.RunUntil(() => Host.Sounds.Any(s => s.Clip != null && s.Clip.name == "StepGrass"), 3f));
+		// On the same grass the steps fade in to full and stay there as the clip restarts.
+		AudioSource steps = Object.FindObjectOfType<SoundByStep>().PlayHere;
+		Assert.True(Host.RunUntil(() => steps.volume == 1f, 3f));
+		Assert.False(Host.RunUntil(() => steps.volume < 1f, 1.5f));
 		// Radar: the item poser measures the loot around the player, the radar draws arrows to it.
 		ItemPoser poser = Object.FindObjectOfType<ItemPoser>();
 		Assert.True(Host.RunUntil(() => poser.ItemsDist.Length > 0 && poser.ItemsDist.Length == poser.Items.Count, 8f));

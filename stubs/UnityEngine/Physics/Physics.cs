@@ -15,7 +15,8 @@ namespace UnityEngine
             this.point = point; this.normal = normal; this.distance = distance;
         }
 
-        public Collider collider { get { return m_Collider; } }
+        // Like the engine's instance-id lookup: a collider destroyed since the hit reads as null.
+        public Collider collider { get { return Object.IsAlive(m_Collider) ? m_Collider : null; } }
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
