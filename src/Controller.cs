@@ -241,7 +241,7 @@ public class Controller : MonoBehaviour
     {
         if (!hp.InWater)
         {
-            if (LastSwim)
+            if (LastSwim && ControlState == ControlState.None)
             {
                 curCrouch = false;
                 LastCrouch = false;
@@ -321,14 +321,14 @@ public class Controller : MonoBehaviour
         }
     }
     /// <summary>
-    /// Blends Crouch from 1 down to 0 at the same rate.
+    /// Blends Crouch from its current value, a crouch above 0 or a swim below, to 0 at the same rate.
     /// </summary>
     IEnumerator ToStand()
     {
         if (ControlState == ControlState.None)
         {
             ControlState = ControlState.ToStand;
-            float curC = 1;
+            float curC = __animator.GetFloat("Crouch");
             if (curC > 0)
             {
                 while (curC != 0)

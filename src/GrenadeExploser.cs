@@ -22,12 +22,13 @@ public class GrenadeExploser : MonoBehaviour
 	}
 	void OnCollisionEnter(Collision col)
     {
-        if (col.gameObject.layer != 5)
+        if (col.gameObject.layer != 5 && !explosied)
         {
             // Only the owner, or offline play, explodes and deals damage, so damage is applied
             // once.
             if ((View.isMine) || (!inNetwork))
             {
+                explosied = true;
                 Virtual.Instantiate(Explosion, tr.position, Quaternion.identity, Where.Local);
                 Collider[] cols = Physics.OverlapSphere(tr.position, Radius);
                 MainHealth MH = null;

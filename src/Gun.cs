@@ -68,8 +68,8 @@ public class Gun : MonoBehaviour
 		ThirdCamera = Switch.ThirdCam;
 
 		MyInfo = Weapons.MyInfo(Name);
-		// Weapons without reloading fire straight from the inventory count, refreshed every 2
-		// seconds by AddAmmo.
+		// Weapons without reloading fire straight from the inventory count, refreshed after each
+		// shot and every 2 seconds by AddAmmo.
 		if (!MyInfo.NeedReloading) 
 		{
 			AddAmmo();
@@ -322,7 +322,10 @@ public class Gun : MonoBehaviour
 			if (MyInfo.NeedReloading) 
 			readyAmmo --;
 			else
+			{
 			inv.Minus(AmmoName, 1);
+			readyAmmo = inv.CountItem(AmmoName);
+			}
 
 	}
 

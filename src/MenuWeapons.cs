@@ -194,6 +194,7 @@ public class MenuWeapons : MonoBehaviour
 			}
 		}
 
+		EndAnim = false;
 		UpDown.Play("Up");
 
 		switch (LastWeapon.Type)

@@ -35,5 +35,6 @@ public class Noise : MonoBehaviour {
 	{
 		Enabled = false;
 		NoiseImage.enabled = false;
+		CancelInvoke("NoUpdate");
 	}
 }

@@ -300,6 +300,7 @@ public class Weapons : MonoBehaviour
 			}
 		}
 
+		EndAnim = false;
 		UpDown.Play("Up");
 
 		switch (LastWeapon.Type)
