@@ -48,7 +48,7 @@ public Soldier_Main AIMain;
                 {
                     Debug.Log("cat");
                     enemy = col.transform;
-                    if (Vector3.Angle(enemy.position, Eye.position) < MaxAngle)
+                    if (Vector3.Angle(Eye.forward, enemy.position - Eye.position) < MaxAngle)
                     {
                         AIMain.SetEnemy(enemy);
                         // Allies are found by this object's own tag, so this object is alerted as

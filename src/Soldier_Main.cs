@@ -105,8 +105,7 @@ public class Soldier_Main : MonoBehaviour {
             WaypointManager.WayPoints = vec3.ToArray();
         }
         isMine = View.isMine;
-        // SetRagdoll swaps the meaning of its states: Animated makes bodies non-kinematic and
-        // disables the animator.
+        // Animated makes the bodies kinematic and enables the animator; Die asks for Ragdolled.
         SetRagdoll(RagdollState.Animated);
         if (isMine || !InNetwork)
         {
@@ -311,11 +310,11 @@ public class Soldier_Main : MonoBehaviour {
 					if(dist<=StopDistance)
 					{
 						IdleTime=Time.time+5f;
-                        // Wrapping to 0 skips the destination update, so the next Go tick sets it
-                        // from WayPoints[0].
+                        // After the last waypoint, patrol wraps back to WayPoints[0].
                         if (NextWaypoint == WaypointManager.WayPoints.Length - 1)
 						{
 							NextWaypoint=0;
+							Agent.destination=WaypointManager.WayPoints[NextWaypoint];
 						}
 						else
 						{
@@ -423,6 +422,8 @@ public class Soldier_Main : MonoBehaviour {
                                 AI_Target=Soldier_AI.ChangePos;
                                 float zoneDistance;
                                 RandomPos = GameObject.FindWithTag("System").GetComponent<HideZoneControl>().GetNearZone(HitPosition.position, enemy, out zoneDistance);
+                                Agent.destination = RandomPos;
+                                LastDist = Mathf.Infinity;
                             }
                         }
                     }
@@ -446,9 +447,9 @@ public class Soldier_Main : MonoBehaviour {
                 }
             } else {
 				float dist = Vector3.Distance(RandomPos,HitPosition.position);
-                // Also stops when remainingDistance has not grown by 1 m or more since the last
+                // Also stops when remainingDistance has not shrunk by 1 m or more since the last
                 // tick, so a stalled agent gives up.
-                if (dist < StopDistance || (Agent.remainingDistance - LastDist)<1f) {
+                if (dist < StopDistance || (LastDist - Agent.remainingDistance)<1f) {
 					Agent.Stop();
 					if(TargetEnemy!=null)
 					{
@@ -559,7 +560,7 @@ public class Soldier_Main : MonoBehaviour {
 
     void SetRagdoll(RagdollState r)
     {
-        if (r == RagdollState.Animated)
+        if (r == RagdollState.Ragdolled)
         {
             Rigidbody[] body = GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody bd in body)

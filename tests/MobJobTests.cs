@@ -112,10 +112,14 @@ public class MobJobTests : HostTest
 		Soldier_Main spotter = Spawn("Soldier", new Vector3(0f, 0f, 3f)).GetComponent<Soldier_Main>();
 		Soldier_Main ally = Spawn("Soldier", new Vector3(20f, 0f, -2f)).GetComponent<Soldier_Main>();
 		Soldier_Main far = Spawn("Soldier", new Vector3(-60f, 0f, -60f)).GetComponent<Soldier_Main>();
+		// 20 m behind this one the player is out of its sight
+		Soldier_Main behind = Spawn("Soldier", new Vector3(0f, 0f, 60f)).GetComponent<Soldier_Main>();
 		Host.Step(3);
 		Assert.Equal(Soldier_AI.Attack, spotter.AI_Target);
 		Assert.Equal(Soldier_AI.Attack, ally.AI_Target);
 		Assert.Equal(Soldier_AI.Patrul, far.AI_Target);
+		Assert.Equal(Soldier_AI.Patrul, behind.AI_Target);
+		Assert.True(far.animator.enabled && far.GetComponentsInChildren<Rigidbody>().All(b => b.isKinematic));
 		Assert.Contains(far.Agent.destination, far.WaypointManager.WayPoints);
 		Assert.True(Host.RunUntil(() => Vector3.Distance(ally.Agent.destination, player.transform.position) < 0.5f, 3f));
 		Assert.True(Host.RunUntil(() => spotter.Weapon.AmmoIn == 27, 5f));
@@ -132,13 +136,18 @@ public class MobJobTests : HostTest
 		bone.ApplyDamage(60f);
 		Host.Step();
 		Assert.True(spotter == null);
-		Assert.All(body.GetComponentsInChildren<Rigidbody>(), b => Assert.True(b.isKinematic));
+		Assert.All(body.GetComponentsInChildren<Rigidbody>(), b => Assert.False(b.isKinematic));
+		Assert.False(body.GetComponent<Animator>().enabled);
 		Assert.Empty(Errors());
-		Host.Run(30.5f);
+		// meanwhile the far soldier patrols on from its last waypoint to the first
+		var route = new System.Collections.Generic.List<Vector3>();
+		Host.RunUntil(() => { if (route.Count == 0 || route[route.Count - 1] != far.Agent.destination) route.Add(far.Agent.destination); return false; }, 30.5f);
 		Assert.True(body == null);
+		Vector3[] wp = far.WaypointManager.WayPoints;
+		Assert.Equal(wp[0], route.SkipWhile(d => d != wp[2]).ElementAtOrDefault(1));
 	}
 
-	// J28 rules: an empty clip reloads to AmmoMax and attacks again; a close enemy makes the soldier change position to the nearest hide zone.
+	// J28 rules: an empty clip reloads to AmmoMax and attacks again; a close enemy makes the soldier change position to the nearest hide zone, which it reaches.
 	[Fact]
 	public void SoldierReloadsAfterItsClipAndChangesPositionToTheNearestHideZone()
 	{
@@ -160,9 +169,13 @@ public class MobJobTests : HostTest
 		Assert.Equal(new Vector3(-110f, 1f, -30f), zones.GetNearZone(new Vector3(-90f, 0f, -30f), new Vector3(130f, 1f, 10f), out distance));
 
 		Object.Destroy(soldier.gameObject);
-		Soldier_Main close = Spawn("Soldier", new Vector3(101f, 0f, 25f)).GetComponent<Soldier_Main>();
+		Soldier_Main close = Spawn("Soldier", new Vector3(100f, 0f, 22f)).GetComponent<Soldier_Main>();
+		Assert.True(Host.RunUntil(() => close.AI_Target == Soldier_AI.Attack, 2f));
+		// the player steps up closer than it fires
+		Teleport(player, new Vector3(100f, 0.1f, 23f));
 		Assert.True(Host.RunUntil(() => close.Agent.destination == new Vector3(110f, 1f, 30f), 15f));
 		Assert.Equal(Soldier_AI.ChangePos, close.AI_Target);
+		Assert.True(Host.RunUntil(() => Vector3.Distance(close.transform.position, new Vector3(110f, 1f, 30f)) < 1f, 8f));
 	}
 
 	/// <summary>A finger on the left half of the screen, on the move stick's centre (150, 150) plus the push.</summary>
