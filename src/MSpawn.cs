@@ -51,6 +51,8 @@ public class MSpawn : MonoBehaviour
             if (InNetwork)
             {
                 enabled = false;
+                // Disabling stops no Invoke, so the loops below are not started here.
+                return;
             }
         RescanPlayers();
         AutoUpdate();
@@ -213,7 +215,7 @@ public class MSpawn : MonoBehaviour
             List<Transform> wasspawn = new List<Transform>(0);
 
             // Rebuilding Spawned from its live objects drops destroyed mobs, so Count matches live
-            // mobs only.
+            // mobs only; mobs another attempt spawned during the yields below are kept.
             foreach (GameObject g in curMob.Spawned)
             {
                 if (g)
@@ -224,7 +226,7 @@ public class MSpawn : MonoBehaviour
 
             int count = 0;
 
-			foreach(GameObject mob in mobs)
+			foreach(GameObject mob in mobs.ToArray())
 			{
 				if(near && mob)
 				{
@@ -238,14 +240,14 @@ public class MSpawn : MonoBehaviour
 				}
 			}
 
-            curMob.Spawned.Clear();
+            curMob.Spawned.RemoveAll(g => !g || wasspawn.Contains(g.transform));
 
             foreach (Transform tr in wasspawn)
             {
                 curMob.Spawned.Add(tr.gameObject);
             }
 
-            if (curMob.Spawned.Count > curMob.MaxMob)
+            if (curMob.Spawned.Count >= curMob.MaxMob)
             { noMax = false; }
 
             if ((bool)near)

@@ -60,17 +60,17 @@ public class ZombieSound : MonoBehaviour {
         	}
         }
         else{
+			Nearest = dst;
        		foreach(GameObject b in Spawn.mobs)
 			{
 				if(b){
-					// Takes the first live mob closer than dst, not the closest one; with dst at
-					// 10000 that is any mob within 100 units.
+					// Takes the closest live mob closer than dst; with dst at 10000 that is within
+					// 100 units, and with none that near Nearest stays at dst.
 					float d = Distance(b.transform.position-myPlayer.position);
-					if(d < dst)
+					if(d < Nearest)
 					{
 						Nearest = d;
 						NearestMob = b.transform;
-						break;
 					}
 				}
 				

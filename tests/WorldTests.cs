@@ -63,9 +63,11 @@ public class WorldTests : HostTest
 		Assert.All(loot.Spawn[1].TownPoint, p => Assert.Null(p.Spawned));
 		Assert.Equal(1, Host.GooglePlayUnlockedAchievements.Count(a => a == "ACHIEVEMENT_TOWN_ID"));
 
-		// A mob near the player: the zombie sound fades in.
+		// The first mob in the list 90 m from the player, another one 15 m: the zombie sound fades in.
 		AudioSource sound = Object.FindObjectOfType<ZombieSound>().PlayHere;
-		mob.transform.position = player.transform.position + new Vector3(15f, 0f, 0f);
+		Assert.True(Host.RunUntil(() => spawn.mobs.Count(m => m != null) > 1, 15f));
+		mob.transform.position = player.transform.position + new Vector3(90f, 0f, 0f);
+		spawn.mobs.Last(m => m != null).transform.position = player.transform.position + new Vector3(15f, 0f, 0f);
 		Assert.True(Host.RunUntil(() => sound.isPlaying && sound.volume > 0.3f, 3f));
 
 		// The player leaves: its mobs are removed.
@@ -73,6 +75,24 @@ public class WorldTests : HostTest
 		Assert.True(Host.RunUntil(() => mob == null, 10f));
 		Assert.True(Host.RunUntil(() => sound.volume == 0f, 3f));
 		Assert.Empty(Errors());
+	}
+
+	// J29 rules: with a second player beside the first, the two spawn attempts of a round run side by side; both
+	// end, and every mob they spawn is removed once the players leave.
+	[Fact]
+	public void MobsSpawnedForTwoPlayersAreAllRemovedWhenTheyLeave()
+	{
+		GameObject player = StartWorld(null, 2.5f);
+		GameObject second = new GameObject("SecondPlayer");
+		second.tag = "Player";
+		second.transform.position = player.transform.position + new Vector3(2f, 0f, 0f);
+		MSpawn spawn = Object.FindObjectOfType<MSpawn>();
+		Host.Run(25f);
+		Assert.Empty(Errors());
+		Assert.True(spawn.mobs.Count(m => m != null) > 3);
+		Teleport(player, new Vector3(-400f, 0.1f, -400f));
+		second.transform.position = new Vector3(-400f, 0f, -400f);
+		Assert.True(Host.RunUntil(() => spawn.mobs.All(m => m == null), 10f));
 	}
 
 	[Fact]

@@ -111,6 +111,8 @@ namespace WalkAI
             InNetwork = Virtual.InNetwork();
             View = GetComponent<PhotonView>();
             AttackSound = GetComponent<AudioSource>();
+            // Every copy needs its agent: Die stops it on the copies that only follow RPCs as well.
+            agent = GetComponent<NavMeshAgent>();
             AddHealth();
             // Health is scaled only here and only once: 5 becomes 50.
             if ((View.isMine && InNetwork) || (!InNetwork))
