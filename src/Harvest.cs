@@ -25,15 +25,15 @@ public class Harvest : MonoBehaviour {
         public PhotonView View ; 
         public Thread FindTree;
         /// <summary>
-        /// The search result lives in static fields, so all Harvest instances share a single search
+        /// The search result lives in this Harvest's own fields, so each Harvest runs a single search
         /// at a time.
         /// </summary>
-        private static bool Counted;
-        private static float Distance;
-        private static Vector3 treePos;
+        private bool Counted;
+        private float Distance;
+        private Vector3 treePos;
         private int cnt;
-        private static int Cnt;
-        private static int IDX;
+        private int Cnt;
+        private int IDX;
         private SaveSystem SS;
         private Helper Helper;
         private WaitForSeconds wait1 = new WaitForSeconds(1);
@@ -51,8 +51,9 @@ public class Harvest : MonoBehaviour {
         }
         public void TryWood (Vector3 hit,Terrain tr)
         {
-            // A new search is refused while a finished result is still waiting to be consumed.
-            if (!Counted)
+            // A new search is refused while one is running or its result is still waiting to be
+            // consumed.
+            if (!Counted && FindTree == null)
             {       
                         StartCoroutine(HarvestWood(hit,tr));
             }
@@ -80,13 +81,14 @@ public class Harvest : MonoBehaviour {
                 }
                 // Cleared before using the result so the next TryWood can start a search.
                 Counted = false;
-                // A prototype index of -1 means no tree within 5 units of the hit.
+                // A prototype index of -1 means no tree within 5 units of the hit; a tree whose
+                // prototype cannot be harvested is left standing.
                 if (IDX == -1)
                 {
                     Debug.Log("Out of Range");
                     yield break;
                 }
-                else
+                else if (Trees[IDX].CanHarvest)
                 {
                     if(!Virtual.InNetwork())
                     {
@@ -145,7 +147,7 @@ public class Harvest : MonoBehaviour {
         /// Called from the worker thread; Counted is written last so the coroutine only reads a
         /// complete result.
         /// </summary>
-        public static void CallDist (float dist,Vector3 pos, int id,int idx)
+        public void CallDist (float dist,Vector3 pos, int id,int idx)
         {
                 Distance = dist;
                 treePos = pos;
@@ -191,13 +193,13 @@ public class FindTheTree
                             tPos = curVE;
                             IDnex = Trees[i].prototypeIndex;
                         }
-                        // Did is only set when there is at least one tree; with none no callback
-                        // is made and the waiting coroutine never ends.
+                        // Did is only set when there is at least one tree; with none the callback
+                        // below still reports that no tree is in range.
                         if((i+1) == Trees.Length){
                                 Did = true;
                         }
                 }
-        if(Did == true){
+        if(Did == true || Trees.Length == 0){
                 min = Mathf.Sqrt(min);
                 // Beyond 5 units the index is set to -1 to say nothing was hit, but the position
                 // and distance are still passed.

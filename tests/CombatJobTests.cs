@@ -79,6 +79,27 @@ public class CombatJobTests : HostTest
 		Place(player, new Vector3(-20f, 0.1f, 28.8f), 0f);
 		Swing();
 		Assert.True(Host.RunUntil(() => terrain.terrainData.treeInstanceCount == 2, 3f));
+		// A tree whose prototype is set not to harvest stays standing.
+		MainTree pine = Object.FindObjectOfType<Harvest>().Trees[0];
+		pine.CanHarvest = false;
+		Place(player, new Vector3(30f, 0.1f, -11.2f), 0f);
+		Swing();
+		Host.Run(2f);
+		Assert.Equal(2, terrain.terrainData.treeInstanceCount);
+		// The orbit turned down to the ground of a terrain with no trees: that search ends too, so the next swing fells.
+		pine.CanHarvest = true;
+		TreeInstance[] trees = terrain.terrainData.treeInstances;
+		terrain.terrainData.treeInstances = new TreeInstance[0];
+		MouseOrbit orbit = player.GetComponentInChildren<MouseOrbit>();
+		orbit.y = 45f;
+		Host.Run(0.5f);
+		Swing();
+		Host.Run(1f);
+		terrain.terrainData.treeInstances = trees;
+		orbit.y = 0f;
+		Host.Run(0.5f);
+		Swing();
+		Assert.True(Host.RunUntil(() => terrain.terrainData.treeInstanceCount == 1, 3f));
 		NoErrors();
 	}
 
