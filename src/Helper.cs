@@ -58,7 +58,7 @@ public class Helper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the alphamap texture for the dominant layer at a world position; tname must match a
+	/// Returns the splat texture of the dominant layer at a world position; tname must match a
 	/// terrain name in ReadyT, otherwise T stays null and the call throws.
 	/// </summary>
 	public Texture GetTexture(Vector3 pos, string tname)
@@ -88,7 +88,7 @@ public class Helper : MonoBehaviour
 		// First index uses z and second x, matching the [y, x, layer] order GetAlphamaps returns;
 		// a position at or past the far edge indexes out of range.
 		int index = bytes[(int)(pos.z * width), (int)(pos.x * height)];
-		return T.terrainData.alphamapTextures[index];
+		return T.terrainData.splatPrototypes[index].texture;
 	}
 
 	/// <summary>

@@ -198,7 +198,7 @@ public class WorldTests : HostTest
 		Assert.Equal("Rock", helper.GetName(WorldScene.CaveCenter, "Terrain"));
 		Assert.Equal("Sand", helper.GetName(new Vector3(0f, 0f, 80f), "Terrain"));
 		Assert.Equal("Grass", helper.GetName(Vector3.zero, "Terrain"));
-		Assert.Equal("SplatAlpha 0", helper.GetTexture(Vector3.zero, "Terrain").name);
+		Assert.Equal("Water", helper.GetTexture(WorldScene.LakeCenter, "Terrain").name);
 		Assert.Equal(0, helper.GetTerrainID("Terrain"));
 		Assert.Equal(-1, helper.GetTerrainID("Nowhere"));
 
