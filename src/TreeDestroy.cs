@@ -48,8 +48,8 @@ public class TreeDestroy : MonoBehaviour {
                 }
         }
         // With no TreeCheck children the count is zero and matches straight away, so only the
-        // timer decides.
-        if(Let == CheckIT.Length && !Did)
+        // timer decides. In a room only the owner breaks the tree, so the pieces spawn once.
+        if(Let == CheckIT.Length && !Did && (!Virtual.InNetwork() || View.isMine))
         {
         if (timer < Time.timeSinceLevelLoad)
         {
