@@ -72,6 +72,7 @@ public class CityLoader : MonoBehaviour
                     {
                         Virtual.inv.LoadingState = true;
                     }
+                    StopCoroutine("Load");
                     StartCoroutine("Delete");
                     Spawned = false;
                 }

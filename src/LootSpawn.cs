@@ -114,7 +114,7 @@ public class LootSpawn : MonoBehaviour
                         {
                             // A point refills only once its object is gone (a destroyed object
                             // compares to false) and its cooldown has passed. Spawning at 100 s
-                            // sets the earliest refill to 160 s.
+                            // from a pack with a RespawnTime of 60 sets the earliest refill to 160 s.
                             if ((point.Spawned == false) && point.LastSpawn < time)
                             {
                                 // A pack is picked first and then an item in it, so each pack is
@@ -135,7 +135,7 @@ public class LootSpawn : MonoBehaviour
                                 }
 
                                 point.Spawned = Spawned;
-                                point.LastSpawn = time + 60;
+                                point.LastSpawn = time + Loot[random].RespawnTime;
                             }
                             yield return waitEnd;
                         }
