@@ -116,7 +116,7 @@ public class MissionControl : MonoBehaviour {
                 {
                     mission.MobKilled++;
                 }
-                else
+                if(mission.MyBank.KillMob <= mission.MobKilled)
                 {
                     mission.Ended = true;
                 }
@@ -190,6 +190,9 @@ public class MissionControl : MonoBehaviour {
 
         if (MissionNaw.Count == 0 || All)
         {
+            // With fewer than three missions left that have not ended, the ended ones are dealt again.
+            if (MissionEnded.Count + 3 > MissionList.Length)
+                MissionEnded.Clear();
             for (int i = 0; i < 3; i++)
             {
                 bool incirckle = false;

@@ -30,7 +30,7 @@ public class WorldTests : HostTest
 		{
 			if (m.Ended) continue;
 			if (m.MyBank.MissionType == MissionType.GetItem) missions.MissionEndByKey(m.MyBank.Key);
-			else if (m.MyBank.MissionType == MissionType.KillEnemy) Kill(m.MyBank.Key, m.MyBank.KillMob + 1);
+			else if (m.MyBank.MissionType == MissionType.KillEnemy) Kill(m.MyBank.Key, m.MyBank.KillMob);
 			else
 			{
 				Teleport(player, m.MyBank.GoHere.position + Vector3.up * 0.1f);
@@ -46,6 +46,23 @@ public class WorldTests : HostTest
 		bool shown = missions.All.activeSelf;
 		Click(player, "OGame/MissionsButton");
 		Assert.NotEqual(shown, missions.All.activeSelf);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void J26_AFirstDealHoldsNoRepeatAndAFinishedBankIsDealtAgain()
+	{
+		// A first run, nothing ended yet: three different missions (seed 2 draws one twice).
+		GameObject player = StartWorld(() => Random.InitState(2), 2.5f);
+		MissionControl missions = player.GetComponentInChildren<MissionControl>();
+		MissionBank[] bank = Object.FindObjectOfType<MissionBanker>().Bank;
+		Assert.Equal(3, missions.MissionNaw.Select(m => m.Name).Distinct().Count());
+		// Every other mission ended earlier and these three are done: the whole bank is finished, and a set is still dealt.
+		missions.MissionEnded.AddRange(bank.Where(b => missions.MissionNaw.All(m => m.Name != b.Name)).Select(b => new Mission(b.Name, b)));
+		foreach (Mission m in missions.MissionNaw) m.Ended = true;
+		System.Threading.Tasks.Task<bool> dealt = System.Threading.Tasks.Task.Run(() => Host.RunUntil(() => missions.MissionNaw.All(m => !m.Ended), 3f));
+		Assert.True(dealt.Wait(60000) && dealt.Result);
+		Assert.Equal(3, missions.MissionNaw.Select(m => m.Name).Distinct().Count());
 		Assert.Empty(Errors());
 	}
 
