@@ -176,8 +176,9 @@ public class CraftBook : MonoBehaviour {
         }
     }
     public void SetHowMuch(string txt) {
-        // int.Parse throws on text that is not a number.
-        howMuchCraft = int.Parse(txt);
+        // Text that is not a number (empty, a lone minus) gives 0, and negatives are clamped to 0.
+        int.TryParse(txt, out howMuchCraft);
+        howMuchCraft = Mathf.Max(howMuchCraft, 0);
     }
 }
 [System.Serializable]

@@ -303,7 +303,7 @@ public class Inventory : MonoBehaviour
         {
             LoadingAsyncRect.Rotate(0, 0, Time.deltaTime * 300);
         }
-        if (LastMenu != curMenu || curInv != LastCurInv || CurItem.Name != LastCurItem)
+        if (LastMenu != curMenu || curInv != LastCurInv || CurItem.Name != LastCurItem || curMenu == "Loading")
         {
             switch (curMenu)
             {

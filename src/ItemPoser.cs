@@ -12,7 +12,7 @@ public class ItemPoser : MonoBehaviour {
     GameObject[] home;
     WaitForSeconds wait = new WaitForSeconds(2);
     WaitForSeconds wait2 = new WaitForSeconds(1);
-    static bool End = false;
+    static volatile bool End = false;
     void Start()
     {
         StartCoroutine("AutoUpdate");

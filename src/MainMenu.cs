@@ -175,7 +175,7 @@ public class MainMenu : MonoBehaviour {
 				bool ShowHair = true;
 				foreach (Item Cloth in SaveSystem.SI.Cloths){
 					foreach (ClothBase Base in ClothSyncer.ClothBase){
-						if (Base.Name == Cloth.Name && Base.CantHair){
+						if (Base.Name == Cloth.Name && Base.CantHair && !Cloth.Nulled){
 							ShowHair = false;
 							break;
 						}

@@ -35,6 +35,7 @@ public class MenuModel : MonoBehaviour {
 			Cloths = SS.SI.Cloths;
 		}
 		if (Cloths.Length > 0) {
+			clothes.Clear ();
 			int curCl = 0;
 			// Gathers the indices of ClothBase entries that match a worn, non-nulled cloth, in
 			// ClothBase order.
@@ -62,8 +63,6 @@ public class MenuModel : MonoBehaviour {
 				LastName = NewName;
 				Weapons.UpdateWeapon(LastName);
 			}
-			// Cleared only when Items is non-empty, so with no items the indices pile up across
-			// passes.
 			clothes.Clear ();
 			if(SS.HasLastSave){
 				Model.SetActive(true);

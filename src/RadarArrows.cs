@@ -112,7 +112,7 @@ public class RadarArrows : MonoBehaviour
 		// OnGUI runs for several events each frame, so arrows are drawn only on Repaint.
 		if (Event.current.type.Equals(EventType.Repaint))
 		{
-			if(NeedDistance && dist.Length > 0)
+			if(NeedDistance && dist != null && dist.Length > 0)
 			{
                 for (int i = 0; i < objects.Length && i < dist.Length; i++)
                 {
@@ -147,7 +147,7 @@ public class RadarArrows : MonoBehaviour
                     }
                 }
 			}
-			else if(!NeedDistance)
+			else if(!NeedDistance || dist == null)
 			{
 				for (int i = 0; i < objects.Length; i++)
 				{

@@ -152,7 +152,7 @@ public class ItemJobTests : HostTest
 		Assert.Equal(3, book.howMuchCraft);
 		Assert.Equal("0/6", book.Cell[0].HowMuch.text);
 		Host.EndEdit(book.SInfo.HowMuch, "");
-		Assert.StartsWith("System.FormatException", Errors().Single());
+		Assert.Empty(Errors());
 		Host.Step();
 		Assert.Equal("0", book.SInfo.HowMuch.text);
 		Assert.Equal(0, book.howMuchCraft);
@@ -183,7 +183,7 @@ public class ItemJobTests : HostTest
 		Host.Run(0.4f);
 		Assert.Equal(Color.white, book.SInfo.CraftButton.color);
 		Assert.Equal(0, Count(inv, "Spear"));
-		Assert.Single(Errors());
+		Assert.Empty(Errors());
 	}
 	static GameObject[] Walls() { return Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("WoodWall")).Select(t => t.gameObject).ToArray(); }
 
