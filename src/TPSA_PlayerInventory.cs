@@ -196,6 +196,9 @@ public bool Visible;
 		Texture targetImg = target.InventoryImage;
 		int tempId = target.Id;
 		int targetQtd = target.Qtd;
+		string targetQtdText = target.ItemQtd.text;
+		bool targetEmpty = target.Empty;
+		bool targetLocked = target.Locked;
 
 		// Item or weapon list is chosen by the moving item's type only, so target must come from
 		// the same list.
@@ -208,6 +211,9 @@ public bool Visible;
 			Items[target.Position].InventoryImage = this.movingItem.InventoryImage;
 			Items[target.Position].Id = this.movingItem.Id;
 			Items[target.Position].Qtd = this.movingItem.Qtd;
+			Items[target.Position].ItemQtd.text = this.movingItem.ItemQtd.text;
+			Items[target.Position].Empty = this.movingItem.Empty;
+			Items[target.Position].Locked = this.movingItem.Locked;
 			Items[target.Position].isMoving = false;
 
 			Items[tempPos].Name = targetName;
@@ -216,6 +222,9 @@ public bool Visible;
 			Items[tempPos].InventoryImage = targetImg;
 			Items[tempPos].Id = tempId;
 			Items[tempPos].Qtd = targetQtd;
+			Items[tempPos].ItemQtd.text = targetQtdText;
+			Items[tempPos].Empty = targetEmpty;
+			Items[tempPos].Locked = targetLocked;
 			Items[tempPos].isMoving = false;
 		}
 		else
@@ -226,6 +235,8 @@ public bool Visible;
 			Weapons[target.Position].InventoryImage = this.movingItem.InventoryImage;
 			Weapons[target.Position].Id = this.movingItem.Id;
 			Weapons[target.Position].Qtd = this.movingItem.Qtd;
+			Weapons[target.Position].Empty = this.movingItem.Empty;
+			Weapons[target.Position].Locked = this.movingItem.Locked;
 			Weapons[target.Position].isMoving = false;
 
 			Weapons[tempPos].Name = targetName;
@@ -234,6 +245,8 @@ public bool Visible;
 			Weapons[tempPos].InventoryImage = targetImg;
 			Weapons[tempPos].Id = tempId;
 			Weapons[tempPos].Qtd = targetQtd;
+			Weapons[tempPos].Empty = targetEmpty;
+			Weapons[tempPos].Locked = targetLocked;
 			Weapons[tempPos].isMoving = false;
 		}
 

@@ -521,7 +521,7 @@ public class TPSA_WeaponController : MonoBehaviour
 			
 			// Shoot Sound (played very frequently)
 			if(CurrentSelectedWeapon.ShootSound != null)
-				TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.ShootSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
+				TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.ShootSound, CurrentSelectedWeapon.MuzzleFlashPosition != null ? CurrentSelectedWeapon.MuzzleFlashPosition.transform.position : transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
 			
 			// Subtracts the bullets left of the weapon by 1
 			CurrentSelectedWeapon.BulletsLeft --;
@@ -551,7 +551,7 @@ public class TPSA_WeaponController : MonoBehaviour
 				
 				// No Bullets Sound (played once in a while)
 				if(CurrentSelectedWeapon.NoBulletsSound != null)
-					TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.NoBulletsSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
+					TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.NoBulletsSound, CurrentSelectedWeapon.MuzzleFlashPosition != null ? CurrentSelectedWeapon.MuzzleFlashPosition.transform.position : transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
 			}
 		}
 	}
@@ -742,9 +742,9 @@ public class TPSA_WeaponController : MonoBehaviour
 			// Cast the shot from the camera
 			if(Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange))
 			{	
-				// dir points from the hit back toward the muzzle, so the force below uses -Power
-				// to push the body away from the shooter.
-				dir = (-(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized; // Direction
+				// dir points from the hit back toward the muzzle (the camera without one), so the
+				// force below uses -Power to push the body away from the shooter.
+				dir = (-(hit.point - (CurrentSelectedWeapon.MuzzleFlashPosition != null ? CurrentSelectedWeapon.MuzzleFlashPosition.position : ray.origin))).normalized; // Direction
 				
 				if(hit.rigidbody)
 					hit.rigidbody.AddForceAtPosition(dir * -CurrentSelectedWeapon.Power, hit.point); // Apply force to the rigidbody

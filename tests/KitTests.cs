@@ -142,6 +142,23 @@ public class KitTests : HostTest
 		Host.Step(10);
 		Transform crate = GameObject.Find("Crate").transform;
 		Assert.Equal(1, Object.FindObjectsOfType<TPSA_AutoDestroy>().Count(x => x.transform.parent == crate));
+
+		// The pistol, set with no muzzle point, still fires; a reload empties the ammo's slot, and the bandage moved
+		// onto it shows there and leaves its own slot empty
+		Wheel();
+		Wheel();
+		kit.Weapons.CurrentSelectedWeapon.MuzzleFlashPosition = null;
+		Shoot();
+		Assert.Equal(6, kit.Weapons.CurrentSelectedWeapon.BulletsLeft);
+		Press(KeyCode.R);
+		Assert.True(inv.Items[bandageSlot].Empty);
+		Press(KeyCode.I);
+		foreach (int slot in new[] { ammoSlot, ammoSlot, bandageSlot })
+			Host.Click(inv.Items[slot].GetComponent<Button>());
+		Host.Step();
+		Assert.Equal("Bandage", inv.Items[bandageSlot].Name);
+		Assert.True(!inv.Items[bandageSlot].Empty && inv.Items[bandageSlot].InventoryImageObj.enabled);
+		Assert.True(inv.Items[ammoSlot].Empty);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -222,9 +239,12 @@ public class KitTests : HostTest
 		Assert.Equal(0, pc.WeaponId);
 		Assert.Null(kit.Weapons.CurrentSelectedWeapon);
 
-		// An empty launcher fires nothing, clicks, and no box reloads it
+		// A launcher with a shot sound and no muzzle point fires; empty, it fires nothing, clicks, and no box reloads it
+		kit.Weapons.Weapons[1].ShootSound = SceneKit.Clip("RocketShot");
+		kit.Weapons.Weapons[1].MuzzleFlashPosition = null;
 		kit.Weapons.SelectWeapon(2);
 		Shoot();
+		Assert.True(Played("RocketShot"));
 		Assert.True(Host.RunUntil(() => Count<TPSA_PhysicsFireObject>() == 0, 2f));
 		Shoot();
 		Assert.Equal(0, Count<TPSA_PhysicsFireObject>());
