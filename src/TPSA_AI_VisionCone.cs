@@ -36,11 +36,11 @@ public class TPSA_AI_VisionCone : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        if (status == Status.Normal && meshRenderer.material != normalMaterial)
+        if (status == Status.Normal && meshRenderer.sharedMaterial != normalMaterial)
         {
             meshRenderer.material = normalMaterial;
         }
-        else if (status == Status.Alert && meshRenderer.material != alertMaterial)
+        else if (status == Status.Alert && meshRenderer.sharedMaterial != alertMaterial)
         {
             meshRenderer.material = alertMaterial;
         }
