@@ -82,7 +82,7 @@ public class TPSA_PlayerGUI : MonoBehaviour
 
 		if (Bullets.enabled)
 			ShowBullets();
-		else
+		else if (WeaponBullets.Length > 0)
 			WeaponBulletsSource.texture = WeaponBullets[0];
 	}
 

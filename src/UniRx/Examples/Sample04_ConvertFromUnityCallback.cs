@@ -30,17 +30,27 @@ namespace UniRx.Examples
 			}
 		}
 
+		IDisposable warningSubscription;
+		IDisposable errorSubscription;
+
 		void Awake ()
 		{
 			// Two subscriptions mean two separate handlers. The re-logged message has the Log
 			// type, which both filters drop, so it does not feed back into them.
-			LogHelper.LogCallbackAsObservable()
+			warningSubscription = LogHelper.LogCallbackAsObservable()
 				.Where(x => x.LogType == LogType.Warning) // filter only warning
 				.Subscribe(x => Debug.Log(x)); // Debug.Log is thread safe
 
-			LogHelper.LogCallbackAsObservable()
+			errorSubscription = LogHelper.LogCallbackAsObservable()
 				.Where(x => x.LogType == LogType.Error)
 				.Subscribe(x => Debug.Log(x));
+		}
+
+		// Disposing removes both handlers from the static event, so a destroyed sample logs nothing more.
+		void OnDestroy ()
+		{
+			warningSubscription.Dispose();
+			errorSubscription.Dispose();
 		}
 	}
 }
