@@ -200,8 +200,10 @@ public bool Visible;
 		bool targetEmpty = target.Empty;
 		bool targetLocked = target.Locked;
 
-		// Item or weapon list is chosen by the moving item's type only, so target must come from
-		// the same list.
+		// Item or weapon list is chosen by the moving item's type only, so a target from the other
+		// list moves nothing.
+		if (!(this.movingItem.Type != TPSA_Object.Type.Weapon ? Items : Weapons).Contains(target))
+			return;
 		if (this.movingItem.Type != TPSA_Object.Type.Weapon)
 		{
 

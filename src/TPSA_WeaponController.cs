@@ -115,9 +115,9 @@ public class TPSA_WeaponController : MonoBehaviour
 		// Update the bullet box count of the current weapon from the inventory
 		if(CurrentSelectedWeapon != null)
 		{
-			// The bullet box is looked up only when the cached item belongs to another weapon,
-			// which relies on the box Id matching the WeaponId.
-			if(inventoryItem == null || inventoryItem.Id != CurrentSelectedWeapon.WeaponId)
+			// The bullet box is looked up only when the cached item belongs to another weapon or is
+			// used up, which relies on the box Id matching the WeaponId.
+			if(inventoryItem == null || inventoryItem.Id != CurrentSelectedWeapon.WeaponId || inventoryItem.Empty)
 				inventoryItem = PController.PInventory.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, CurrentSelectedWeapon.WeaponId);
 		
 			// BulletBoxCount mirrors the inventory every frame and falls to 0 when no box is

@@ -144,7 +144,7 @@ public class KitTests : HostTest
 		Assert.Equal(1, Object.FindObjectsOfType<TPSA_AutoDestroy>().Count(x => x.transform.parent == crate));
 
 		// The pistol, set with no muzzle point, still fires; a reload empties the ammo's slot, and the bandage moved
-		// onto it shows there and leaves its own slot empty
+		// onto it (past a click on a weapon's slot, which moves nothing) shows there and leaves its own slot empty
 		Wheel();
 		Wheel();
 		kit.Weapons.CurrentSelectedWeapon.MuzzleFlashPosition = null;
@@ -153,10 +153,12 @@ public class KitTests : HostTest
 		Press(KeyCode.R);
 		Assert.True(inv.Items[bandageSlot].Empty);
 		Press(KeyCode.I);
-		foreach (int slot in new[] { ammoSlot, ammoSlot, bandageSlot })
-			Host.Click(inv.Items[slot].GetComponent<Button>());
+		foreach (TPSA_InventoryItem slot in new[] { inv.Items[ammoSlot], inv.Items[ammoSlot], inv.Weapons[0], inv.Items[bandageSlot] })
+			Host.Click(slot.GetComponent<Button>());
 		Host.Step();
 		Assert.Equal("Bandage", inv.Items[bandageSlot].Name);
+		Assert.Equal("9mm", inv.Weapons[0].Name);
+		Assert.DoesNotContain(inv.Items, x => x.Name == "9mm");
 		Assert.True(!inv.Items[bandageSlot].Empty && inv.Items[bandageSlot].InventoryImageObj.enabled);
 		Assert.True(inv.Items[ammoSlot].Empty);
 		Assert.Empty(Host.Errors);
