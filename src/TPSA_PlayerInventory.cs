@@ -196,9 +196,14 @@ public bool Visible;
 		Texture targetImg = target.InventoryImage;
 		int tempId = target.Id;
 		int targetQtd = target.Qtd;
+		string targetQtdText = target.ItemQtd.text;
+		bool targetEmpty = target.Empty;
+		bool targetLocked = target.Locked;
 
-		// Item or weapon list is chosen by the moving item's type only, so target must come from
-		// the same list.
+		// Item or weapon list is chosen by the moving item's type only, so a target from the other
+		// list moves nothing.
+		if (!(this.movingItem.Type != TPSA_Object.Type.Weapon ? Items : Weapons).Contains(target))
+			return;
 		if (this.movingItem.Type != TPSA_Object.Type.Weapon)
 		{
 
@@ -208,6 +213,9 @@ public bool Visible;
 			Items[target.Position].InventoryImage = this.movingItem.InventoryImage;
 			Items[target.Position].Id = this.movingItem.Id;
 			Items[target.Position].Qtd = this.movingItem.Qtd;
+			Items[target.Position].ItemQtd.text = this.movingItem.ItemQtd.text;
+			Items[target.Position].Empty = this.movingItem.Empty;
+			Items[target.Position].Locked = this.movingItem.Locked;
 			Items[target.Position].isMoving = false;
 
 			Items[tempPos].Name = targetName;
@@ -216,6 +224,9 @@ public bool Visible;
 			Items[tempPos].InventoryImage = targetImg;
 			Items[tempPos].Id = tempId;
 			Items[tempPos].Qtd = targetQtd;
+			Items[tempPos].ItemQtd.text = targetQtdText;
+			Items[tempPos].Empty = targetEmpty;
+			Items[tempPos].Locked = targetLocked;
 			Items[tempPos].isMoving = false;
 		}
 		else
@@ -226,6 +237,8 @@ public bool Visible;
 			Weapons[target.Position].InventoryImage = this.movingItem.InventoryImage;
 			Weapons[target.Position].Id = this.movingItem.Id;
 			Weapons[target.Position].Qtd = this.movingItem.Qtd;
+			Weapons[target.Position].Empty = this.movingItem.Empty;
+			Weapons[target.Position].Locked = this.movingItem.Locked;
 			Weapons[target.Position].isMoving = false;
 
 			Weapons[tempPos].Name = targetName;
@@ -234,6 +247,8 @@ public bool Visible;
 			Weapons[tempPos].InventoryImage = targetImg;
 			Weapons[tempPos].Id = tempId;
 			Weapons[tempPos].Qtd = targetQtd;
+			Weapons[tempPos].Empty = targetEmpty;
+			Weapons[tempPos].Locked = targetLocked;
 			Weapons[tempPos].isMoving = false;
 		}
 
