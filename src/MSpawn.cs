@@ -74,11 +74,11 @@ public class MSpawn : MonoBehaviour
     /// </summary>
     void DeleteOld()
     {
-        Mobe m = Mobs[mobID];
+        Mobe group = Mobs[mobID];
 
-        foreach (GameObject g in m.Spawned)
+        foreach (GameObject g in group.Spawned)
         {
-            bool far = false;
+            bool nearPlayer = false;
             if (g)
             {
                 foreach (Mobile p in Players)
@@ -87,13 +87,13 @@ public class MSpawn : MonoBehaviour
                     {
                         if (Distance(p.MyCurTargetPosition.position - g.transform.position) < 22500)
                         {
-                            far = true;
+                            nearPlayer = true;
                             break;
                         }
                     }
                 }
             }
-            if (!far && g)
+            if (!nearPlayer && g)
             {
                 // Destroyed entries stay in Spawned until FindNearPoint rebuilds that list.
                 Virtual.Destroy(g.gameObject);
@@ -114,13 +114,13 @@ public class MSpawn : MonoBehaviour
         
 		players = GameObject.FindGameObjectsWithTag ("Player");
 
-        List<Mobile> P = new List<Mobile>(0);
+        List<Mobile> found = new List<Mobile>(0);
 
         foreach (GameObject g in players)
         {
-            P.Add(g.GetComponent<Mobile>());
+            found.Add(g.GetComponent<Mobile>());
         }
-        Players = P.ToArray();
+        Players = found.ToArray();
 		Invoke("RescanPlayers", 5f);
 	}
 
@@ -153,58 +153,58 @@ public class MSpawn : MonoBehaviour
     /// Picks a random prefab from the group. The networked path passes only the prefab name, so
     /// PhotonNetwork must be able to find the prefab under that name.
     /// </summary>
-    void SpawnMob(Vector3 nearPoint, int curMob)
+    void SpawnMob(Vector3 nearPoint, int groupId)
     {
-        GameObject target = null;
+        GameObject mob = null;
         if (!InNetwork)
         {
-            target = (GameObject)Instantiate(Mobs[curMob].Mob[Random.Range(0, Mobs[curMob].Mob.Length)], nearPoint, Quaternion.identity);
+            mob = (GameObject)Instantiate(Mobs[groupId].Mob[Random.Range(0, Mobs[groupId].Mob.Length)], nearPoint, Quaternion.identity);
         }
         else
         {
-            target = PhotonNetwork.Instantiate(Mobs[curMob].Mob[Random.Range(0, Mobs[curMob].Mob.Length)].name, nearPoint, Quaternion.identity, 0);
+            mob = PhotonNetwork.Instantiate(Mobs[groupId].Mob[Random.Range(0, Mobs[groupId].Mob.Length)].name, nearPoint, Quaternion.identity, 0);
         }
 
-        Mobs[curMob].Spawned.Add(target);
-        mobs.Add(target);
+        Mobs[groupId].Spawned.Add(mob);
+        mobs.Add(mob);
     }
 
     /// <summary>
     /// Picks the nearest spawn point whose cooldown has ended, waits 3 seconds, counts mobs near
     /// that point, and spawns one if the group is under MaxMob and the point is under MaxNear.
     /// </summary>
-    IEnumerator FindNearPoint(GameObject player, int curmob)
+    IEnumerator FindNearPoint(GameObject player, int groupId)
 	{
-		Mobe curMob = Mobs[curmob];
+		Mobe group = Mobs[groupId];
 		Transform near = null;
 		if(player)
 		{
 			Vector3 playerPos = player.transform.position;
 
-			float ndist = Mathf.Infinity;
-            float cdist = 0;
+			float nearestDist = Mathf.Infinity;
+            float pointDist = 0;
 
-            int lastId = -1;
+            int pointId = -1;
 
             ClearMobs();
 
-            float t = Time.time;
+            float now = Time.time;
 
             SpawnMobPoint spawn = null;
 
-            for (int i = 0; i < curMob.SpawnPoint.Length; i++)
+            for (int i = 0; i < group.SpawnPoint.Length; i++)
             {
-                spawn = curMob.SpawnPoint[i];
+                spawn = group.SpawnPoint[i];
 
 				Vector3 d = spawn.point.position - playerPos;
-				cdist = d.sqrMagnitude;
+				pointDist = d.sqrMagnitude;
                 // LastSpawn holds the time at which the point becomes free again, not the time it
                 // last spawned.
-                if (cdist < ndist && spawn.LastSpawn < t)
+                if (pointDist < nearestDist && spawn.LastSpawn < now)
 				{
 					near = spawn.point;
-					ndist = cdist;
-                    lastId = i;
+					nearestDist = pointDist;
+                    pointId = i;
 				}
 			}
 
@@ -212,15 +212,15 @@ public class MSpawn : MonoBehaviour
 
             bool noMax = true;
 
-            List<Transform> wasspawn = new List<Transform>(0);
+            List<Transform> liveSpawned = new List<Transform>(0);
 
             // Rebuilding Spawned from its live objects drops destroyed mobs, so Count matches live
             // mobs only; mobs another attempt spawned during the yields below are kept.
-            foreach (GameObject g in curMob.Spawned)
+            foreach (GameObject g in group.Spawned)
             {
                 if (g)
                 {
-                    wasspawn.Add(g.transform);
+                    liveSpawned.Add(g.transform);
                 }
             }
 
@@ -240,38 +240,38 @@ public class MSpawn : MonoBehaviour
 				}
 			}
 
-            curMob.Spawned.RemoveAll(g => !g || wasspawn.Contains(g.transform));
+            group.Spawned.RemoveAll(g => !g || liveSpawned.Contains(g.transform));
 
-            foreach (Transform tr in wasspawn)
+            foreach (Transform tr in liveSpawned)
             {
-                curMob.Spawned.Add(tr.gameObject);
+                group.Spawned.Add(tr.gameObject);
             }
 
-            if (curMob.Spawned.Count >= curMob.MaxMob)
+            if (group.Spawned.Count >= group.MaxMob)
             { noMax = false; }
 
-            if ((bool)near)
+            if (near)
 
 				{
-					Vector3 Near = near.position;
-					Near += new Vector3(Random.Range(-2, 2), 0, Random.Range(-2, 2));
+					Vector3 spawnPos = near.position;
+					spawnPos += new Vector3(Random.Range(-2, 2), 0, Random.Range(-2, 2));
 
-					Near.y += 2f;
+					spawnPos.y += 2f;
 					
 					RaycastHit hit;
                 
-					Physics.Raycast(Near, down, out hit);
+					Physics.Raycast(spawnPos, down, out hit);
 				
 					// Both values are squared, so the chosen point must lie within
 					// MaxDistanceToPlayer of the player.
-					if (MaxDistanceToPlayer > ndist)
+					if (MaxDistanceToPlayer > nearestDist)
 					{
-						if(noMax && count < curMob.MaxNear)
+						if(noMax && count < group.MaxNear)
 						{
                             // The cooldown is set before spawning, so other attempts running at
                             // the same time skip this point.
-                            Mobs[curmob].SpawnPoint[lastId].LastSpawn = Time.time + RespawnTime;
-							SpawnMob(hit.point, curmob);
+                            Mobs[groupId].SpawnPoint[pointId].LastSpawn = Time.time + RespawnTime;
+							SpawnMob(hit.point, groupId);
 						}
 					}
 				}

@@ -16,7 +16,7 @@ public class ZombieSound : MonoBehaviour {
 	private float dst = 10000;
 	private void Start(){
 		Spawn = GetComponent<MSpawn>();
-		Nearest = 10000;
+		Nearest = dst;
 		AutoUpdate();
 	}
 	private void Update (){
@@ -61,16 +61,16 @@ public class ZombieSound : MonoBehaviour {
         }
         else{
 			Nearest = dst;
-       		foreach(GameObject b in Spawn.mobs)
+       		foreach(GameObject mob in Spawn.mobs)
 			{
-				if(b){
+				if(mob){
 					// Takes the closest live mob closer than dst; with dst at 10000 that is within
 					// 100 units, and with none that near Nearest stays at dst.
-					float d = Distance(b.transform.position-myPlayer.position);
+					float d = Distance(mob.transform.position-myPlayer.position);
 					if(d < Nearest)
 					{
 						Nearest = d;
-						NearestMob = b.transform;
+						NearestMob = mob.transform;
 					}
 				}
 				
