@@ -39,7 +39,6 @@ public Soldier_Main AIMain;
         if (AIMain.AI_Target == Soldier_AI.Patrul)
         {
             hitColliders = Physics.OverlapSphere(transform.position, Radius);
-            int i = 0;
             foreach (Collider col in hitColliders)
             {
                 // Only the first collider with the enemy tag is checked. The loop breaks after it
@@ -54,10 +53,10 @@ public Soldier_Main AIMain;
                         // Allies are found by this object's own tag, so this object is alerted as
                         // well.
                         GameObject[] NPCs = GameObject.FindGameObjectsWithTag(tag);
-                        Vector3 v = myTransform.position;
+                        Vector3 myPos = myTransform.position;
                         foreach (GameObject go in NPCs)
                         {
-                            if ((go.transform.position - v).magnitude < EngageDistance)
+                            if ((go.transform.position - myPos).magnitude < EngageDistance)
                             {
                                 // Default SendMessage logs an error on any tagged object that has
                                 // no SetEnemy.

@@ -6,12 +6,12 @@ public class HideZoneControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		GameObject[] gos = GameObject.FindGameObjectsWithTag("HideZone");
-		List<Vector3> vz = new List<Vector3>(0);
+		List<Vector3> positions = new List<Vector3>(0);
 		foreach (var t in gos) 
 		{
-			vz.Add(t.transform.position);
+			positions.Add(t.transform.position);
 		}
-		Zones = vz.ToArray();
+		Zones = positions.ToArray();
 	}
 
 	/// <summary>
@@ -20,27 +20,27 @@ public class HideZoneControl : MonoBehaviour {
 	/// </summary>
 	public Vector3 GetNearZone(Vector3 iAm, Vector3 enemy, out float Distance)
 	{
-		Vector3 Zone = new Vector3(0f,0f,0f);
+		Vector3 Nearest = new Vector3(0f,0f,0f);
 		bool Finded = false;
 		Vector3 FindedPos = new Vector3(0f, 0f, 0f);
-		float dist = Mathf.Infinity;
-		float dist2 = 0f;
+		float minDist = Mathf.Infinity;
+		float zoneDist = 0f;
 
-		float dists = 0f;
+		float hiddenDist = 0f;
 		float nearTo = 0f;
 		foreach (var t in Zones) 
 		{
-			dist2 = (t - iAm).sqrMagnitude;
+			zoneDist = (t - iAm).sqrMagnitude;
 			// Only zones closer than every earlier one are tested, so a blocked zone is found only
 			// if it is a new nearest at the moment it is checked.
-			if (dist2 < dist) 
+			if (zoneDist < minDist) 
 			{
-				Zone = t;
-				dist = dist2;
-				nearTo = dist2;
+				Nearest = t;
+				minDist = zoneDist;
+				nearTo = zoneDist;
 				if (Physics.Linecast(t, enemy)) 
 				{
-					dists = dist2;
+					hiddenDist = zoneDist;
 					Finded = true;
 					FindedPos = t;
 				}
@@ -50,13 +50,13 @@ public class HideZoneControl : MonoBehaviour {
 		// With no zones at all this returns the origin and a distance of zero.
 		if (Finded) 
 		{
-			Distance = dists;
+			Distance = hiddenDist;
 			return FindedPos;
 		}
 		else 
 		{
 			Distance = nearTo;
-			return Zone;
+			return Nearest;
 		}
 	}
 }

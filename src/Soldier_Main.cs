@@ -97,12 +97,12 @@ public class Soldier_Main : MonoBehaviour {
         // copies never path, so they keep whatever WayPoints array was serialized.
         if ((Virtual.inNetwork && View.isMine) || !InNetwork)
         {
-            List<Vector3> vec3 = new List<Vector3>(0);
+            List<Vector3> positions = new List<Vector3>(0);
             foreach (Transform point in WaypointManager.Waypoints)
             {
-                vec3.Add(point.position);
+                positions.Add(point.position);
             }
-            WaypointManager.WayPoints = vec3.ToArray();
+            WaypointManager.WayPoints = positions.ToArray();
         }
         isMine = View.isMine;
         // Animated makes the bodies kinematic and enables the animator; Die asks for Ragdolled.
@@ -120,22 +120,22 @@ public class Soldier_Main : MonoBehaviour {
             Agent.enabled = false;
 	}
 
-    public void SetEnemy(Transform e)
+    public void SetEnemy(Transform target)
     {
-        TargetEnemy = e;
+        TargetEnemy = target;
         AI_Target = Soldier_AI.Attack;
     }
     
     void StopAI()
     {
         Walk_Target = Soldier_WalkState.Stop;
-        StartCoroutine(StopAi());
+        StartCoroutine(StopWalk());
     }
 
     void StartAI()
     {
         Walk_Target = Soldier_WalkState.Start;
-        StartCoroutine(StartAi());
+        StartCoroutine(StartWalk());
     }
 
     /// <summary>
@@ -166,7 +166,7 @@ public class Soldier_Main : MonoBehaviour {
     /// Runs until Walk.y reaches 0 or another call changes Walk_Target; at 5 per second a full stop
     /// from 1 takes about 0.2 s. Every frame sends an RPC while networked.
     /// </summary>
-    IEnumerator StopAi()
+    IEnumerator StopWalk()
     {
         while (Walk_Target == Soldier_WalkState.Stop)
         {
@@ -194,7 +194,7 @@ public class Soldier_Main : MonoBehaviour {
         }
     }
 
-    IEnumerator StartAi()
+    IEnumerator StartWalk()
     {
         while (Walk_Target == Soldier_WalkState.Start)
         {
@@ -253,10 +253,10 @@ public class Soldier_Main : MonoBehaviour {
         FireObject.SetActive(fireNaw);
     }
     [PunRPC]
-    void SyncWalk(Vector2 pos)
+    void SyncWalk(Vector2 walk)
     {
-        animator.SetFloat("Vertical", pos.y);
-        animator.SetFloat("Horizontal", pos.x);
+        animator.SetFloat("Vertical", walk.y);
+        animator.SetFloat("Horizontal", walk.x);
     }
     void LateUpdate()
     {
@@ -268,23 +268,23 @@ public class Soldier_Main : MonoBehaviour {
             myPos = tr.position;
             // LookRotation logs a warning and returns identity when the target is at the soldier's
             // position.
-            Vector3 euler = Quaternion.Lerp(tr.rotation, Quaternion.LookRotation(enemy - myPos), 15 * Time.deltaTime).eulerAngles;
-            Vector3 euler2 = tr.eulerAngles;
-            tr.rotation = Quaternion.Euler(euler2.x, euler.y, euler2.z);
+            Vector3 turned = Quaternion.Lerp(tr.rotation, Quaternion.LookRotation(enemy - myPos), 15 * Time.deltaTime).eulerAngles;
+            Vector3 current = tr.eulerAngles;
+            tr.rotation = Quaternion.Euler(current.x, turned.y, current.z);
         }
     }
 
     void SpawnBullet(Vector3 pos, Vector3 forward)
     {
-        GameObject bul;
+        GameObject bullet;
         if (!InNetwork)
         {
-            bul = (GameObject)(Instantiate(Weapon.Bullet, pos, Quaternion.identity));
+            bullet = (GameObject)(Instantiate(Weapon.Bullet, pos, Quaternion.identity));
         } else {
-            bul = PhotonNetwork.Instantiate(Weapon.Bullet.name, pos, Quaternion.identity, 0);
+            bullet = PhotonNetwork.Instantiate(Weapon.Bullet.name, pos, Quaternion.identity, 0);
         }
-        bul.transform.LookAt(enemy);
-        bul.GetComponent<Rigidbody>().AddForce(forward * 100f * Weapon.Force);
+        bullet.transform.LookAt(enemy);
+        bullet.GetComponent<Rigidbody>().AddForce(forward * 100f * Weapon.Force);
         Audio.PlayOneShot(Weapon.FireSound[Random.Range(0, Weapon.FireSound.Length)]);
     }
     /// <summary>
@@ -385,19 +385,19 @@ public class Soldier_Main : MonoBehaviour {
 								// AmmoIn can go below zero when AmmoOneFire exceeds the remainder;
 								// the > 0 check then triggers reload next tick.
 								Weapon.AmmoIn-=Weapon.AmmoOneFire;
-								GameObject Bullet;
+								GameObject bullet;
                                 if (!InNetwork)
                                 {
-                                    Bullet = (GameObject)(Instantiate(Weapon.Bullet, Weapon.BulletSpawnPos.position, Quaternion.identity));
+                                    bullet = (GameObject)(Instantiate(Weapon.Bullet, Weapon.BulletSpawnPos.position, Quaternion.identity));
                                 } else {
-                                    Bullet = PhotonNetwork.Instantiate(Weapon.Bullet.name, Weapon.BulletSpawnPos.position, Quaternion.identity, 0);
+                                    bullet = PhotonNetwork.Instantiate(Weapon.Bullet.name, Weapon.BulletSpawnPos.position, Quaternion.identity, 0);
                                 }
-								Bullet.transform.LookAt(enemy);
-								Bullet.GetComponent<Rigidbody>().AddForce(Bullet.transform.forward*100f*Weapon.Force);
+								bullet.transform.LookAt(enemy);
+								bullet.GetComponent<Rigidbody>().AddForce(bullet.transform.forward*100f*Weapon.Force);
                                 Audio.PlayOneShot(Weapon.FireSound[Random.Range(0, Weapon.FireSound.Length)]);
                                 if(InNetwork && isMine)
                                 {
-                                    View.RPC("SpawnBullet", PhotonTargets.Others, Weapon.BulletSpawnPos.position, Bullet.transform.forward);
+                                    View.RPC("SpawnBullet", PhotonTargets.Others, Weapon.BulletSpawnPos.position, bullet.transform.forward);
                                 }
                                 fired = true;
 							}
@@ -477,12 +477,12 @@ public class Soldier_Main : MonoBehaviour {
     /// </summary>
     void SetBlood()
     {
-        Rigidbody[] rig = GetComponentsInChildren<Rigidbody>();
-        for (int i = 0; i < rig.Length; i++)
+        Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
+        for (int i = 0; i < bodies.Length; i++)
         {
-            rig[i].tag = "Blood";
-            ToAI AI = rig[i].gameObject.AddComponent<ToAI>();
-            AI.AI = this;
+            bodies[i].tag = "Blood";
+            ToAI relay = bodies[i].gameObject.AddComponent<ToAI>();
+            relay.AI = this;
         }
     }
     IEnumerator Reload()
@@ -558,9 +558,9 @@ public class Soldier_Main : MonoBehaviour {
 
     public LayerMask Mask;
 
-    void SetRagdoll(RagdollState r)
+    void SetRagdoll(RagdollState state)
     {
-        if (r == RagdollState.Ragdolled)
+        if (state == RagdollState.Ragdolled)
         {
             Rigidbody[] body = GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody bd in body)
