@@ -15,21 +15,21 @@ public class WaypointManager : MonoBehaviour
 
     void DrawLinesWithNavigation()
     {
-        int aINDEX = 0;
-        int bINDEX = 1;
+        int fromPoint = 0;
+        int toPoint = 1;
         List<Vector3> Corners = new List<Vector3>();
 
         // Builds a navmesh path from each waypoint to the next, wrapping the last back to the
         // first. Area mask -1 allows all areas. A failed path adds no corners.
-        while (aINDEX < waypointList.Length)
+        while (fromPoint < waypointList.Length)
         {
-            if (bINDEX >= waypointList.Length)
+            if (toPoint >= waypointList.Length)
             {
-                bINDEX = 0;
+                toPoint = 0;
             }
             NavMeshPath path = new NavMeshPath();
 
-            NavMesh.CalculatePath(waypointList[aINDEX].transform.position, waypointList[bINDEX].transform.position, -1, path);
+            NavMesh.CalculatePath(waypointList[fromPoint].transform.position, waypointList[toPoint].transform.position, -1, path);
 
             for (int corner = 0; corner < path.corners.Length; corner++)
             {
@@ -38,25 +38,25 @@ public class WaypointManager : MonoBehaviour
             
        
 
-            aINDEX++;
-            bINDEX++;
+            fromPoint++;
+            toPoint++;
         }
 
-        int aINDEX2 = 0;
-        int bINDEX2 = 1;
+        int fromCorner = 0;
+        int toCorner = 1;
         // Joins all corners in order and closes the loop back to the first corner.
-        while (aINDEX2 < Corners.Count)
+        while (fromCorner < Corners.Count)
         {
-            if (bINDEX2 >= Corners.Count)
+            if (toCorner >= Corners.Count)
             {
-                bINDEX2 = 0;
+                toCorner = 0;
             }
 
             Gizmos.color = Color.magenta;
-            Gizmos.DrawLine(Corners[aINDEX2], Corners[bINDEX2]);
+            Gizmos.DrawLine(Corners[fromCorner], Corners[toCorner]);
 
-            aINDEX2++;
-            bINDEX2++;
+            fromCorner++;
+            toCorner++;
         }
     }
 }

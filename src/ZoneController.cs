@@ -82,7 +82,7 @@ public class ZoneController : MonoBehaviour
 		}
 	}
 
-	int NoId;
+	int PrevId;
 
 	AntiDot GetAntidot(ZoneState zone)
 	{
@@ -132,9 +132,9 @@ public class ZoneController : MonoBehaviour
 			Zones[lastId].LastTime = 0f;
 		}
 		IMG.enabled = true;
-		NoId = lastId;
+		PrevId = lastId;
 		lastId = FindID(zone);
-		if (lastId != NoId)
+		if (lastId != PrevId)
 		{
 			Source.clip = Zones[lastId].Clip;
 			Source.Play();

@@ -131,7 +131,7 @@ namespace WalkAI
                 }
                 agent.speed = Speed;
                 Vector3 rayDown = Vector3.down;
-                List<Vector3> WPS = new List<Vector3>(0);
+                List<Vector3> points = new List<Vector3>(0);
 
                 // Each waypoint is shifted by a random whole number from -10 to 9 on x and z, then
                 // a ray is cast down from 10 units above for 20 units. A point with no ground hit
@@ -139,19 +139,19 @@ namespace WalkAI
                 // itself is moved to the hit point.
                 foreach (var wp in GetComponentInChildren<WaypointManager>().waypointList)
                 {
-                    var or = wp.transform.position;
-                    or.y = or.y + 10;
-                    or.x = or.x + Random.Range(-10, 10);
-                    or.z = or.z + Random.Range(-10, 10);
+                    var origin = wp.transform.position;
+                    origin.y = origin.y + 10;
+                    origin.x = origin.x + Random.Range(-10, 10);
+                    origin.z = origin.z + Random.Range(-10, 10);
                     RaycastHit hit;
-                    if (Physics.Raycast(or, rayDown, out hit, 20))
+                    if (Physics.Raycast(origin, rayDown, out hit, 20))
                     {
-                        WPS.Add(hit.point);
+                        points.Add(hit.point);
                         wp.transform.position = hit.point;
                     }
                 }
                 // Patrol indexes this array directly, so at least one waypoint must find ground.
-                wayPoints = WPS.ToArray();
+                wayPoints = points.ToArray();
                 AutoSync();
             }
         }
@@ -222,11 +222,11 @@ namespace WalkAI
                 }
                 float Dist = Mathf.Infinity;
                 Transform NewTarget = null;
-                foreach (GameObject Enemies in MyEnemys)
+                foreach (GameObject candidate in MyEnemys)
                 {
-                    if (Enemies != null)
+                    if (candidate != null)
                     {
-                        Transform t = Enemies.transform;
+                        Transform t = candidate.transform;
                         float d = Distance(t.position - myTransform.position);
                         if ((d < Dist))
                         {
@@ -489,7 +489,7 @@ namespace WalkAI
         /// </summary>
         [PunRPC]
         public void ApplyDamage(float dmg, bool head, bool flamethrower)
-        { Health -= dmg; if (head) { Health = 0; if (Head != null) { HeadDisable.SetActive(false); if (PhotonNetwork.isMasterClient || !InNetwork) { Virtual.Instantiate(SpawnBloodHead, BloodHeadPos.position, BloodHeadPos.rotation, Where.OnServer); GameObject Tqet; if (!InNetwork) { Tqet = (GameObject)Instantiate(Head, HeadSpawnPoint.position, HeadSpawnPoint.rotation); } else { Tqet = PhotonNetwork.Instantiate(Head.name, HeadSpawnPoint.position, HeadSpawnPoint.rotation, 0); } Tqet.GetComponent<Renderer>().material.mainTexture = RT.Texture2[RT.RandomT]; } } }
+        { Health -= dmg; if (head) { Health = 0; if (Head != null) { HeadDisable.SetActive(false); if (PhotonNetwork.isMasterClient || !InNetwork) { Virtual.Instantiate(SpawnBloodHead, BloodHeadPos.position, BloodHeadPos.rotation, Where.OnServer); GameObject headProp; if (!InNetwork) { headProp = (GameObject)Instantiate(Head, HeadSpawnPoint.position, HeadSpawnPoint.rotation); } else { headProp = PhotonNetwork.Instantiate(Head.name, HeadSpawnPoint.position, HeadSpawnPoint.rotation, 0); } headProp.GetComponent<Renderer>().material.mainTexture = RT.Texture2[RT.RandomT]; } } }
             // Each flamethrower hit restarts a 20 s burn counted from now.
             if (flamethrower)
             {
@@ -510,9 +510,9 @@ namespace WalkAI
         /// Ragdolled makes every child rigidbody kinematic; any other state hands them to physics.
         /// </summary>
         [PunRPC]
-        void SetRagdoll(int _ragdol)
+        void SetRagdoll(int stateIndex)
         {
-            RagdollState state = (RagdollState)_ragdol;
+            RagdollState state = (RagdollState)stateIndex;
             if ((RagdollState.Ragdolled) == state)
             {
                 foreach (Rigidbody t in Model.GetComponentsInChildren<Rigidbody>())
