@@ -32,8 +32,8 @@ public class Harvest : MonoBehaviour {
         private float Distance;
         private Vector3 treePos;
         private int cnt;
-        private int Cnt;
-        private int IDX;
+        private int treeIndex;
+        private int prototypeIndex;
         private SaveSystem SS;
         private Helper Helper;
         private WaitForSeconds wait1 = new WaitForSeconds(1);
@@ -83,30 +83,30 @@ public class Harvest : MonoBehaviour {
                 Counted = false;
                 // A prototype index of -1 means no tree within 5 units of the hit; a tree whose
                 // prototype cannot be harvested is left standing.
-                if (IDX == -1)
+                if (prototypeIndex == -1)
                 {
                     Debug.Log("Out of Range");
                     yield break;
                 }
-                else if (Trees[IDX].CanHarvest)
+                else if (Trees[prototypeIndex].CanHarvest)
                 {
                     if(!Virtual.InNetwork())
                     {
-                    DeleteTree(Cnt,Helper.GetTerrainID(terrain.name));
+                    DeleteTree(treeIndex,Helper.GetTerrainID(terrain.name));
                     }
                     else
                     {
                         // Buffered through the server so players who join later also see the tree
                         // removed.
-                        View.RPC("DeleteTree", PhotonTargets.AllBufferedViaServer, Cnt,Helper.GetTerrainID(terrain.name));
+                        View.RPC("DeleteTree", PhotonTargets.AllBufferedViaServer, treeIndex,Helper.GetTerrainID(terrain.name));
                     }
                     if(!Virtual.InNetwork())
                     {
-                    SpawnOnS(IDX,treePos);
+                    SpawnOnS(prototypeIndex,treePos);
                     }
                     else
                     {
-                        View.RPC("SpawnOnS", PhotonTargets.AllBufferedViaServer, IDX,treePos);
+                        View.RPC("SpawnOnS", PhotonTargets.AllBufferedViaServer, prototypeIndex,treePos);
                     }
                 }
         }
@@ -134,13 +134,13 @@ public class Harvest : MonoBehaviour {
                     return;
                 }
                 SS.DestroyTree(id,TId);
-                var a = new System.Collections.Generic.List<TreeInstance>(instances);
-                a.RemoveAt(id);
+                var remaining = new System.Collections.Generic.List<TreeInstance>(instances);
+                remaining.RemoveAt(id);
                 // The collider terrain gets the new list and is toggled off and on so its tree
                 // colliders match.
-                TData.collider.terrainData.treeInstances = a.ToArray();
+                TData.collider.terrainData.treeInstances = remaining.ToArray();
                 TData.collider.enabled = false;
-                TData.terrain.terrainData.treeInstances = a.ToArray();
+                TData.terrain.terrainData.treeInstances = remaining.ToArray();
                 TData.collider.enabled = true;
         }
         /// <summary>
@@ -151,8 +151,8 @@ public class Harvest : MonoBehaviour {
         {
                 Distance = dist;
                 treePos = pos;
-                Cnt = id;
-                IDX =idx;
+                treeIndex = id;
+                prototypeIndex =idx;
                 Counted = true;
         }
 }
@@ -175,23 +175,23 @@ public class FindTheTree
 
         public void CountTheDist(){
                 float min = 10000000f;
-                Vector3 tPos = new Vector3(0,0,0);
+                Vector3 nearestPos = new Vector3(0,0,0);
                 bool Did = false;
-                int curT = 0;
-                int IDnex = -1;
+                int nearestIndex = 0;
+                int prototypeIndex = -1;
                 float curDist = 0;
-                Vector3 curVE = new Vector3(0,0,0);
+                Vector3 worldPos = new Vector3(0,0,0);
                 for(int i = 0; i<Trees.Length; i++)
                 {
                     // Tree positions are normalized 0 to 1, so they are scaled by terrain size and
                     // offset to world space.
-                    curVE = Vector3.Scale(Trees[i].position,Size)+TerrainPos;
-                        curDist = Distance(curVE-hitPos);
+                    worldPos = Vector3.Scale(Trees[i].position,Size)+TerrainPos;
+                        curDist = Distance(worldPos-hitPos);
                         if(curDist < min){
-                            curT =i;
+                            nearestIndex =i;
                             min = curDist;
-                            tPos = curVE;
-                            IDnex = Trees[i].prototypeIndex;
+                            nearestPos = worldPos;
+                            prototypeIndex = Trees[i].prototypeIndex;
                         }
                         // Did is only set when there is at least one tree; with none the callback
                         // below still reports that no tree is in range.
@@ -204,9 +204,9 @@ public class FindTheTree
                 // Beyond 5 units the index is set to -1 to say nothing was hit, but the position
                 // and distance are still passed.
                 if(min > 5){
-                IDnex = -1;
+                prototypeIndex = -1;
                 }
-                CallBack(min,tPos,curT,IDnex);
+                CallBack(min,nearestPos,nearestIndex,prototypeIndex);
                 }
         }
         private float Distance(Vector3 v)
