@@ -98,20 +98,20 @@ public class Building : MonoBehaviour
 
 	void StartCreate (string Name)
 	{
-		int buff = -1;
+		int found = -1;
     
 		for (int i = 0; i < Buildings.Length; i++) {
 			BuildType B = Buildings [i];
 			if (B.Name == Name) {
 				B.AllHere.SetActive (true);
-				buff = i;
+				found = i;
 			} else {
 				B.AllHere.SetActive (false);
 			}
 		}
-		if (buff > -1) {
-			curBuild = buff;
-			CurBuild = Buildings [buff];
+		if (found > -1) {
+			curBuild = found;
+			CurBuild = Buildings [found];
 			building = true;
 		} else {
 			StopBuilding ();

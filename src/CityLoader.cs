@@ -25,13 +25,13 @@ public class CityLoader : MonoBehaviour
         MinimalDistance *= MinimalDistance;
         pos = new Vector3[SpawnPoint.Length];
         rot = new Quaternion[SpawnPoint.Length];
-        Transform transform2 = null;
+        Transform point = null;
 
         for (int i = 0; i < SpawnPoint.Length; i++)
         {
-            transform2 = SpawnPoint[i];
-            rot[i] = transform2.rotation;
-            pos[i] = transform2.position;
+            point = SpawnPoint[i];
+            rot[i] = point.rotation;
+            pos[i] = point.position;
         }
 
         CenterPos = transform.position;

@@ -67,14 +67,14 @@ public class Helper : MonoBehaviour
 		byte[,] bytes = new byte[0,0];
 		int width = 0;
 		int height = 0;
-		Vector3 vz = Vector3.zero;
+		Vector3 size = Vector3.zero;
 		foreach (var t in ReadyT) 
 		{
 			if (t.TName == tname) 
 			{
 				width = t.width;
 				height = t.height;
-				vz = t.size;
+				size = t.size;
 				T = t.t;
 				bytes = t.index;
 				break;
@@ -83,8 +83,8 @@ public class Helper : MonoBehaviour
 		// Converts world position to 0..1 across the terrain; e.g. x 250 on a terrain at x 0, 500
 		// wide gives 0.5, so index 0.5*width.
 		pos -= T.GetPosition();
-		pos.x = pos.x / vz.x;
-		pos.z = pos.z / vz.z;
+		pos.x = pos.x / size.x;
+		pos.z = pos.z / size.z;
 		// First index uses z and second x, matching the [y, x, layer] order GetAlphamaps returns;
 		// a position at or past the far edge indexes out of range.
 		int index = bytes[(int)(pos.z * width), (int)(pos.x * height)];
@@ -100,22 +100,22 @@ public class Helper : MonoBehaviour
 		byte[,] bytes = new byte[0,0];
 		int width = 0;
 		int height = 0;
-		Vector3 vz = Vector3.zero;
+		Vector3 size = Vector3.zero;
 		foreach (var t in ReadyT) 
 		{
 			if (t.TName == tname) 
 			{
 				width = t.width;
 				height = t.height;
-				vz = t.size;
+				size = t.size;
 				T = t.t;
 				bytes = t.index;
 				break;
 			}
 		}
 		pos -= T.GetPosition();
-		pos.x = pos.x / vz.x;
-		pos.z = pos.z / vz.z;
+		pos.x = pos.x / size.x;
+		pos.z = pos.z / size.z;
 		int index = bytes[(int)(pos.z * width), (int)(pos.x * height)];
 		return T.terrainData.splatPrototypes[index].texture.name;
 	}

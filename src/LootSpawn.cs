@@ -76,7 +76,7 @@ public class LootSpawn : MonoBehaviour
             if (Virtual.Player)
             {
                 Vector3 playerPos = Virtual.Player.transform.position;
-                int random = 0;
+                int pack = 0;
                 foreach (SpawnPosition town in Spawn)
                 {
                     // Each town's achievement is unlocked once, after which LastUnlocked blocks
@@ -90,7 +90,7 @@ public class LootSpawn : MonoBehaviour
                     // Set true when some player is within Distance2D, or at the first non-null
                     // player for a town with NoNeedDistance. With no non-null players it stays
                     // false and nothing spawns.
-                    bool NoPlayersNear = false;
+                    bool playerNear = false;
                     float dist = town.TownRadius;
                     if (Players.Length > 0)
                     {
@@ -101,14 +101,14 @@ public class LootSpawn : MonoBehaviour
                                 dist = Distance(player.transform.position - townPoint);
                                 if (dist < town.Distance2D || town.NoNeedDistance)
                                 {
-                                    NoPlayersNear = true;
+                                    playerNear = true;
                                     break;
                                 }
                                 yield return waitEnd;
                             }
                         }
                     }
-                    if (NoPlayersNear)
+                    if (playerNear)
                     {
                         foreach (SpawnPoint point in town.TownPoint)
                         {
@@ -119,7 +119,7 @@ public class LootSpawn : MonoBehaviour
                             {
                                 // A pack is picked first and then an item in it, so each pack is
                                 // equally likely whatever its size.
-                                random = Random.Range(0, Loot.Length);
+                                pack = Random.Range(0, Loot.Length);
 
                                 GameObject Spawned;
                                 if (inNetwork)
@@ -127,15 +127,15 @@ public class LootSpawn : MonoBehaviour
                                     // PhotonNetwork.Instantiate takes the prefab by name, so each
                                     // ReadyObject must be loadable by that name from a Resources
                                     // folder.
-                                    Spawned = PhotonNetwork.Instantiate(Loot[random].ReadyObject[Random.Range(0, Loot[random].ReadyObject.Length)].name, point.Point.position, Random.rotation, 0);
+                                    Spawned = PhotonNetwork.Instantiate(Loot[pack].ReadyObject[Random.Range(0, Loot[pack].ReadyObject.Length)].name, point.Point.position, Random.rotation, 0);
                                 }
                                 else
                                 {
-                                    Spawned = (GameObject)Instantiate(Loot[random].ReadyObject[Random.Range(0, Loot[random].ReadyObject.Length)], point.Point.position, Random.rotation);
+                                    Spawned = (GameObject)Instantiate(Loot[pack].ReadyObject[Random.Range(0, Loot[pack].ReadyObject.Length)], point.Point.position, Random.rotation);
                                 }
 
                                 point.Spawned = Spawned;
-                                point.LastSpawn = time + Loot[random].RespawnTime;
+                                point.LastSpawn = time + Loot[pack].RespawnTime;
                             }
                             yield return waitEnd;
                         }

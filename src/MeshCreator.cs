@@ -40,18 +40,18 @@ public class MeshCreator : MonoBehaviour
 			// Reading mesh gives this renderer its own mesh copy, so shared assets stay unchanged.
 			Vector2[] tempUVs = m.mesh.uv;
 			
-			for(int i1 = 0; i1 < tempUVs.Length; i1++)
+			for(int i = 0; i < tempUVs.Length; i++)
 			{
                 Quaternion r = Quaternion.Euler(0, 0, 90f);
-				Vector2 predUV = r * tempUVs[i1];
+				Vector2 predUV = r * tempUVs[i];
 				// Each slice's UVs are rotated 90 degrees, scaled to 1/16 and shifted to its cell.
 				// x=2 and y=3 give shifts of -0.0625 and 0.125.
-				float yy = 0.0625f * -x + 0.0625f;
-				float xx = 0.0625f *y - 0.0625f;
-				predUV.x = (predUV.x / 16f) +yy;
-				predUV.y = (predUV.y / 16f)+xx;
+				float shiftX = 0.0625f * -x + 0.0625f;
+				float shiftY = 0.0625f *y - 0.0625f;
+				predUV.x = (predUV.x / 16f) +shiftX;
+				predUV.y = (predUV.y / 16f)+shiftY;
 
-				tempUVs[i1] = predUV;
+				tempUVs[i] = predUV;
 
 			}
 

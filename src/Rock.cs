@@ -20,18 +20,18 @@ public class Rock : MonoBehaviour {
 			// Once the first item is empty the rock gives nothing more, even if later items have
 			// stock left.
 			if(Resource[0].howMuchhave >0){
-				foreach(RockItem Items in Resource){
-					if(Items.howMuchhave > 0){
-						if(dmg >= Items.howMuchhave){
-							dmg = Items.howMuchhave;
-							Items.howMuchhave = 0;
+				foreach(RockItem item in Resource){
+					if(item.howMuchhave > 0){
+						if(dmg >= item.howMuchhave){
+							dmg = item.howMuchhave;
+							item.howMuchhave = 0;
 						}
 						else{
-						Items.howMuchhave -=dmg;}
+						item.howMuchhave -=dmg;}
 						// Integer division, e.g. 7 damage with ReDMG 3 gives 2, plus a random 0 or
 						// 1; ReDMG of 0 would throw.
-						dmg = dmg/Items.ReDMG;
-						inv.AddItem (Items.ItemName,dmg+Random.Range(0,2));
+						dmg = dmg/item.ReDMG;
+						inv.AddItem (item.ItemName,dmg+Random.Range(0,2));
 					}
 				}
 			}

@@ -4,7 +4,7 @@ public class StartUpdate : MonoBehaviour
 {
 	bool Started ;
 
-	static System.Action<bool> aki = (bool success) =>
+	static System.Action<bool> onAuthenticated = (bool success) =>
 	{
 		if (success) { 
 			Debug.Log("You've successfully logged in"); 
@@ -18,7 +18,7 @@ public class StartUpdate : MonoBehaviour
 		if( !Started)
 		{
 			// authenticate user:
-			Social.localUser.Authenticate(aki);
+			Social.localUser.Authenticate(onAuthenticated);
 			Started = true;
 		}
 		else

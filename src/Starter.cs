@@ -14,10 +14,10 @@ public class Starter : MonoBehaviour
 		Virtual.PreSpawn = ReadyObject;
 		if (!Virtual.InNetwork())
 		{
-			int num = Random.Range(0, SpawnPoints.Length);
-			GameObject gameObject = (GameObject)Object.Instantiate(Player, SpawnPoints[num].position, SpawnPoints[num].rotation);
-			Virtual.MainPlayer = gameObject;
-			Virtual.Player = gameObject.GetComponent<ToPlayer>().Player;
+			int index = Random.Range(0, SpawnPoints.Length);
+			GameObject spawned = (GameObject)Object.Instantiate(Player, SpawnPoints[index].position, SpawnPoints[index].rotation);
+			Virtual.MainPlayer = spawned;
+			Virtual.Player = spawned.GetComponent<ToPlayer>().Player;
 		}
 	}
 }

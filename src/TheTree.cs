@@ -19,8 +19,8 @@ public class TheTree : MonoBehaviour {
     public GameObject SpawnTree;
     private bool spawned;
     private float dst;
-    private float sdst;
-    private Vector3 myTransform;
+    private float playerDst;
+    private Vector3 myPosition;
     private bool InNetwork;
     private MSpawn mspawn;
     /// <summary>
@@ -32,7 +32,7 @@ public class TheTree : MonoBehaviour {
     }
     void Start()
     {
-        myTransform = transform.position;
+        myPosition = transform.position;
         foreach (TreeObject t in TObjects)
         {
             t.pos = t.AllHere.transform;
@@ -46,16 +46,16 @@ public class TheTree : MonoBehaviour {
     {
         if (!spawned)
         {
-            int isallD = 0;
+            int destroyedCount = 0;
             foreach (TreeObject t in TObjects)
             {
                 if (t.Destroyed)
                 {
-                    isallD++;
+                    destroyedCount++;
                 }
             }
             // The falling tree appears only once every part has been destroyed.
-            if (isallD == TObjects.Length)
+            if (destroyedCount == TObjects.Length)
             {
                 if (!spawned)
                 {
@@ -72,8 +72,8 @@ public class TheTree : MonoBehaviour {
         {
             if (!InNetwork)
             {
-                myTransform = transform.position;
-                dst = (myTransform - Virtual.Player.transform.position).sqrMagnitude;
+                myPosition = transform.position;
+                dst = (myPosition - Virtual.Player.transform.position).sqrMagnitude;
                 // A squared distance of 100 means the tree is removed once the nearest player is
                 // more than 10 units away.
                 if (dst > 100)
@@ -89,10 +89,10 @@ public class TheTree : MonoBehaviour {
                 {
                     foreach (GameObject pl in Players)
                     {
-                        sdst = (myTransform - pl.transform.position).sqrMagnitude;
-                        if (dst>sdst)
+                        playerDst = (myPosition - pl.transform.position).sqrMagnitude;
+                        if (dst>playerDst)
                         {
-                            dst = sdst;
+                            dst = playerDst;
                         }        
                     }
                     if (dst > 100)

@@ -13,7 +13,7 @@ public class TDestry{
 public class TreeDestroy : MonoBehaviour {
         
         public TDestry[] Points;
-        private TreeCheck[]  CheckIT;
+        private TreeCheck[]  checks;
         private bool Did;
         public float waitAfter = 3;
         [SerializeField]
@@ -23,7 +23,7 @@ public class TreeDestroy : MonoBehaviour {
         private float timer;
 	// Use this for initialization
 	void Start () {
-	CheckIT = GetComponentsInChildren<TreeCheck>();
+	checks = GetComponentsInChildren<TreeCheck>();
         // Pieces cannot spawn before WaitTime seconds after the tree appears, even if it lands
         // earlier.
         timer = Time.timeSinceLevelLoad+WaitTime;
@@ -40,16 +40,16 @@ public class TreeDestroy : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	int Let = 0;
-        foreach(TreeCheck T in CheckIT)
+	int touched = 0;
+        foreach(TreeCheck T in checks)
         {
                 if(T.Collised){
-                Let++;
+                touched++;
                 }
         }
         // With no TreeCheck children the count is zero and matches straight away, so only the
         // timer decides. In a room only the owner breaks the tree, so the pieces spawn once.
-        if(Let == CheckIT.Length && !Did && (!Virtual.InNetwork() || View.isMine))
+        if(touched == checks.Length && !Did && (!Virtual.InNetwork() || View.isMine))
         {
         if (timer < Time.timeSinceLevelLoad)
         {
