@@ -45,35 +45,35 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
 
     public void FootStrike(string tag)
     {
-        float num = 1f;
-        float num2 = 1f;
+        float volume = 1f;
+        float pitch = 1f;
         // Volume grows with speed: speed 2 gives 0.1 + 0.7 = 0.8, and about 2.6 or more hits the
         // cap of 1.
         if (MovementSpeed < 0.1f)
         {
-            num = Mathf.Clamp01(0.1f + MovementSpeed * -1f * 0.35f);
+            volume = Mathf.Clamp01(0.1f + MovementSpeed * -1f * 0.35f);
         }
 		else
 		{
-            num = Mathf.Clamp01(0.1f + MovementSpeed * 0.35f);
+            volume = Mathf.Clamp01(0.1f + MovementSpeed * 0.35f);
         }
 
         // Pitch stays 0.77 below speed 0.1; speed 0.5 gives 0.92.
         if (MovementSpeed < 0.1f)
         {
-            num2 = Mathf.Clamp01(0.77f);
+            pitch = Mathf.Clamp01(0.77f);
         }
         else if (MovementSpeed < -0.1f)
         {
-            num2 = Mathf.Clamp01(0.77f + MovementSpeed * -1f * 0.3f);
+            pitch = Mathf.Clamp01(0.77f + MovementSpeed * -1f * 0.3f);
         }
 		else
 		{
-            num2 = Mathf.Clamp01(0.77f + MovementSpeed * 0.3f);
+            pitch = Mathf.Clamp01(0.77f + MovementSpeed * 0.3f);
         }
 
-        FootAudioSource.pitch = num2;
-        FootAudioSource.PlayOneShot(SelectFootSound(tag), num);
+        FootAudioSource.pitch = pitch;
+        FootAudioSource.PlayOneShot(SelectFootSound(tag), volume);
     }
 
     private AudioClip SelectFootSound(string cTag)
@@ -83,7 +83,6 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
             return null;
         }
 
-        AudioClip audioClip = TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
-        return audioClip;
+        return TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
     }
 }

@@ -27,10 +27,9 @@ public class TPSA_AI_Sounds : MonoBehaviour
     public AudioClip SelectHitAudio(string HitTag)
     {
         AudioClip result = null;
-        string text = HitTag;
-        if (text != null)
+        if (HitTag != null)
         {
-            switch (text)
+            switch (HitTag)
             {
                 case "Concrete":
                     if (FootstepsConcrete.Length > 0)

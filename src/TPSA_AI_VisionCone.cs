@@ -50,7 +50,7 @@ public class TPSA_AI_VisionCone : MonoBehaviour
             return;
 
         int index;
-        var num = 1;
+        var vertex = 1;
 
         // Arrays are rebuilt only when the ray count changes. n rays give n + 1 vertices and n - 1
         // triangles: 3 rays give (0,1,2) and (0,2,3).
@@ -64,9 +64,9 @@ public class TPSA_AI_VisionCone : MonoBehaviour
                 if (l % 3 == 0)
                 {
                     newTriangles[l] = 0;
-                    newTriangles[l + 1] = num;
-                    newTriangles[l + 2] = num + 1;
-                    num++;
+                    newTriangles[l + 1] = vertex;
+                    newTriangles[l + 2] = vertex + 1;
+                    vertex++;
                 }
             }
         }
