@@ -312,15 +312,13 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
     /// </param>
 	int currentStateInfoTag(int layer)
 	{
-		int TagHash = this.animator.GetCurrentAnimatorStateInfo(layer).tagHash;
-		return TagHash;
+		return this.animator.GetCurrentAnimatorStateInfo(layer).tagHash;
 	}
 	
 	// Get animation Time.
 	float currentAnimationTime(int layer)
 	{
-		float Time = this.animator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-		return Time;
+		return this.animator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
 	}	
 	
 	
@@ -608,14 +606,14 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
     /// </summary>	
 	public void ProtectHead()
 	{
-        // Blocks only while aware, alive and not wounded, and WaitProjectHead drops the block
+        // Blocks only while aware, alive and not wounded, and WaitProtectHead drops the block
         // after 10 seconds. Otherwise an active block is cleared.
         if (this.animator.GetBool("Block") == false && this.SawOrHeardTarget &&
 
             this.IsDead == false && this.isWounded == false)
         {
             this.animator.SetBool("Block", true);
-            StartCoroutine(this.WaitProjectHead());
+            StartCoroutine(this.WaitProtectHead());
         }
         // If the enemy doesnt see or hear you, disable this action
         else if (this.animator.GetBool("Block"))
@@ -713,7 +711,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
         yield return new WaitForSeconds(15.0f);
         this.animator.SetBool("Recovered", true);
     }
-	IEnumerator WaitProjectHead()
+	IEnumerator WaitProtectHead()
 	{
 		yield return new WaitForSeconds(10.0f);
 		this.animator.SetBool("Block",false);		

@@ -190,42 +190,42 @@ public class TPSA_PlayerController : MonoBehaviour
 	}
 
 	// The pick object the player stands in, null when it leaves it
-	public void SetPickObject (TPSA_PickObject obj)
+	public void SetPickObject (TPSA_PickObject pickup)
 	{
-		pickObject = obj;
+		pickObject = pickup;
 	}
 
-	void PickUp (TPSA_PickObject obj)
+	void PickUp (TPSA_PickObject pickup)
 	{
-		switch(obj.Type)
+		switch(pickup.Type)
 		{
 			case TPSA_Object.Type.Key:
 				// Known keys go to the inventory too
-				TPSA_KeyConfig key = PKeysController.PickupKey(obj.Quantity, obj.Id);
+				TPSA_KeyConfig key = PKeysController.PickupKey(pickup.Quantity, pickup.Id);
 
 				if(key.HasKey)
-					PInventory.AddItem(key.KeyName, key.KeyId, TPSA_Object.Type.Key, key.KeyDescription, obj.Quantity, key.KeyGUI);
+					PInventory.AddItem(key.KeyName, key.KeyId, TPSA_Object.Type.Key, key.KeyDescription, pickup.Quantity, key.KeyGUI);
 				break;
 
 			case TPSA_Object.Type.Weapon:
 				// Only weapons the weapon controller knows can be taken
-				if(PWController.PickUpWeapon(obj.Id) != null)
-					PInventory.AddWeapon(obj.Id, obj.Description, obj.Texture, obj.Name);
+				if(PWController.PickUpWeapon(pickup.Id) != null)
+					PInventory.AddWeapon(pickup.Id, pickup.Description, pickup.Texture, pickup.Name);
 				break;
 
 			default:
 				// Bandages and bullet boxes (whose Id is the weapon's WeaponId) stack in the inventory
-				PInventory.AddItem(obj.Name, obj.Id, obj.Type, obj.Description, obj.Quantity, obj.Texture);
+				PInventory.AddItem(pickup.Name, pickup.Id, pickup.Type, pickup.Description, pickup.Quantity, pickup.Texture);
 				break;
 		}
 
-		if(obj.ShowPickupMessage && TPSA_PlayerGUI.Instance != null)
-			TPSA_PlayerGUI.Instance.ShowPickupObject(obj.Texture, obj.Name);
+		if(pickup.ShowPickupMessage && TPSA_PlayerGUI.Instance != null)
+			TPSA_PlayerGUI.Instance.ShowPickupObject(pickup.Texture, pickup.Name);
 
 		// A destroyed trigger sends no exit, so the pick object is cleared here
 		CanPickup = false;
 		SetPickObject(null);
-		Destroy(obj.gameObject);
+		Destroy(pickup.gameObject);
 	}
 
 	// Launch velocity for trajectory weapons: the thrown object lands on the point at the centre of

@@ -43,24 +43,24 @@ public class TPSA_PlayerGUI : MonoBehaviour
 
 		if (PController.PWController.CurrentSelectedWeapon != null)
 		{
-			TPSA_WeaponController wpcnt = PController.PWController;
+			TPSA_WeaponController weaponController = PController.PWController;
 
-			int _bullets = wpcnt.CurrentSelectedWeapon.BulletsLeft;
+			int _bullets = weaponController.CurrentSelectedWeapon.BulletsLeft;
 			// Total counts every box as full capacity; BulletsLeft is not subtracted, so 3 left
 			// with 2 boxes of 7 shows "3 / 14".
-			int _total = wpcnt.CurrentSelectedWeapon.BulletBoxCount * wpcnt.CurrentSelectedWeapon.MaxBullets;
+			int _total = weaponController.CurrentSelectedWeapon.BulletBoxCount * weaponController.CurrentSelectedWeapon.MaxBullets;
 
 			Bullets.text = _bullets + " / " + _total;
 
-			if (wpcnt.CurrentSelectedWeapon.BulletType == TPSA_BulletType.Type.None)
+			if (weaponController.CurrentSelectedWeapon.BulletType == TPSA_BulletType.Type.None)
 				Bullets.enabled = false;
 			else
 				Bullets.enabled = true;
 
-			if (wpcnt.CurrentSelectedWeapon.WeaponGUI != null)
+			if (weaponController.CurrentSelectedWeapon.WeaponGUI != null)
 			{
 				Weapon.enabled = true;
-				Weapon.texture = wpcnt.CurrentSelectedWeapon.WeaponGUI;
+				Weapon.texture = weaponController.CurrentSelectedWeapon.WeaponGUI;
 			}
 			else
 			{

@@ -502,7 +502,7 @@ public bool Visible;
 		
 	}
 
-	public TPSA_InventoryItem GetIInventorytemByPosition (int pos, bool weapon = false)
+	public TPSA_InventoryItem GetInventoryItemByPosition (int pos, bool weapon = false)
 	{
 		// Lists raise an out-of-range error on a bad pos before the null check runs.
 		if (!weapon && Items[pos] != null)
@@ -513,7 +513,7 @@ public bool Visible;
 		return null;
 	}
 
-	public TPSA_InventoryItem GetIInventoryItemByType (TPSA_Object.Type type, int id = 0)
+	public TPSA_InventoryItem GetInventoryItemByType (TPSA_Object.Type type, int id = 0)
 	{
 		int Max = Items.Count;
 

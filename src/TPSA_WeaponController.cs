@@ -118,7 +118,7 @@ public class TPSA_WeaponController : MonoBehaviour
 			// The bullet box is looked up only when the cached item belongs to another weapon or is
 			// used up, which relies on the box Id matching the WeaponId.
 			if(inventoryItem == null || inventoryItem.Id != CurrentSelectedWeapon.WeaponId || inventoryItem.Empty)
-				inventoryItem = PController.PInventory.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, CurrentSelectedWeapon.WeaponId);
+				inventoryItem = PController.PInventory.GetInventoryItemByType(TPSA_Object.Type.BulletBox, CurrentSelectedWeapon.WeaponId);
 		
 			// BulletBoxCount mirrors the inventory every frame and falls to 0 when no box is
 			// found.
@@ -822,8 +822,8 @@ public class TPSA_WeaponController : MonoBehaviour
 			Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange);
 			
 			GameObject physicsObject = (GameObject) Instantiate (CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-			TPSA_PhysicsFireObject physicsFirePbject = (TPSA_PhysicsFireObject) physicsObject.GetComponent<TPSA_PhysicsFireObject>();
-			physicsFirePbject.DamageInformation = damageInformation;
+			TPSA_PhysicsFireObject physicsFireObject = physicsObject.GetComponent<TPSA_PhysicsFireObject>();
+			physicsFireObject.DamageInformation = damageInformation;
 			
 			Rigidbody rigidBody = physicsObject.GetComponent<Rigidbody>();
 			
@@ -847,8 +847,8 @@ public class TPSA_WeaponController : MonoBehaviour
 		damageInformation.Power = CurrentSelectedWeapon.Power;
 
 		GameObject physicsObject = (GameObject) Instantiate (CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-		TPSA_PhysicsFireObject physicsFirePbject = (TPSA_PhysicsFireObject) physicsObject.GetComponent<TPSA_PhysicsFireObject>();
-		physicsFirePbject.DamageInformation = damageInformation;
+		TPSA_PhysicsFireObject physicsFireObject = physicsObject.GetComponent<TPSA_PhysicsFireObject>();
+		physicsFireObject.DamageInformation = damageInformation;
 		
 		Rigidbody rigidBody = physicsObject.GetComponent<Rigidbody>();
 		
