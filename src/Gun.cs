@@ -54,7 +54,7 @@ public class Gun : MonoBehaviour
 
 	void Start()
 	{
-		FirstObject = (bool)FirstObjectActive;
+		FirstObject = FirstObjectActive;
 		View = GetComponent<PhotonView>();
 		InNetwork = Virtual.InNetwork();
 		if (InNetwork)
@@ -286,10 +286,10 @@ public class Gun : MonoBehaviour
 		if (!InNetwork)
 		{
 			if (Switch.See == SeePack.Third) {
-				bullet = Instantiate (Bullet, FirePoint.position, ThirdCamera.rotation) as GameObject;
+				bullet = Instantiate (Bullet, FirePoint.position, ThirdCamera.rotation);
 				fromForce = ThirdCamera;
 			} else {
-				bullet = Instantiate (Bullet, FirstFirePoint.position, FirstCamera.rotation) as GameObject;
+				bullet = Instantiate (Bullet, FirstFirePoint.position, FirstCamera.rotation);
 				fromForce = FirstCamera;
 			}
 			// The bullet flies along the camera forward, not the fire point forward, scaled by 50;

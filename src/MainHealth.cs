@@ -285,7 +285,7 @@ public class MainHealth : MonoBehaviour
 				Spawn = PhotonNetwork.Instantiate (Ragdolled.name, RagdollPoint.position, RagdollPoint.rotation, 0);
 				Spawn.GetComponent<PhotonView> ().RPC ("SetCloth", PhotonTargets.All, Cloths.LastCloth, inv.PlayerCustoms);
 			} else {
-				Spawn = (GameObject)Instantiate (Ragdolled, RagdollPoint.position, RagdollPoint.rotation);
+				Spawn = Instantiate (Ragdolled, RagdollPoint.position, RagdollPoint.rotation);
 				Spawn.GetComponent<ClothSync> ().SetCloth (Cloths.LastCloth, inv.PlayerCustoms);
 			}
 

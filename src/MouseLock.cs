@@ -42,11 +42,11 @@ public class MouseLock : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		if (!mobile && (bool)Virtual.mobile)
+		if (!mobile && Virtual.mobile)
 		{
 			mobile = Virtual.mobile;
 		}
-		else if ((bool)mobile && myInput == mobile.InputNaw)
+		else if (mobile && myInput == mobile.InputNaw)
 		{
 			if (axes == RotationAxes.MouseXAndY)
 			{
@@ -83,14 +83,14 @@ public class MouseLock : MonoBehaviour
 	{
 		// A missing Sensitivity key yields 0, which disables all look input.
 		sens = PlayerPrefs.GetFloat("Sensitivity");
-		tr = base.transform;
+		tr = transform;
 		isMine = View.isMine;
 		// Remote touch-driven copies must not read the local touches.
 		if (Virtual.InNetwork() && !isMine && Input == InputType.Touch)
 		{
-			base.enabled = false;
+			enabled = false;
 		}
-		if ((bool)rg)
+		if (rg)
 		{
 			rg.freezeRotation = true;
 		}

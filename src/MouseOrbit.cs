@@ -47,10 +47,10 @@ public class MouseOrbit : MonoBehaviour
 		// Remote touch-driven copies are disabled so they do not react to local input.
 		if (InNetwork && !View.isMine && Input == InputType.Touch)
 		{
-			base.enabled = false;
+			enabled = false;
 		}
-		_transform = base.transform;
-		Vector3 eulerAngles = base.transform.eulerAngles;
+		_transform = transform;
+		Vector3 eulerAngles = transform.eulerAngles;
 		x = eulerAngles.y;
 		y = eulerAngles.x;
 		rigidbody = GetComponent<Rigidbody>();
@@ -62,9 +62,9 @@ public class MouseOrbit : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if ((bool)mobile)
+		if (mobile)
 		{
-			if ((bool)target && myInput == mobile.InputNaw)
+			if (target && myInput == mobile.InputNaw)
 			{
 				tarPos = target.position;
 				// Horizontal speed grows with distance, so the same swipe covers a similar arc on
@@ -104,7 +104,7 @@ public class MouseOrbit : MonoBehaviour
 				_transform.LookAt(target);
 			}
 		}
-		else if ((bool)Virtual.mobile)
+		else if (Virtual.mobile)
 		{
 			mobile = Virtual.mobile;
 		}

@@ -24,7 +24,7 @@ public class ReSpawner : Photon.MonoBehaviour
 	{
 		if (!InNetwork) {
 			var Spawns = GameObject.FindGameObjectsWithTag ("SpawnPoint");
-			var Player1 = (GameObject)Instantiate (Player, Spawns [Random.Range (0, Spawns.Length)].transform.position, Quaternion.identity);
+			var Player1 = Instantiate (Player, Spawns [Random.Range (0, Spawns.Length)].transform.position, Quaternion.identity);
 			Virtual.MainPlayer = Player1;
 			Virtual.Player = Player1.GetComponent<ToPlayer>().Player;
 			Destroy (gameObject);

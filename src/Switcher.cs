@@ -96,7 +96,7 @@ public class Switcher : MonoBehaviour
             LastEntered = Cave.Entered;
         }
         // The V key toggles the view only when no lock is set.
-        if (mobile.GetKeyDown(KeyCode.V) && Locker == 0)
+        if (mobile.GetKeyDown(KeyCode.V) && Locker == Lock.None)
         {
 
             if (See == SeePack.First)
@@ -111,7 +111,7 @@ public class Switcher : MonoBehaviour
             }
         }
 
-        else if (Locker != 0)
+        else if (Locker != Lock.None)
         {
             // A non-zero lock forces the view to the SeePack value one below it, so 0 can mean
             // unlocked.
@@ -141,9 +141,9 @@ public class Switcher : MonoBehaviour
                 AllLayer.layer = 24;
                 CurCam = FirstCamera;
                 CurCamT = FirstCameraT;
-                // InputNaw 0 uses the desktop cameras; any other value hands control to the mobile
+                // InputType.Normal uses the desktop cameras; any other value hands control to the mobile
                 // cameras.
-                if (mobile.InputNaw == 0)
+                if (mobile.InputNaw == InputType.Normal)
                 {
                     Clothes.SetActive(true);
                     All.SetActive(true);
@@ -183,7 +183,7 @@ public class Switcher : MonoBehaviour
                 AllLayer.layer = 0;
                 CurCam = ThirdCameraC;
                 CurCamT = ThirdCameraT;
-                if (mobile.InputNaw == 0)
+                if (mobile.InputNaw == InputType.Normal)
                 {
                     FirstCamera.enabled = false;
                     ThirdCameraG.SetActive(true);
