@@ -31,7 +31,7 @@ public class Axe : MonoBehaviour
     PhotonView View;
     private bool InNetwork;
     public float WeaponDamageByUse = 4;
-    private Terrain t;
+    private Terrain terrain;
     private Harvest harvest;
     public bool NeedWood;
     public Weapons weapons;
@@ -118,10 +118,10 @@ public class Axe : MonoBehaviour
             
             if ((Type == WeaponType.Axe) && (NeedWood))
             {
-                t = col.GetComponent<Terrain>();
-                if(t)
+                terrain = col.GetComponent<Terrain>();
+                if(terrain)
                 {
-                    harvest.TryWood(hit.point,t);
+                    harvest.TryWood(hit.point,terrain);
                     hited = true;
                 }
                 else if (col.CompareTag("Tree"))
@@ -146,16 +146,16 @@ public class Axe : MonoBehaviour
         if (!hited)
         {
             colliders = Physics.OverlapSphere(myPos, Radius, mask);
-            foreach(Collider Col in colliders)
+            foreach(Collider nearCol in colliders)
             {
-                string tag = Col.tag;
-                DamageRegion DR = Col.GetComponent<DamageRegion>();
-                MainHealth MH = Col.GetComponent<MainHealth>();
-                ToAI AI =  Col.GetComponent<ToAI>();
+                string tag = nearCol.tag;
+                DamageRegion DR = nearCol.GetComponent<DamageRegion>();
+                MainHealth MH = nearCol.GetComponent<MainHealth>();
+                ToAI AI =  nearCol.GetComponent<ToAI>();
                 if((tag == "Blood")||(tag == "Enemy")||(tag == "Player")||(DR))
                 {
                     // Head colliders are skipped by the sphere test.
-                    if (Col.name != "Head")
+                    if (nearCol.name != "Head")
                     {
                         if (DR)
                         {
@@ -201,10 +201,10 @@ public class Axe : MonoBehaviour
 
                 if ((Type == WeaponType.Axe) && (NeedWood))
                 {
-                    t = col.GetComponent<Terrain>();
-                    if (t)
+                    terrain = col.GetComponent<Terrain>();
+                    if (terrain)
                     {
-                        harvest.TryWood(hit.point, t);
+                        harvest.TryWood(hit.point, terrain);
                         hited = true;
                     }
                     else if (col.CompareTag("Tree"))

@@ -23,14 +23,14 @@ public class Bullet : MonoBehaviour
     public float DMG = 20f;
 
 
-    Vector3 myTransform;
+    Vector3 direction;
     RaycastHit hit;
     public AudioSource Source;
-    int id;
-    int id2;
-    bool find;
+    int textureIndex;
+    int impactIndex;
+    bool found;
     GameObject go;
-    Texture txt;
+    Texture tex;
     Impact imp;
     public LayerMask Layers;
     public bool NeedSendBack;
@@ -42,7 +42,7 @@ public class Bullet : MonoBehaviour
     void Start()
     {
 		AboutHit = Virtual.Weapons;
-        myTransform = transform.forward;
+        direction = transform.forward;
         
 		pos = transform.position;
         // Only the owner, or offline play, raycasts and applies the hit.
@@ -58,7 +58,7 @@ public class Bullet : MonoBehaviour
 		// Waits one physics step so the rigidbody velocity is set before computing travel time.
 		yield return new WaitForFixedUpdate();
 		
-        if (Physics.Raycast(pos, myTransform, out hit, 300, Layers))
+        if (Physics.Raycast(pos, direction, out hit, 300, Layers))
         {
             // Delay until impact, e.g. 100 units at 400 per second is 0.25 seconds.
             float hitTime = hit.distance / GetComponent<Rigidbody>().velocity.magnitude;
@@ -67,7 +67,7 @@ public class Bullet : MonoBehaviour
             mr = hit.collider.GetComponent<MeshRenderer>();
 			AI = hit.collider.GetComponent<ToAI>();
             DR = hit.collider.GetComponent<DamageRegion>();
-            tr = hit.collider.GetComponent<Terrain>();
+            terrain = hit.collider.GetComponent<Terrain>();
             Invoke("Dead", hitTime);
         }
         else
@@ -81,7 +81,7 @@ public class Bullet : MonoBehaviour
         Virtual.Destroy(gameObject);
     }
 
-    Terrain tr;
+    Terrain terrain;
     MeshRenderer mr;
     DamageRegion DR;
     MainHealth MH;
@@ -97,9 +97,9 @@ public class Bullet : MonoBehaviour
         {
             ToTagName("Blood");
         }
-        else if (tr)
+        else if (terrain)
         {
-            ToTerrain(hit.point, tr);
+            ToTerrain(hit.point, terrain);
         }
         else if ((mr) && (mr.sharedMaterial.mainTexture))
         {
@@ -138,46 +138,46 @@ public class Bullet : MonoBehaviour
         }
         Virtual.Destroy(gameObject);
     }
-    private void ToTerrain(Vector3 pos, Terrain tr)
+    private void ToTerrain(Vector3 pos, Terrain terrain)
     {
         Helper help = GameObject.FindWithTag("System").GetComponent<Helper>();
-        GameObject a = GetByName(help.GetName(pos, tr.name));
-        if (a != null)
+        GameObject prefab = GetByName(help.GetName(pos, terrain.name));
+        if (prefab != null)
         {
-            Virtual.Instantiate(a, pos, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
+            Virtual.Instantiate(prefab, pos, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
         }
     }
     private void ToMesh(string name)
     {
-        GameObject a = GetByName(name);
-        if (a)
+        GameObject prefab = GetByName(name);
+        if (prefab)
         {
-            Virtual.Instantiate(a, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
+            Virtual.Instantiate(prefab, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
         }
     }
-    private void ToDefault(string tagn)
+    private void ToDefault(string tagName)
     {
-        GameObject a = GetByName(tagn);
-        if (a)
+        GameObject prefab = GetByName(tagName);
+        if (prefab)
         {
-            Virtual.Instantiate(a, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
+            Virtual.Instantiate(prefab, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
         }
     }
     private void ToTagName(string tagname)
     {
-        GameObject a = GetByNameTag(tagname);
-        if (a)
+        GameObject prefab = GetByNameTag(tagname);
+        if (prefab)
         {
-            Virtual.Instantiate(a, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
+            Virtual.Instantiate(prefab, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), Where.OnServer);
         }
     }
-    private GameObject GetByNameTag(string tagn)
+    private GameObject GetByNameTag(string tagName)
     {
-        foreach(Impact i in Impact)
+        foreach(Impact impact in Impact)
         {
-            if(i.Tag == tagn)
+            if(impact.Tag == tagName)
             {
-                return i.Spawn[Random.Range(0,i.Spawn.Length)];
+                return impact.Spawn[Random.Range(0,impact.Spawn.Length)];
             }
         }
         return null;
@@ -189,16 +189,16 @@ public class Bullet : MonoBehaviour
     /// </summary>
     private GameObject GetByName(string name)
     {
-        find = false;
+        found = false;
         for (int i = 0; i < Impact.Length; i++)
         {
             imp = Impact[i];
             for (int ig = 0; ig < imp.Textures.Length; ig++)
             {
-                txt = imp.Textures[ig];
-                if (txt.name == name)
+                tex = imp.Textures[ig];
+                if (tex.name == name)
                 {
-                    find = true;
+                    found = true;
                     // Spawn must be non-empty here, unlike the tag match below.
                     go = imp.Spawn[Random.Range(0, imp.Spawn.Length)];
                     if (imp.Sound.Length > 0)
@@ -209,17 +209,17 @@ public class Bullet : MonoBehaviour
                             AboutHit.SendMessage("Hited",SendMessageOptions.DontRequireReceiver);
                         }
                     }
-                    id = ig;
+                    textureIndex = ig;
                     break;
                 }
             }
-            if (find)
+            if (found)
             {
-                id2 = i;
+                impactIndex = i;
                 break;
             }
         }
-        if (find == false)
+        if (found == false)
         {
             for (int i = 0; i < Impact.Length; i++)
             {
@@ -228,7 +228,7 @@ public class Bullet : MonoBehaviour
 
                 if (imp.Tag == hit.collider.tag)
                 {
-                    find = true;
+                    found = true;
                     if (imp.Spawn.Length > 0)
                     {
                         go = imp.Spawn[Random.Range(0, imp.Spawn.Length)];
@@ -241,11 +241,11 @@ public class Bullet : MonoBehaviour
                             AboutHit.SendMessage("Hited", SendMessageOptions.DontRequireReceiver);
                         }
                     }
-                    id2 = i;
+                    impactIndex = i;
                     break;
                 }
             }
-            if (find == false)
+            if (found == false)
             {
                 if (Default.Sound.Length > 0)
                 {

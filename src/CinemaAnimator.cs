@@ -13,7 +13,7 @@ public class CinemaAnimator : MonoBehaviour
 	private void S()
 	{
 		// Picks one of four bools, Walk0 to Walk3.
-		int num = Random.Range(0, 4);
-		anim.SetBool("Walk" + num, true);
+		int walk = Random.Range(0, 4);
+		anim.SetBool("Walk" + walk, true);
 	}
 }

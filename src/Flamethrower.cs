@@ -29,9 +29,9 @@ public class Flamethrower : MonoBehaviour
 	/// <summary>
 	/// Sets the loaded ammo count; nothing shown calls it.
 	/// </summary>
-	void SetAmmo(int how)
+	void SetAmmo(int count)
 	{
-		AmmoIn = how;
+		AmmoIn = count;
 	}
 
 	public LayerMask Layers;
@@ -89,22 +89,22 @@ public class Flamethrower : MonoBehaviour
 			else {
 				cols = Physics.OverlapBox (FirePointThird.position, ThirdBox, FirePointThird.rotation, Layers);
 			}
-			MainHealth m = null;
+			MainHealth health = null;
 			DamageRegion dmgReg = null;
-			ToAI enm = null;
-			foreach (var t in cols) {
-				m = t.GetComponent<MainHealth> ();
-				dmgReg = t.GetComponent<DamageRegion> ();
-				enm = t.GetComponent<ToAI>();
+			ToAI ai = null;
+			foreach (var col in cols) {
+				health = col.GetComponent<MainHealth> ();
+				dmgReg = col.GetComponent<DamageRegion> ();
+				ai = col.GetComponent<ToAI>();
 				// A collider gets damage through only one component, checked in this order.
-				if (m) {
-					m.ApplyDamage (DMG, true);
+				if (health) {
+					health.ApplyDamage (DMG, true);
 				} else if (dmgReg) {
 					dmgReg.FlamethrowerDMG (DMG);
 				}
-				else if (enm)
+				else if (ai)
 				{
-					enm.FlamethrowerDMG(DMG);
+					ai.FlamethrowerDMG(DMG);
 				}
 			}
 			LastFire = true;
@@ -180,14 +180,14 @@ public class Flamethrower : MonoBehaviour
 		yield return new WaitForSeconds(Reload.length);
 		// Each inventory ammo item counts as one full load, so any item at all fills to MaxAmmo
 		// and exactly one item is used.
-		int All = CountedAmmo * MyInfo.MaxAmmo;
-		if (All >= MyInfo.MaxAmmo) 
+		int total = CountedAmmo * MyInfo.MaxAmmo;
+		if (total >= MyInfo.MaxAmmo) 
 		{
 			AmmoIn = MyInfo.MaxAmmo;
 		}
 		else 
 		{
-			AmmoIn = All;
+			AmmoIn = total;
 		}
 		inv.Minus(AmmoName, 1);
 		yield return new WaitForSeconds(0.5f);

@@ -14,8 +14,8 @@ public class Gun : MonoBehaviour
 	public float ReloadSpeed = 0.75f;
 	public float ShakeForce = 0.2f;
 	public float RecoilForce = 1f;
-	bool Aim;
-	float aim;
+	bool Aiming;
+	float aimWeight;
 
 	public Animations Anim;
 	public string Name;
@@ -47,9 +47,9 @@ public class Gun : MonoBehaviour
 	/// <summary>
 	/// Sets the loaded ammo count; nothing shown calls it.
 	/// </summary>
-	void SetAmmo(int how)
+	void SetAmmo(int count)
 	{
-		readyAmmo = how;
+		readyAmmo = count;
 	}
 
 	void Start()
@@ -140,32 +140,32 @@ public class Gun : MonoBehaviour
 			{
 				if (Mobile.GetKeyDown (KeyCode.Mouse1)) 
 				{
-					Aim = !Aim;
+					Aiming = !Aiming;
 				}
 				// Aim blends between 0 and 1 over about one second.
-				if (Aim) 
+				if (Aiming) 
 				{
-					if (aim < 1f) 
+					if (aimWeight < 1f) 
 					{
-						aim += Time.deltaTime;
+						aimWeight += Time.deltaTime;
 					}
 					else 
 					{
-						aim = 1f;
+						aimWeight = 1f;
 					}
 				}
 				else 
 				{
-					if (aim > 0f) 
+					if (aimWeight > 0f) 
 					{
-						aim -= Time.deltaTime;
+						aimWeight -= Time.deltaTime;
 					}
 					else 
 					{
-						aim = 0f;
+						aimWeight = 0f;
 					}
 				}
-				firstAnimator.SetFloat ("Aim", aim);
+				firstAnimator.SetFloat ("Aim", aimWeight);
 				// Semi fires once per press, Auto while held; FireNaw blocks a new shot until the
 				// previous coroutine finishes.
 				if (((Mobile.GetKeyDown (KeyCode.Mouse0) && FType == FireType.Semi) || (Mobile.GetKey (KeyCode.Mouse0) && FType == FireType.Auto)) && !FireNaw && !ReloadingNaw && readyAmmo > 0) 
@@ -233,11 +233,11 @@ public class Gun : MonoBehaviour
 			firstAnimator.SetTrigger ("Reload");
 			yield return new WaitForSeconds (Anim.Reload.length * ReloadSpeed);
 			// Any ammo item refills to MaxAmmo while only one item is removed.
-			int All = inv.CountItem (AmmoName) * MyInfo.MaxAmmo;
-			if (All >= MyInfo.MaxAmmo) {
+			int total = inv.CountItem (AmmoName) * MyInfo.MaxAmmo;
+			if (total >= MyInfo.MaxAmmo) {
 				readyAmmo = MyInfo.MaxAmmo;
 			} else {
-				readyAmmo = All;
+				readyAmmo = total;
 			}
 			inv.Minus (AmmoName, 1);
 			yield return new WaitForSeconds (0.5f);

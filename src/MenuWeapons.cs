@@ -16,10 +16,10 @@ public class MenuWeapons : MonoBehaviour
 	bool UpdateNaw;
 	bool EndAnim;
 
-	float One;
+	float moveSpeed;
 	float end;
 
-	Vector3 cur;
+	Vector3 goal;
 	float leng;
 
 	public InputInterface[] Interfaces;
@@ -35,19 +35,19 @@ public class MenuWeapons : MonoBehaviour
 	public Animation UpDown;
 	bool InNetwork;
 
-	IEnumerator Animation(string haw, AnimationClip clip)
+	IEnumerator Animation(string direction, AnimationClip clip)
 	{
 		leng = clip.length;
 
-		if (haw == "Down")
+		if (direction == "Down")
 		{
-			One = -50f / clip.length;
-			cur = Down;
+			moveSpeed = -50f / clip.length;
+			goal = Down;
 		}
-		if (haw == "Up")
+		if (direction == "Up")
 		{
-			One = 50f / clip.length;
-			cur = Up;
+			moveSpeed = 50f / clip.length;
+			goal = Up;
 			target.localPosition = Down;
 		}
 
@@ -55,7 +55,7 @@ public class MenuWeapons : MonoBehaviour
 
 		while (leng > 0f)
 		{
-			target.localPosition = Vector3.Lerp(target.localPosition, cur, Time.deltaTime * 5f);
+			target.localPosition = Vector3.Lerp(target.localPosition, goal, Time.deltaTime * 5f);
 			leng -= Time.deltaTime * 5f;
 			yield return new WaitForEndOfFrame();
 		}
@@ -168,9 +168,9 @@ public class MenuWeapons : MonoBehaviour
 
 		bool find = false;
 
-		foreach (var i in weapons)
+		foreach (var weapon in weapons)
 		{
-			if (i.Name == name)
+			if (weapon.Name == name)
 			{
 				find = true;
 				break;
@@ -182,13 +182,13 @@ public class MenuWeapons : MonoBehaviour
 			name = "Hands";
 		}
 
-		foreach (var i in weapons)
+		foreach (var weapon in weapons)
 		{
-			if (i.Name == name)
+			if (weapon.Name == name)
 			{
-				i.AllThird.SetActive(true);
-				i.AllFirst.SetActive(true);
-				LastWeapon = i;
+				weapon.AllThird.SetActive(true);
+				weapon.AllFirst.SetActive(true);
+				LastWeapon = weapon;
 				find = true;
 				break;
 			}

@@ -18,10 +18,10 @@ public class Weapons : MonoBehaviour
 	bool UpdateNaw;
 	bool EndAnim;
 
-	float One;
+	float moveSpeed;
 	float end;
 
-	Vector3 cur;
+	Vector3 goal;
 	float leng;
 
 	public InputInterface[] Interfaces;
@@ -62,17 +62,17 @@ public class Weapons : MonoBehaviour
 			Virtual.Weapons = this;
 
 
-			foreach (var i in weapons)
+			foreach (var weapon in weapons)
 			{
-				i.AllThird.SetActive(false);
-				i.AllFirst.SetActive(false);
+				weapon.AllThird.SetActive(false);
+				weapon.AllFirst.SetActive(false);
 
-				i.AllThird.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
+				weapon.AllThird.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
 			}
 
-			foreach (var i in Interfaces)
+			foreach (var ui in Interfaces)
 			{
-				i.Main.SetActive(false);
+				ui.Main.SetActive(false);
 			}
 
 			SetItem = inv.Items[0];
@@ -102,11 +102,11 @@ public class Weapons : MonoBehaviour
 	{
 		if (SetItem.Nulled || SetItem.ItemType == ItemType.Null)
 		{
-			var q = MyInfo(inv.curSelectItem.Name);
+			var info = MyInfo(inv.curSelectItem.Name);
 
-			if (q != null)
+			if (info != null)
 			{
-				AmmoInfoAll.SetActive(q.NeedAmmoShow);
+				AmmoInfoAll.SetActive(info.NeedAmmoShow);
 			}
 			else
 			{
@@ -116,11 +116,11 @@ public class Weapons : MonoBehaviour
 
 		if (SetItem.Name != inv.curSelectItem.Name && !UpdateNaw)
 		{
-			var q = MyInfo(inv.curSelectItem.Name);
+			var info = MyInfo(inv.curSelectItem.Name);
 
-			if (q != null)
+			if (info != null)
 			{
-				AmmoInfoAll.SetActive(q.NeedAmmoShow);
+				AmmoInfoAll.SetActive(info.NeedAmmoShow);
 			}
 			else
 			{
@@ -133,19 +133,19 @@ public class Weapons : MonoBehaviour
 		}
 	}
 
-	IEnumerator Animation(string haw, AnimationClip clip)
+	IEnumerator Animation(string direction, AnimationClip clip)
 	{
 		leng = clip.length;
 
-		if (haw == "Down")
+		if (direction == "Down")
 		{
-			One = -50f / clip.length;
-			cur = Down;
+			moveSpeed = -50f / clip.length;
+			goal = Down;
 		}
-		if (haw == "Up")
+		if (direction == "Up")
 		{
-			One = 50f / clip.length;
-			cur = Up;
+			moveSpeed = 50f / clip.length;
+			goal = Up;
 			target.localPosition = Down;
 		}
 
@@ -153,7 +153,7 @@ public class Weapons : MonoBehaviour
 
 		while (leng > 0f)
 		{
-			target.localPosition = Vector3.Lerp(target.localPosition, cur, Time.deltaTime * 5f);
+			target.localPosition = Vector3.Lerp(target.localPosition, goal, Time.deltaTime * 5f);
 			leng -= Time.deltaTime * 5f;
 			yield return new WaitForEndOfFrame();
 		}
@@ -274,9 +274,9 @@ public class Weapons : MonoBehaviour
 
 		bool find = false;
 
-		foreach (var i in weapons)
+		foreach (var weapon in weapons)
 		{
-			if (i.Name == name)
+			if (weapon.Name == name)
 			{
 				find = true;
 				break;
@@ -288,13 +288,13 @@ public class Weapons : MonoBehaviour
 			name = "Hands";
 		}
 
-		foreach (var i in weapons)
+		foreach (var weapon in weapons)
 		{
-			if (i.Name == name)
+			if (weapon.Name == name)
 			{
-				i.AllThird.SetActive(true);
-				i.AllFirst.SetActive(true);
-				LastWeapon = i;
+				weapon.AllThird.SetActive(true);
+				weapon.AllFirst.SetActive(true);
+				LastWeapon = weapon;
 				find = true;
 				break;
 			}
@@ -387,11 +387,11 @@ public class Weapons : MonoBehaviour
 
 	public WeaponInList MyInfo(string name)
 	{
-		foreach (var i in weapons)
+		foreach (var weapon in weapons)
 		{
-			if (i.Name == name)
+			if (weapon.Name == name)
 			{
-				return i;
+				return weapon;
 			}
 		}
 		return null;
@@ -401,22 +401,22 @@ public class Weapons : MonoBehaviour
 	{
 		timeSinceLevelLoad = Time.timeSinceLevelLoad;
 
-		foreach (var i in Interfaces)
+		foreach (var ui in Interfaces)
 		{
-			if ((LastWeapon.Type == i.ForWeaponType &&
-				mobile.device == i.Platform &&
-				(!i.NeedName ||
-				(i.NeedName && i.WeaponName == SetItem.Name)
-				) && i.DisableByTime < timeSinceLevelLoad &&
+			if ((LastWeapon.Type == ui.ForWeaponType &&
+				mobile.device == ui.Platform &&
+				(!ui.NeedName ||
+				(ui.NeedName && ui.WeaponName == SetItem.Name)
+				) && ui.DisableByTime < timeSinceLevelLoad &&
 				mobile.InputNaw == InputType.Metallic
 				) ||
-				 (mobile.InputNaw == InputType.Metallic && i.EnableByTime > timeSinceLevelLoad))
+				 (mobile.InputNaw == InputType.Metallic && ui.EnableByTime > timeSinceLevelLoad))
 			{
-				i.Main.SetActive(true);
+				ui.Main.SetActive(true);
 			}
 			else
 			{
-				i.Main.SetActive(false);
+				ui.Main.SetActive(false);
 			}
 		}
 
@@ -427,24 +427,24 @@ public class Weapons : MonoBehaviour
 	{
 		timeSinceLevelLoad = Time.timeSinceLevelLoad;
 
-		foreach (var i in Interfaces)
+		foreach (var ui in Interfaces)
 		{
-			if (i.Name != To)
+			if (ui.Name != To)
 			{
-				foreach (var a in Names)
+				foreach (var buttonName in Names)
 				{
-					if (a == i.Name)
+					if (buttonName == ui.Name)
 					{
-						i.DisableByTime = timeSinceLevelLoad + DisablehowMuch;
-						i.Main.SetActive(false);
+						ui.DisableByTime = timeSinceLevelLoad + DisablehowMuch;
+						ui.Main.SetActive(false);
 						break;
 					}
 				}
 			}
 			else
 			{
-				i.EnableByTime = timeSinceLevelLoad + EnablehowMuch;
-				i.Main.SetActive(true);
+				ui.EnableByTime = timeSinceLevelLoad + EnablehowMuch;
+				ui.Main.SetActive(true);
 			}
 		}
 	}
