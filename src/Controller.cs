@@ -196,9 +196,9 @@ public class Controller : MonoBehaviour
     public void SyncDo(float speed, float dir, int inp)
     {
 
-        InputType I = (InputType)inp;
+        InputType inputType = (InputType)inp;
         
-        if (I == InputType.None)
+        if (inputType == InputType.None)
         {
             __animator.SetFloat("PlayerSpeed", speed);
             __animator.SetFloat("Speed", speed);
@@ -301,20 +301,20 @@ public class Controller : MonoBehaviour
         if (ControlState == ControlState.None)
         {
             ControlState = ControlState.ToCrouch;
-            float curC = 0;
-            while (curC != 1)
+            float crouch = 0;
+            while (crouch != 1)
             {
-                if (curC < 1f)
+                if (crouch < 1f)
                 {
-                    curC += Time.deltaTime * 5;
+                    crouch += Time.deltaTime * 5;
                 }
                 else
                 {
-                    curC = 1;
+                    crouch = 1;
                 }
-                __animator.SetFloat("Crouch", curC);
+                __animator.SetFloat("Crouch", crouch);
                 if (InNetwork)
-                    View.RPC("NewCrouch", PhotonTargets.Others, curC);
+                    View.RPC("NewCrouch", PhotonTargets.Others, crouch);
                 yield return waitEnd;
             }
             ControlState = ControlState.None;
@@ -328,40 +328,40 @@ public class Controller : MonoBehaviour
         if (ControlState == ControlState.None)
         {
             ControlState = ControlState.ToStand;
-            float curC = __animator.GetFloat("Crouch");
-            if (curC > 0)
+            float crouch = __animator.GetFloat("Crouch");
+            if (crouch > 0)
             {
-                while (curC != 0)
+                while (crouch != 0)
                 {
-                    if (curC > 0f)
+                    if (crouch > 0f)
                     {
-                        curC -= Time.deltaTime * 5;
+                        crouch -= Time.deltaTime * 5;
                     }
                     else
                     {
-                        curC = 0;
+                        crouch = 0;
                     }
-                    __animator.SetFloat("Crouch", curC);
+                    __animator.SetFloat("Crouch", crouch);
                     if (InNetwork)
-                        View.RPC("NewCrouch", PhotonTargets.Others, curC);
+                        View.RPC("NewCrouch", PhotonTargets.Others, crouch);
                     yield return waitEnd;
                 }
             }
             else
             {
-                while (curC != 0)
+                while (crouch != 0)
                 {
-                    if (curC < 0f)
+                    if (crouch < 0f)
                     {
-                        curC += Time.deltaTime * 5;
+                        crouch += Time.deltaTime * 5;
                     }
                     else
                     {
-                        curC = 0;
+                        crouch = 0;
                     }
-                    __animator.SetFloat("Crouch", curC);
+                    __animator.SetFloat("Crouch", crouch);
                     if (InNetwork)
-                        View.RPC("NewCrouch", PhotonTargets.Others, curC);
+                        View.RPC("NewCrouch", PhotonTargets.Others, crouch);
                     yield return waitEnd;
                 }
             }
@@ -377,20 +377,20 @@ public class Controller : MonoBehaviour
         if (ControlState == ControlState.None)
         {
             ControlState = ControlState.ToSwim;
-            float curC = 1;
-            while (curC != -1)
+            float crouch = 1;
+            while (crouch != -1)
             {
-                if (curC > -1f)
+                if (crouch > -1f)
                 {
-                    curC -= Time.deltaTime * 5;
+                    crouch -= Time.deltaTime * 5;
                 }
                 else
                 {
-                    curC = -1;
+                    crouch = -1;
                 }
-                __animator.SetFloat("Crouch", curC);
+                __animator.SetFloat("Crouch", crouch);
                 if (InNetwork)
-                    View.RPC("NewCrouch", PhotonTargets.Others, curC);
+                    View.RPC("NewCrouch", PhotonTargets.Others, crouch);
                 yield return waitEnd;
             }
             ControlState = ControlState.None;

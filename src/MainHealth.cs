@@ -113,9 +113,9 @@ public class MainHealth : MonoBehaviour
 			if (LastAntidot.TimeEnd > Time.timeSinceLevelLoad) {
 				AntidotShow.All.SetActive (true);
 				AntidotShow.Show.sprite = LastAntidot.ShowSprite;
-				var CurTime = LastAntidot.TimeEnd - Time.timeSinceLevelLoad;
-				sec = (int)(CurTime % 60);
-				min = (int)(CurTime / 60);
+				var timeLeft = LastAntidot.TimeEnd - Time.timeSinceLevelLoad;
+				sec = (int)(timeLeft % 60);
+				min = (int)(timeLeft / 60);
 				AntidotShow.ShowText.text = "" + min + ":" + sec;
 			} else {
 				AntidotShow.All.SetActive (false);
@@ -271,8 +271,8 @@ public class MainHealth : MonoBehaviour
                 
 					//Finding
 					//Getting item base, need to spawn and name
-					var F = inv.FindItemBase (item.Name);
-					if (F != null) {
+					var itemBase = inv.FindItemBase (item.Name);
+					if (itemBase != null) {
 						inv.SpawnItem (inv.FindItemBase (item.Name).SpawnObject, item);
 					} else {
 						inv.SpawnItem (null, item);
@@ -303,10 +303,10 @@ public class AntiDot
 	public float TimeEnd;
 	public Sprite ShowSprite;
 	public AntiDot(){}
-	public AntiDot(ZoneState z, float t)
+	public AntiDot(ZoneState zone, float timeEnd)
 	{
-		Zone = z;
-		TimeEnd = t;
+		Zone = zone;
+		TimeEnd = timeEnd;
 	}
 }
 [System.Serializable]

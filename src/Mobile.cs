@@ -146,10 +146,10 @@ public class Mobile : MonoBehaviour {
 			#region Vehicles
 			if(hit.collider.tag == "Vehicles"){
 				// Vehicle colliders must carry a VResender, or this throws.
-				VInfo Vin = hit.collider.GetComponent<VResender>().Info;
-				if(!Vin.PlayerIn){
+				VInfo vehicle = hit.collider.GetComponent<VResender>().Info;
+				if(!vehicle.PlayerIn){
 					if(GetKeyDown(KeyCode.E)){
-						VInf = Vin;
+						VInf = vehicle;
 						DoEnter();
 					}else{
 						ECar.SetActive(true);
@@ -211,9 +211,9 @@ public class Mobile : MonoBehaviour {
 	/// Runs on every peer, the sender included; the vehicle is found by viewID and the outfit is
 	/// rebuilt from the sent ids.
 	/// </summary>
-	[PunRPC]void doEnterMP(int p,int[] ids, string[] customs){
+	[PunRPC]void doEnterMP(int viewID,int[] ids, string[] customs){
 		rg.isKinematic = true;
-		VInf = PhotonView.Find(p).GetComponent<VInfo>();
+		VInf = PhotonView.Find(viewID).GetComponent<VInfo>();
 		MyCurTargetPosition = VInf.Model.transform;
 		VInf.PlayerIn = true;
 		FirstCam = VInf.FirstCamera;
@@ -273,12 +273,12 @@ public class Mobile : MonoBehaviour {
 	}
 	public float GetAxis(string Name){
 		float Answer = 0;
-		foreach(Axis iA in Axises){
-			if(iA.AxisName == Name){
+		foreach(Axis axis in Axises){
+			if(axis.AxisName == Name){
 				// Positive wins when both keys are held; the result is only -1, 0 or 1.
-				if(GetKey(iA.Positive))
+				if(GetKey(axis.Positive))
 					Answer = 1;
-				else if(GetKey(iA.Negative))
+				else if(GetKey(axis.Negative))
 					Answer = -1;
 				break;
 			}
@@ -294,13 +294,13 @@ public class Mobile : MonoBehaviour {
 	#region Set Key Code
 	public void SetKey(string keyName){// in all Key codes
 		// The name must match a KeyCode member exactly, or Enum.Parse throws.
-		KeyCode keyS = (KeyCode)System.Enum.Parse(typeof(KeyCode), keyName);
-		keys.Add(keyS);		
+		KeyCode key = (KeyCode)System.Enum.Parse(typeof(KeyCode), keyName);
+		keys.Add(key);		
 	}
 
 	public void SetKeyDown(string keyName){// One Time Code
-		KeyCode keyS = (KeyCode)System.Enum.Parse(typeof(KeyCode), keyName);
-		keysDown.Add(keyS);		
+		KeyCode key = (KeyCode)System.Enum.Parse(typeof(KeyCode), keyName);
+		keysDown.Add(key);		
 	}
 	#endregion
 	#region RUN ON Functions (SetMove, Run, StopRun, RunUpdate)
@@ -323,26 +323,26 @@ public class Mobile : MonoBehaviour {
 		Walk = zero;
 	}
 	void UpdateMouse(){// Update for camera roting
-		List<Touch> Touchs = new List<Touch> (0);
+		List<Touch> touches = new List<Touch> (0);
 		for(int i = 0; i < Input.touchCount; i ++){// only if you are on Right side
-			Touch T = Input.GetTouch(i);
-			Vector2 T_Pos = T.position;
-			if(T_Pos.x > halfScreen && T.phase != TouchPhase.Canceled && T.phase != TouchPhase.Ended){
-				Touchs.Add(T);
+			Touch touch = Input.GetTouch(i);
+			Vector2 touchPos = touch.position;
+			if(touchPos.x > halfScreen && touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended){
+				touches.Add(touch);
 			}
 		}
 		if(device == RunOn.Device){
 			if(inv.curMenu == "Game"){
-				if(Touchs.Count == 1 && Input.GetMouseButton(0)){
+				if(touches.Count == 1 && Input.GetMouseButton(0)){
 					// Swipe delta scaled by frame time gives the look speed; it needs the mouse
 					// button down as well as one touch.
-					Mouse = Touchs[0].deltaPosition * Time.deltaTime;
+					Mouse = touches[0].deltaPosition * Time.deltaTime;
 					DeltaDistance = 0;
-				}else if(Touchs.Count == 2){
-					Vector2 f1 = Touchs[0].position - Touchs[0].deltaPosition;
-					Vector2 f2 = Touchs[1].position - Touchs[1].deltaPosition;
+				}else if(touches.Count == 2){
+					Vector2 f1 = touches[0].position - touches[0].deltaPosition;
+					Vector2 f2 = touches[1].position - touches[1].deltaPosition;
 					float lastDistanceBeetwen = (f1 - f2).magnitude;
-					float curDistanceBeetwen = (Touchs[0].position - Touchs[1].position).magnitude;
+					float curDistanceBeetwen = (touches[0].position - touches[1].position).magnitude;
 					// Positive when the fingers close in; for example, 200 px apart shrinking to
 					// 150 px gives 50, and DeltaDistance becomes -5.
 					float newDistanceBetween = lastDistanceBeetwen - curDistanceBeetwen;
@@ -385,11 +385,11 @@ public class Mobile : MonoBehaviour {
 	}
 	#endregion
 	void UpdateInterface(){
-		foreach(MainInterface MM in MainInterfaces){// Switch GUI Mechanic
-			if(MM.Platform == device && MM.InputType == InputNaw){
-				MM.Main.SetActive(true);
+		foreach(MainInterface ui in MainInterfaces){// Switch GUI Mechanic
+			if(ui.Platform == device && ui.InputType == InputNaw){
+				ui.Main.SetActive(true);
 			}else{
-				MM.Main.SetActive(false);
+				ui.Main.SetActive(false);
 			}
 		}
 		// Switches on only the interface for the current platform and input mode, rechecked every

@@ -56,25 +56,25 @@ public class MouseLock : MonoBehaviour
 				rotationY += mobile.Mouse.y * sensitivityY * sens * 2f;
 				rotationX = Clamp(rotationX, minimumX, maximumX);
 				rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
-				Quaternion quaternion = Quaternion.AngleAxis(rotationX, up);
+				Quaternion xQuaternion = Quaternion.AngleAxis(rotationX, up);
 				// Yaw is applied first and pitch second, about the local axes, so pitch follows
 				// the current heading.
-				Quaternion quaternion2 = Quaternion.AngleAxis(rotationY, left);
-				tr.localRotation = originalRotation * quaternion * quaternion2;
+				Quaternion yQuaternion = Quaternion.AngleAxis(rotationY, left);
+				tr.localRotation = originalRotation * xQuaternion * yQuaternion;
 			}
 			else if (axes == RotationAxes.MouseX)
 			{
 				rotationX += mobile.Mouse.x * sensitivityX * sens * 2f;
 				rotationX = Clamp(rotationX, minimumX, maximumX);
-				Quaternion quaternion3 = Quaternion.AngleAxis(rotationX, up);
-				tr.localRotation = originalRotation * quaternion3;
+				Quaternion xQuaternion = Quaternion.AngleAxis(rotationX, up);
+				tr.localRotation = originalRotation * xQuaternion;
 			}
 			else
 			{
 				rotationY += mobile.Mouse.y * sensitivityY * sens * 2f;
 				rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
-				Quaternion quaternion4 = Quaternion.AngleAxis(0f - rotationY, right);
-				tr.localRotation = originalRotation * quaternion4;
+				Quaternion yQuaternion = Quaternion.AngleAxis(0f - rotationY, right);
+				tr.localRotation = originalRotation * yQuaternion;
 			}
 		}
 	}

@@ -72,11 +72,11 @@ public class MouseOrbit : MonoBehaviour
 				x += mobile.Mouse.x * xSpeed * distance * sens * 0.04f;
 				y -= mobile.Mouse.y * ySpeed * 0.04f * sens;
 				y = ClampAngle(y, yMinLimit, yMaxLimit);
-				Quaternion quaternion = Quaternion.Euler(y, x, 0f);
+				Quaternion rotation = Quaternion.Euler(y, x, 0f);
 				// The obstruction test uses last frame's distance. A hit moves the camera 3 units
 				// closer than the hit point, but never nearer the target than distanceMin.
 				negDistance = new Vector3(0f, 0f, 0f - LastDistance);
-				position = quaternion * negDistance + localTarget;
+				position = rotation * negDistance + localTarget;
 				if (Physics.Linecast(tarPos, _transform.parent.TransformPoint(position), out hit))
 				{
 					if (hit.distance < LastDistance)
@@ -97,8 +97,8 @@ public class MouseOrbit : MonoBehaviour
 				LastDistance = Mathf.Clamp(LastDistance - mobile.DeltaDistance, distanceMin, distanceMax);
 				curPos = _transform.position;
 				negDistance = new Vector3(0f, 0f, 0f - distance);
-				position = quaternion * negDistance + localTarget;
-				_transform.rotation = quaternion;
+				position = rotation * negDistance + localTarget;
+				_transform.rotation = rotation;
 				// Eases toward the new position at a rate of 15 per second instead of snapping.
 				_transform.localPosition = Vector3.Slerp(_transform.localPosition, position, Time.deltaTime * 15f);
 				_transform.LookAt(target);

@@ -24,9 +24,9 @@ public class ReSpawner : Photon.MonoBehaviour
 	{
 		if (!InNetwork) {
 			var Spawns = GameObject.FindGameObjectsWithTag ("SpawnPoint");
-			var Player1 = Instantiate (Player, Spawns [Random.Range (0, Spawns.Length)].transform.position, Quaternion.identity);
-			Virtual.MainPlayer = Player1;
-			Virtual.Player = Player1.GetComponent<ToPlayer>().Player;
+			var newPlayer = Instantiate (Player, Spawns [Random.Range (0, Spawns.Length)].transform.position, Quaternion.identity);
+			Virtual.MainPlayer = newPlayer;
+			Virtual.Player = newPlayer.GetComponent<ToPlayer>().Player;
 			Destroy (gameObject);
 		} else if (LastModel == gameObject) {
 			Virtual.NetworkManager.SpawnPlayer ();

@@ -10,8 +10,8 @@ public class SoundByStep : MonoBehaviour {
 	public AdvFootstepSystem FootSteper;
 	public AudioClip DefaultClip;
 	private Inventory inv;
-	private string Last;
-	private string Naw;
+	private string LastTexture;
+	private string CurTexture;
 	private float curVolume;
 	private float Timer;
 	public float MaxVolume = 1f;
@@ -25,36 +25,36 @@ public class SoundByStep : MonoBehaviour {
 			}
 		}
 		else{
-			Naw = FootSteper.NameCurTexture;
+			CurTexture = FootSteper.NameCurTexture;
 			// On a surface change the current clip fades out first; the new clip only starts once
 			// volume reaches zero.
-			if(Naw != Last && curVolume > 0 ){
+			if(CurTexture != LastTexture && curVolume > 0 ){
 				curVolume -= Time.deltaTime;
 			}
-			else if ((Naw != Last && curVolume <= 0) || Timer<Time.timeSinceLevelLoad)
+			else if ((CurTexture != LastTexture && curVolume <= 0) || Timer<Time.timeSinceLevelLoad)
 			{
-				if(Naw != Last){curVolume = 0f;}
-				Last = Naw;
+				if(CurTexture != LastTexture){curVolume = 0f;}
+				LastTexture = CurTexture;
 				PlayHere.Stop();
-				bool Did = false;
-				foreach(SoundStep See in SoundStep){
-					foreach(Texture2D tt2 in See.Textures){
-						if(tt2.name == Naw){
-							PlayHere.clip = See.Audio[Random.Range(0,See.Audio.Length)];
-							Did=  true;
+				bool found = false;
+				foreach(SoundStep step in SoundStep){
+					foreach(Texture2D texture in step.Textures){
+						if(texture.name == CurTexture){
+							PlayHere.clip = step.Audio[Random.Range(0,step.Audio.Length)];
+							found=  true;
 							break;
 						}
 					}
-					if(Did){break;}
+					if(found){break;}
 				}
 				// Textures not listed in any SoundStep fall back to DefaultClip.
-				if(!Did){
+				if(!found){
 					PlayHere.clip = DefaultClip;
 				}
 				Timer = PlayHere.clip.length+Time.timeSinceLevelLoad;
 				PlayHere.Play();
 			}
-			else if(Naw == Last){
+			else if(CurTexture == LastTexture){
 				if(curVolume < MaxVolume){
 					curVolume += Time.deltaTime;
 				}

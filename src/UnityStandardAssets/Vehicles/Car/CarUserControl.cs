@@ -33,9 +33,9 @@ namespace UnityStandardAssets.Vehicles.Car
             m_Car = GetComponent<CarController>();
         }
 
-        private void AddAS(AudioSource As)
+        private void AddAS(AudioSource source)
         {
-            AS.Add(As);
+            AS.Add(source);
         }
 
         /// <summary>
@@ -75,14 +75,14 @@ namespace UnityStandardAssets.Vehicles.Car
                 // pass the input to the car!
                 float v = mobile.Walk.y*10;
                 float h = mobile.Walk.x;
-                float handbreak = 0;
+                float handbrake = 0;
                 if (Input.GetKey(KeyCode.Space))
                 {
-                    handbreak = 100;
+                    handbrake = 100;
                 }
                 if (Active)
                 {
-                    m_Car.Move(h, v, v, handbreak);
+                    m_Car.Move(h, v, v, handbrake);
                 }
                 else
                 {
@@ -92,8 +92,8 @@ namespace UnityStandardAssets.Vehicles.Car
                     {
                         h = 0;
                         v = 0;
-                        handbreak = 100;
-                        m_Car.Move(h, v, v, handbreak);
+                        handbrake = 100;
+                        m_Car.Move(h, v, v, handbrake);
                     }
                 }
             }
