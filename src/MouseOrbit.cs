@@ -47,10 +47,10 @@ public class MouseOrbit : MonoBehaviour
 		// Remote touch-driven copies are disabled so they do not react to local input.
 		if (InNetwork && !View.isMine && Input == InputType.Touch)
 		{
-			base.enabled = false;
+			enabled = false;
 		}
-		_transform = base.transform;
-		Vector3 eulerAngles = base.transform.eulerAngles;
+		_transform = transform;
+		Vector3 eulerAngles = transform.eulerAngles;
 		x = eulerAngles.y;
 		y = eulerAngles.x;
 		rigidbody = GetComponent<Rigidbody>();
@@ -62,9 +62,9 @@ public class MouseOrbit : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if ((bool)mobile)
+		if (mobile)
 		{
-			if ((bool)target && myInput == mobile.InputNaw)
+			if (target && myInput == mobile.InputNaw)
 			{
 				tarPos = target.position;
 				// Horizontal speed grows with distance, so the same swipe covers a similar arc on
@@ -72,11 +72,11 @@ public class MouseOrbit : MonoBehaviour
 				x += mobile.Mouse.x * xSpeed * distance * sens * 0.04f;
 				y -= mobile.Mouse.y * ySpeed * 0.04f * sens;
 				y = ClampAngle(y, yMinLimit, yMaxLimit);
-				Quaternion quaternion = Quaternion.Euler(y, x, 0f);
+				Quaternion rotation = Quaternion.Euler(y, x, 0f);
 				// The obstruction test uses last frame's distance. A hit moves the camera 3 units
 				// closer than the hit point, but never nearer the target than distanceMin.
 				negDistance = new Vector3(0f, 0f, 0f - LastDistance);
-				position = quaternion * negDistance + localTarget;
+				position = rotation * negDistance + localTarget;
 				if (Physics.Linecast(tarPos, _transform.parent.TransformPoint(position), out hit))
 				{
 					if (hit.distance < LastDistance)
@@ -97,14 +97,14 @@ public class MouseOrbit : MonoBehaviour
 				LastDistance = Mathf.Clamp(LastDistance - mobile.DeltaDistance, distanceMin, distanceMax);
 				curPos = _transform.position;
 				negDistance = new Vector3(0f, 0f, 0f - distance);
-				position = quaternion * negDistance + localTarget;
-				_transform.rotation = quaternion;
+				position = rotation * negDistance + localTarget;
+				_transform.rotation = rotation;
 				// Eases toward the new position at a rate of 15 per second instead of snapping.
 				_transform.localPosition = Vector3.Slerp(_transform.localPosition, position, Time.deltaTime * 15f);
 				_transform.LookAt(target);
 			}
 		}
-		else if ((bool)Virtual.mobile)
+		else if (Virtual.mobile)
 		{
 			mobile = Virtual.mobile;
 		}
