@@ -255,7 +255,7 @@ public class NetworkManager : Photon.MonoBehaviour
                         // serverNumber keeps the hostList index i, not the row count p, because
                         // removed rooms are skipped.
                         Handle.serverNumber = i;
-                        GameObject bt = (GameObject)Instantiate(buttonPrefab);
+                        GameObject bt = Instantiate(buttonPrefab);
                         Transform tr = bt.transform;
                         tr.SetParent(buttonListHolder);
                         tr.localScale = one;
@@ -342,8 +342,7 @@ public class NetworkManager : Photon.MonoBehaviour
             // announces the join to everyone, this client included.
             SpawnPlayer();
             PhotonNetwork.playerName = advancedSettings.username;
-            ChatSystem CS = FindObjectOfType<ChatSystem>();
-            CS.View.RPC("AddCon", PhotonTargets.AllViaServer, advancedSettings.username);
+            FindObjectOfType<ChatSystem>().View.RPC("AddCon", PhotonTargets.AllViaServer, advancedSettings.username);
         }
     }
 }

@@ -37,7 +37,7 @@ public class PlayerLister : MonoBehaviour
 										// The template's Name is set before cloning, so each clone
 										// carries this player's name.
 										ReadyPlayerTable.Name.text = photonPlayer.name;
-										GameObject readyPlayerTable = Instantiate (ReadyPlayerTable.All) as GameObject;
+										GameObject readyPlayerTable = Instantiate (ReadyPlayerTable.All);
 					readyPlayerTable.transform.SetParent (ReadyPlayerTable.ChildHere);
 					readyPlayerTable.transform.localScale = one;
 					readyPlayerTable.transform.localRotation = Quaternion.identity;

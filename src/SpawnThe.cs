@@ -113,7 +113,7 @@ public class SpawnThe : MonoBehaviour {
         {
             return;
         }
-        GameObject gos = (GameObject)(Instantiate(ObjectsBase[id], transform.position, transform.rotation));
+        Instantiate(ObjectsBase[id], transform.position, transform.rotation);
     }
 
     [PunRPC]
@@ -123,7 +123,7 @@ public class SpawnThe : MonoBehaviour {
         {
             return;
         }
-        GameObject gos = (GameObject)(Instantiate(ObjectsBase[id], transform.position, transform.rotation));
+        Instantiate(ObjectsBase[id], transform.position, transform.rotation);
         Debug.Log("Error spawn");
     }
 

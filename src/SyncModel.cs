@@ -29,10 +29,9 @@ public class SyncModel : MonoBehaviour
 	public void SetLayers()
 	{
 		base.gameObject.layer = 0;
-		SkinnedMeshRenderer[] hereLayers = HereLayers;
-		foreach (SkinnedMeshRenderer skinnedMeshRenderer in hereLayers)
+		foreach (SkinnedMeshRenderer meshRenderer in HereLayers)
 		{
-			skinnedMeshRenderer.gameObject.layer = 0;
+			meshRenderer.gameObject.layer = 0;
 		}
 	}
 

@@ -60,7 +60,7 @@ public class SyncPos : MonoBehaviour
 			}
 			if (Work == SyncWorkType.Single)
 			{
-				if ((bool)rg)
+				if (rg)
 				{
 					// In Single mode the synced transform drives the body, so physics is turned
 					// off on every copy.
@@ -92,16 +92,15 @@ public class SyncPos : MonoBehaviour
 			}
 			else if ((!VInfo.MinePlayer || !VInfo.PlayerIn) && (VInfo.PlayerIn || !PhotonNetwork.isMasterClient))
 			{
-				if ((bool)rg)
+				if (rg)
 				{
 					rg.isKinematic = true;
 					rg.useGravity = false;
 					if (Wheels.Length > 0)
 					{
-						WheelCollider[] wheels = Wheels;
-						foreach (WheelCollider wheelCollider in wheels)
+						foreach (WheelCollider wheel in Wheels)
 						{
-							wheelCollider.enabled = false;
+							wheel.enabled = false;
 						}
 					}
 				}
@@ -113,16 +112,15 @@ public class SyncPos : MonoBehaviour
 				// The simulating client sends every frame to All, itself included. rot and pos
 				// then echo its own state.
 				View.RPC("Sync", PhotonTargets.All, tr.rotation, tr.position);
-				if ((bool)rg)
+				if (rg)
 				{
 					rg.isKinematic = false;
 					rg.useGravity = true;
 					if (Wheels.Length > 0)
 					{
-						WheelCollider[] wheels = Wheels;
-						foreach (WheelCollider wheelCollider2 in wheels)
+						foreach (WheelCollider wheel in Wheels)
 						{
-							wheelCollider2.enabled = true;
+							wheel.enabled = true;
 						}
 					}
 				}

@@ -66,7 +66,7 @@ public static class Virtual
 			if(wh == Where.Network){
 				// Spawns the shared PreSpawn prefab over Photon, then an RPC tells every peer,
 				// buffered for late joiners, which object to build inside it.
-				GameObject GthisGo = PhotonNetwork.Instantiate(((Object)PreSpawn).name,pos,rot,Random.Range(0, 8));
+				GameObject GthisGo = PhotonNetwork.Instantiate(PreSpawn.name,pos,rot,Random.Range(0, 8));
 				// With a parent that has a PhotonView, its viewID is sent so peers can attach the
 				// object to that parent.
 				if(TheParent.GetComponent<PhotonView>()){
