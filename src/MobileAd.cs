@@ -14,7 +14,7 @@ public class MobileAd : MonoBehaviour
 	/// Shared by every MobileAd and keyed by scene and object name, so a banner is created once and
 	/// reused when the scene reloads.
 	/// </summary>
-	private static Dictionary<string, GoogleMobileAdBanner> _refisterdBanners;
+	private static Dictionary<string, GoogleMobileAdBanner> _registerdBanners;
 	private SaveSystem s;
 	private SaveSystem GetSave
 	{
@@ -33,11 +33,11 @@ public class MobileAd : MonoBehaviour
 	{
 		get
 		{
-			if (_refisterdBanners == null)
+			if (_registerdBanners == null)
 			{
-				_refisterdBanners = new Dictionary<string, GoogleMobileAdBanner>();
+				_registerdBanners = new Dictionary<string, GoogleMobileAdBanner>();
 			}
-			return _refisterdBanners;
+			return _registerdBanners;
 		}
 	}
 
@@ -159,19 +159,19 @@ public class MobileAd : MonoBehaviour
 	/// </summary>
 	public void ShowBanner()
 	{
-		GoogleMobileAdBanner googleMobileAdBanner;
+		GoogleMobileAdBanner banner;
 		if (registerdBanners.ContainsKey(sceneBannerId))
 		{
-			googleMobileAdBanner = registerdBanners[sceneBannerId];
+			banner = registerdBanners[sceneBannerId];
 		}
 		else
 		{
-			googleMobileAdBanner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(anchor, size);
-			registerdBanners.Add(sceneBannerId, googleMobileAdBanner);
+			banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(anchor, size);
+			registerdBanners.Add(sceneBannerId, banner);
 		}
-		if (googleMobileAdBanner.IsLoaded && !googleMobileAdBanner.IsOnScreen)
+		if (banner.IsLoaded && !banner.IsOnScreen)
 		{
-			googleMobileAdBanner.Show();
+			banner.Show();
 		}
 	}
 
@@ -179,19 +179,19 @@ public class MobileAd : MonoBehaviour
 	{
 		if (registerdBanners.ContainsKey(sceneBannerId))
 		{
-			GoogleMobileAdBanner googleMobileAdBanner = registerdBanners[sceneBannerId];
-			if (googleMobileAdBanner.IsLoaded)
+			GoogleMobileAdBanner banner = registerdBanners[sceneBannerId];
+			if (banner.IsLoaded)
 			{
-				if (googleMobileAdBanner.IsOnScreen)
+				if (banner.IsOnScreen)
 				{
-					googleMobileAdBanner.Hide();
+					banner.Hide();
 				}
 			}
 			else
 			{
 				// When the banner has not loaded yet, this stops it from appearing as soon as
 				// loading finishes.
-				googleMobileAdBanner.ShowOnLoad = false;
+				banner.ShowOnLoad = false;
 			}
 		}
 	}

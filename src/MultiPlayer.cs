@@ -13,7 +13,7 @@ public class MultiPlayer : MonoBehaviour {
 
 	public Translator TTryConnect;
 
-	private RoomInfo dConnect;
+	private RoomInfo passwordRoom;
 
 	public Image wrongPassword;
 
@@ -41,12 +41,12 @@ public class MultiPlayer : MonoBehaviour {
 		if (!data.name.Contains("PASSWORD_")){
 			float tryTime = Time.timeSinceLevelLoad+(30); 
 			string dots = string.Empty;
-			int it = 0;
+			int tries = 0;
 			while (tryTime > Time.timeSinceLevelLoad){
 				if (!Virtual.InNetwork()){
 					dots += ".";
-					it++;
-					TryConnect.text = TTryConnect.LastText+" "+it+dots;
+					tries++;
+					TryConnect.text = TTryConnect.LastText+" "+tries+dots;
 					PhotonNetwork.JoinRoom(data.name);
 					
 
@@ -59,22 +59,22 @@ public class MultiPlayer : MonoBehaviour {
 		}else{
 			wrongPassword.enabled = false;
 			GO(MPMenu.Password.ToString());
-			dConnect = data;
+			passwordRoom = data;
 		}
 		
 	}
 
 	public void PassConnect(){
-		if (GetPassword(dConnect.name) == Password){
-			PhotonNetwork.JoinRoom(dConnect.name);
+		if (GetPassword(passwordRoom.name) == Password){
+			PhotonNetwork.JoinRoom(passwordRoom.name);
 		}else{
 			WrongPassword();
 		}
 	}
 
-	private string GetPassword(string n){//Server name format <NICKNAME>'s server<>Parm<>PASSWORD_<PASSWORD>
-		string[] spl = new string[]{"<>Parm<>","PASSWORD_"};
-		string[] splits = n.Split(spl,System.StringSplitOptions.None);
+	private string GetPassword(string roomName){//Server name format <NICKNAME>'s server<>Parm<>PASSWORD_<PASSWORD>
+		string[] separators = new string[]{"<>Parm<>","PASSWORD_"};
+		string[] splits = roomName.Split(separators,System.StringSplitOptions.None);
 		return splits[1];
 	}
 

@@ -25,9 +25,9 @@ public class NameToCam : MonoBehaviour
 	/// <summary>
 	/// Squared distance on the horizontal plane, so the limit of 60 corresponds to about 7.7 units.
 	/// </summary>
-	private float Distance(Vector3 v)
+	private float SqrFlatDistance(Vector3 offset)
 	{
-		return v.x * v.x + v.z * v.z;
+		return offset.x * offset.x + offset.z * offset.z;
 	}
 
 	/// <summary>
@@ -35,7 +35,7 @@ public class NameToCam : MonoBehaviour
 	/// </summary>
 	private void AutoShow()
 	{
-		if (Distance(tr.position - Virtual.mobile.Cam.position) > 60f)
+		if (SqrFlatDistance(tr.position - Virtual.mobile.Cam.position) > 60f)
 		{
 			enabledNaw = false;
 			TxtMesh.enabled = false;

@@ -182,12 +182,12 @@ public class NetworkManager : Photon.MonoBehaviour
 
     public void SpawnPlayer()
     {
-        GameObject[] sps = GameObject.FindGameObjectsWithTag("SpawnPoint");
+        GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
         // Integer Random.Range excludes the upper bound, so every spawn point can be picked; at
         // least one SpawnPoint-tagged object must exist.
-        int sp = Random.Range(0, sps.Length);
+        int spawnIndex = Random.Range(0, spawnPoints.Length);
         // PhotonNetwork.Instantiate loads the prefab by name from a Resources folder.
-        GameObject player = PhotonNetwork.Instantiate(playerObject.name, sps[sp].transform.position, Quaternion.identity, 0);
+        GameObject player = PhotonNetwork.Instantiate(playerObject.name, spawnPoints[spawnIndex].transform.position, Quaternion.identity, 0);
         Virtual.MainPlayer = player;
         Virtual.Player = player.GetComponent<ToPlayer>().Player;
     }
@@ -197,15 +197,15 @@ public class NetworkManager : Photon.MonoBehaviour
         StartCoroutine("refreshHostList");
     }
 
-    string ConvertName(string n)
+    string ConvertName(string roomName)
     {
         // "PASSWORD_abc<>Parm<>Arena" splits into "", "abc", "Arena", so the name is the third
         // part; a plain "Arena" stays a single part.
-        string[] data = n.Split(new string[] { "<>Parm<>", "PASSWORD_" }, System.StringSplitOptions.None);
-        if (data[0] != string.Empty)
-            return data[0];
+        string[] parts = roomName.Split(new string[] { "<>Parm<>", "PASSWORD_" }, System.StringSplitOptions.None);
+        if (parts[0] != string.Empty)
+            return parts[0];
 
-        return data[2];
+        return parts[2];
     }
 
     public IEnumerator refreshHostList()
@@ -219,7 +219,7 @@ public class NetworkManager : Photon.MonoBehaviour
                 yield return new WaitForFixedUpdate();
 
                 DestroyCurrentButtons();
-                int p = 0;
+                int shownRows = 0;
                 // Ping is measured once, and the same signal icon is used for every room row.
                 int Ping = PhotonNetwork.GetPing();
                 for (int i = 0; i < hostList.Length; i++)
@@ -252,24 +252,24 @@ public class NetworkManager : Photon.MonoBehaviour
                             Connection[1].enabled = false;
                             Connection[2].enabled = true;
                         }
-                        // serverNumber keeps the hostList index i, not the row count p, because
+                        // serverNumber keeps the hostList index i, not the shownRows count, because
                         // removed rooms are skipped.
                         Handle.serverNumber = i;
-                        GameObject bt = Instantiate(buttonPrefab);
-                        Transform tr = bt.transform;
+                        GameObject button = Instantiate(buttonPrefab);
+                        Transform tr = button.transform;
                         tr.SetParent(buttonListHolder);
                         tr.localScale = one;
                         tr.rotation = buttonListHolder.rotation;
                         // Rows sit 50 units apart starting at -25, e.g. the third shown row at
                         // -125.
-                        tr.rectTransform().anchoredPosition = new Vector2(0, -25 + p * -50);
-                        p++;
+                        tr.rectTransform().anchoredPosition = new Vector2(0, -25 + shownRows * -50);
+                        shownRows++;
                     }
                 }
 
-                Vector3 tmpH = buttonListHolder.rectTransform().sizeDelta;
-                tmpH.y = 50 * hostList.Length;
-                buttonListHolder.rectTransform().sizeDelta = tmpH;
+                Vector3 holderSize = buttonListHolder.rectTransform().sizeDelta;
+                holderSize.y = 50 * hostList.Length;
+                buttonListHolder.rectTransform().sizeDelta = holderSize;
             }
         }
     }
@@ -329,9 +329,9 @@ public class NetworkManager : Photon.MonoBehaviour
 
     int GetVersion(string comment)
     {
-        string[] data = comment.Split(new string[] { "<>Parm<>" }, System.StringSplitOptions.None);
+        string[] parts = comment.Split(new string[] { "<>Parm<>" }, System.StringSplitOptions.None);
         // Expects an integer before the first "<>Parm<>", e.g. "3<>Parm<>x" gives 3.
-        return int.Parse(data[0]);
+        return int.Parse(parts[0]);
     }
 
     void OnLevelWasLoaded()

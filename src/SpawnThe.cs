@@ -24,9 +24,9 @@ public class SpawnThe : MonoBehaviour {
     {
         if(PhotonNetwork.isMasterClient)
         {
-            GameObject Done = null;
+            GameObject prefab = null;
             int id = 0;
-            // id tracks the loop index and is used only when Done was found, so a missing name
+            // id tracks the loop index and is used only when prefab was found, so a missing name
             // never reaches NoBuffered.
             for(int i=0; i<ObjectsBase.Length; i++)
             {
@@ -34,17 +34,17 @@ public class SpawnThe : MonoBehaviour {
                 id = i;
                 if(go.name==Name)
                 {
-                    Done=go;
+                    prefab=go;
                     break;
                 }
             }
-            if (Done != null)
+            if (prefab != null)
             {
                 // NoBuffered must be at least as long as ObjectsBase. Listed entries are spawned
                 // locally on each client through an RPC instead of as a networked instance.
                 if(!NoBuffered[id])
                 {
-                    PhotonNetwork.Instantiate(Done.name, transform.position, transform.rotation, 4);
+                    PhotonNetwork.Instantiate(prefab.name, transform.position, transform.rotation, 4);
                 }
                 else
                 {
@@ -69,7 +69,7 @@ public class SpawnThe : MonoBehaviour {
     {
         if (PhotonNetwork.isMasterClient)
         {
-            GameObject Done = null;
+            GameObject prefab = null;
             int id = 0;
             for (int i = 0; i < ObjectsBase.Length; i++)
             {
@@ -77,15 +77,15 @@ public class SpawnThe : MonoBehaviour {
                 id = i;
                 if (go.name == Name)
                 {
-                    Done = go;
+                    prefab = go;
                     break;
                 }
             }
-            if (Done != null)
+            if (prefab != null)
             {
                 if (!NoBuffered[id])
                 {
-                    PhotonNetwork.Instantiate(Done.name, transform.position, transform.rotation, 4);
+                    PhotonNetwork.Instantiate(prefab.name, transform.position, transform.rotation, 4);
                 }
                 else
                 {

@@ -29,11 +29,11 @@ public class SpearHeadSync : MonoBehaviour
 	/// </summary>
 	public void AddItem(Item item)
 	{
-		List<Item> lg = new List<Item>(0);
-		lg.AddRange(Items);
-		lg.RemoveAt(0);
-		lg.Add(item);
-		Items = lg.ToArray();
+		List<Item> newItems = new List<Item>(0);
+		newItems.AddRange(Items);
+		newItems.RemoveAt(0);
+		newItems.Add(item);
+		Items = newItems.ToArray();
 	}
 
 	/// <summary>
@@ -50,56 +50,56 @@ public class SpearHeadSync : MonoBehaviour
 	/// </summary>
 	void NoUpdate()
 	{
-		HeadOnSpear hp = null;
+		HeadOnSpear head = null;
 		for (int i = 0; i < HeadOnSpear.Length; ++i) 
 		{
-			hp = HeadOnSpear[i];
-			hp.ThirdObj.SetActive(false);
-			hp.FirstObj.SetActive(false);
+			head = HeadOnSpear[i];
+			head.ThirdObj.SetActive(false);
+			head.FirstObj.SetActive(false);
 		}
-		List<int> ints = new List<int>(0);
+		List<int> shownHeads = new List<int>(0);
 
-		Item I = null;
+		Item item = null;
 		for (int i = 0; i < Items.Length; ++i) 
 		{
-			I = Items[i];
-			if (I.Nulled)
+			item = Items[i];
+			if (item.Nulled)
 			{
 				continue;
 			}
-			if (I.Name == string.Empty) 
+			if (item.Name == string.Empty) 
 			{
 				continue;
 			}
 			for (int j = 0; j < HeadOnSpear.Length; ++j) 
 			{
-				hp = HeadOnSpear[j];
-				if (hp.ItemName == I.Name && hp.id == i) 
+				head = HeadOnSpear[j];
+				if (head.ItemName == item.Name && head.id == i) 
 				{
-					ints.Add(j);
-					hp.ThirdObj.SetActive(true);
-					hp.FirstObj.SetActive(true);
+					shownHeads.Add(j);
+					head.ThirdObj.SetActive(true);
+					head.FirstObj.SetActive(true);
 					break;
 				}
 			}
 		}
 		if (InNetwork)
-		View.RPC("SyncOnNetwork", PhotonTargets.Others, ints.ToArray());
+		View.RPC("SyncOnNetwork", PhotonTargets.Others, shownHeads.ToArray());
 		Save.SI.SpearHeads = Items;
 		Invoke("NoUpdate", 1f);
 	}
 
 	[PunRPC]
-	void SyncOnNetwork(int[] ints)
+	void SyncOnNetwork(int[] shownHeads)
 	{
-		foreach (var t in HeadOnSpear) 
+		foreach (var head in HeadOnSpear) 
 		{
-			t.ThirdObj.SetActive(false);
+			head.ThirdObj.SetActive(false);
 		}
-		for (int i = 0; i < ints.Length; ++i) 
+		for (int i = 0; i < shownHeads.Length; ++i) 
 		{
 			// Indices refer to the sender's HeadOnSpear array, so all clients need the same order.
-			HeadOnSpear[ints[i]].ThirdObj.SetActive(true);
+			HeadOnSpear[shownHeads[i]].ThirdObj.SetActive(true);
 		}
 	}
 }

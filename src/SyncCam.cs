@@ -11,17 +11,17 @@ public class SyncCam : MonoBehaviour {
 	public float Two = 90;
 	void Update () 
 	{
-		Vector3 r = transform.position-Cam.position;
-		Vector3 b = transform.forward;
+		Vector3 fromCam = transform.position-Cam.position;
+		Vector3 forward = transform.forward;
 		// Angle between this object's forward and the direction from the camera, minus Two (90 by
 		// default).
-		angle = Vector3.Angle(b, r) - Two;
-		Vector3 c = Cam.eulerAngles;
-		if(c.y > 180)
+		angle = Vector3.Angle(forward, fromCam) - Two;
+		Vector3 camAngles = Cam.eulerAngles;
+		if(camAngles.y > 180)
 		{
 		// Any yaw over 180 becomes exactly 180.
-		c.y += 180-c.y;
+		camAngles.y += 180-camAngles.y;
 		}
-		transform.rotation = Quaternion.Euler(c);
+		transform.rotation = Quaternion.Euler(camAngles);
 	}
 }

@@ -36,62 +36,62 @@ public static class Virtual
 	public static CaveControl Cave;
 	#endregion
 	public static object Instantiate (string goName, Vector3 pos,  Quaternion rot){
-		object ObjectThe = null;
+		object spawned = null;
 		GameObject go = null;
 		// Looks the prefab up by name in the SpawnThe list; if no name matches, go stays null and
 		// is passed on as is.
-		GameObject[] Objects = PreSpawn.GetComponent<SpawnThe> ().ObjectsBase;
-		for(int i = 0; i < Objects.Length; i++){
-			if(Objects[i].name == goName){
-				go = Objects[i];
+		GameObject[] prefabs = PreSpawn.GetComponent<SpawnThe> ().ObjectsBase;
+		for(int i = 0; i < prefabs.Length; i++){
+			if(prefabs[i].name == goName){
+				go = prefabs[i];
 				break;
 			}
 		}
 		if (inNetwork) {
 			// Uses the legacy Network API, not Photon, even though inNetwork checks Photon state;
 			// the group is a random value from 0 to 7.
-			ObjectThe = Network.Instantiate (go, pos, rot, Random.Range (0, 8));
+			spawned = Network.Instantiate (go, pos, rot, Random.Range (0, 8));
 		} else {
-			ObjectThe = GameObject.Instantiate (go, pos, rot);
+			spawned = GameObject.Instantiate (go, pos, rot);
 		}
-		return ObjectThe;
+		return spawned;
 	}
-	public static object Instantiate (GameObject go, Vector3 pos, Quaternion rot, Where wh, Transform TheParent){
-		object ObjectThe = null;
+	public static object Instantiate (GameObject go, Vector3 pos, Quaternion rot, Where place, Transform parent){
+		object spawned = null;
 		// Spawns locally when not a legacy client and not the Photon master, or when Local is
 		// asked; otherwise only the Network case spawns anything.
-		if(!Network.isClient && !PhotonNetwork.isMasterClient || wh == Where.Local){
-			ObjectThe = GameObject.Instantiate(go, pos, rot);
+		if(!Network.isClient && !PhotonNetwork.isMasterClient || place == Where.Local){
+			spawned = GameObject.Instantiate(go, pos, rot);
 		}else{
-			if(wh == Where.Network){
+			if(place == Where.Network){
 				// Spawns the shared PreSpawn prefab over Photon, then an RPC tells every peer,
 				// buffered for late joiners, which object to build inside it.
-				GameObject GthisGo = PhotonNetwork.Instantiate(PreSpawn.name,pos,rot,Random.Range(0, 8));
+				GameObject preSpawned = PhotonNetwork.Instantiate(PreSpawn.name,pos,rot,Random.Range(0, 8));
 				// With a parent that has a PhotonView, its viewID is sent so peers can attach the
 				// object to that parent.
-				if(TheParent.GetComponent<PhotonView>()){
-					GthisGo.GetComponent<PhotonView>().RPC("Spawn2",PhotonTargets.AllBufferedViaServer,go.name,TheParent.GetComponent<PhotonView>().viewID);
+				if(parent.GetComponent<PhotonView>()){
+					preSpawned.GetComponent<PhotonView>().RPC("Spawn2",PhotonTargets.AllBufferedViaServer,go.name,parent.GetComponent<PhotonView>().viewID);
 				}else{
-					GthisGo.GetComponent<PhotonView>().RPC("Spawn",PhotonTargets.AllBufferedViaServer,go.name);
+					preSpawned.GetComponent<PhotonView>().RPC("Spawn",PhotonTargets.AllBufferedViaServer,go.name);
 				}
-				ObjectThe = GthisGo;
+				spawned = preSpawned;
 			}
 		}
-		return ObjectThe;
+		return spawned;
 	}
-	public static object Instantiate (GameObject go, Vector3 pos, Quaternion rot, Where wh){
-		object ObjectThe = null;
-		if(!Network.isClient && !PhotonNetwork.isMasterClient || wh == Where.Local){
+	public static object Instantiate (GameObject go, Vector3 pos, Quaternion rot, Where place){
+		object spawned = null;
+		if(!Network.isClient && !PhotonNetwork.isMasterClient || place == Where.Local){
 			if(go != null){
-				ObjectThe = GameObject.Instantiate(go, pos, rot);
+				spawned = GameObject.Instantiate(go, pos, rot);
 			}
 		}else{
-			if(wh == Where.Network){
+			if(place == Where.Network){
 				// The Photon path returns null, because the spawned object is not kept.
 				PhotonNetwork.Instantiate(go.name, pos,rot,0);
 			}
 		}
-		return ObjectThe;
+		return spawned;
 	}
 	/// <summary>
 	/// True when this peer is in a Photon room, as master or as any other client.
