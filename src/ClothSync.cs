@@ -3,7 +3,7 @@ using DigitalOpus.MB.Core;
 using UnityEngine;
 
 /// <summary>
-/// Shows a player's outfit. ids are indices into ClothBase, and PlayerCustoms are names matched
+/// Shows a player's outfit. ids are indices into ClothBase, and customs are names matched
 /// against PlayerCustom.Name.
 /// </summary>
 public class ClothSync : MonoBehaviour
@@ -14,12 +14,12 @@ public class ClothSync : MonoBehaviour
 	public MB3_MeshBaker Baker;
 	public GameObject[] goes;
 	private GameObject[] OldObjects;
-	private GameObject[] tryobjects;
+	private GameObject[] newObjects;
 	private Vector3 zero = Vector3.zero;
 	private Quaternion identity = Quaternion.identity;
 	public Transform Parrent;
 	public Switcher switcher;
-	private Transform TheParrent;
+	private Transform bakeParent;
 	public PlayerCustom[] PlayerCustoms;
 	public Transform AllCloths;
 	private Vector3 one = Vector3.one;
@@ -28,89 +28,84 @@ public class ClothSync : MonoBehaviour
 	/// are hidden.
 	/// </summary>
 	[PunRPC]
-	private void SyncCloth(int[] ids, string[] PlayerCustoms)
+	private void SyncCloth(int[] ids, string[] customs)
 	{
 		LastCloth = ids;
-		List<GameObject> list = new List<GameObject>(0);
+		List<GameObject> toBake = new List<GameObject>(0);
 		for (int i = 0; i < ClothBase.Length; i++)
 		{
-			bool flag = false;
-			int[] array = ids;
-			foreach (int num in array)
+			bool worn = false;
+			foreach (int id in ids)
 			{
-				if (num == i)
+				if (id == i)
 				{
-					flag = true;
+					worn = true;
 					// Duplicate ids add an object only once, because the search breaks on the
 					// first match for each index.
-					list.Add(ClothBase[num].AllObject);
+					toBake.Add(ClothBase[id].AllObject);
 					break;
 				}
 			}
-			ClothBase[i].Renderer.enabled = flag;
+			ClothBase[i].Renderer.enabled = worn;
 		}
-		PlayerCustom[] playerCustoms = this.PlayerCustoms;
-		foreach (PlayerCustom playerCustom in playerCustoms)
+		foreach (PlayerCustom playerCustom in PlayerCustoms)
 		{
-			bool flag2 = false;
-			string[] array2 = PlayerCustoms;
-			foreach (string text in array2)
+			bool shown = false;
+			foreach (string custom in customs)
 			{
-				if (text == playerCustom.Name)
+				if (custom == playerCustom.Name)
 				{
-					bool flag3 = true;
+					bool hairAllowed = true;
 					// A HairOnly custom stays hidden when any worn cloth has CantHair. The bounds
 					// check guards against out-of-range ids.
 					if (playerCustom.Custom == CustomType.HairOnly)
 					{
-						int[] array3 = ids;
-						foreach (int num2 in array3)
+						foreach (int id in ids)
 						{
-							if (num2 >= 0 && num2 < ClothBase.Length && ClothBase[num2].CantHair)
+							if (id >= 0 && id < ClothBase.Length && ClothBase[id].CantHair)
 							{
-								flag3 = false;
+								hairAllowed = false;
 								break;
 							}
 						}
 					}
-					if (flag3)
+					if (hairAllowed)
 					{
-						flag2 = true;
+						shown = true;
 					}
 					break;
 				}
 			}
-			playerCustom.Object.SetActive(flag2);
+			playerCustom.Object.SetActive(shown);
 		}
-		tryobjects = list.ToArray();
+		newObjects = toBake.ToArray();
 		// OldObjects is null on the first call, so nothing is removed. Later calls replace the
 		// previous set.
-		Baker.AddDeleteGameObjects(tryobjects, OldObjects, true);
+		Baker.AddDeleteGameObjects(newObjects, OldObjects, true);
 		Baker.Apply();
-		Transform transform = Baker.meshCombiner.resultSceneObject.transform;
+		Transform result = Baker.meshCombiner.resultSceneObject.transform;
 		if (!Parrent)
 		{
 			Parrent = base.transform;
 		}
-		transform.SetParent(Parrent);
-		transform.localPosition = zero;
-		transform.localRotation = identity;
-		SkinnedMeshRenderer component = Baker.meshCombiner.targetRenderer.GetComponent<SkinnedMeshRenderer>();
+		result.SetParent(Parrent);
+		result.localPosition = zero;
+		result.localRotation = identity;
+		SkinnedMeshRenderer skinned = Baker.meshCombiner.targetRenderer.GetComponent<SkinnedMeshRenderer>();
 		// Keeps the baked skinned mesh updating even when its original bounds leave the view.
-		component.updateWhenOffscreen = true;
-		component.transform.parent.parent = AllCloths;
+		skinned.updateWhenOffscreen = true;
+		skinned.transform.parent.parent = AllCloths;
 		if (PhotonNetwork.isNonMasterClientInRoom)
 		{
-			component.gameObject.layer = 0;
+			skinned.gameObject.layer = 0;
 		}
 		// Remembered so the next bake can delete exactly these objects.
-		OldObjects = tryobjects;
+		OldObjects = newObjects;
 	}
 
 	private PlayerCustom FindCustom(string Custom)
 	{
-		PlayerCustom[] playerCustoms = PlayerCustoms;
-		foreach (PlayerCustom playerCustom in playerCustoms)
+		foreach (PlayerCustom playerCustom in PlayerCustoms)
 		{
 			if (playerCustom.Name == Custom)
 			{
@@ -124,47 +119,43 @@ public class ClothSync : MonoBehaviour
 	/// Non-baking variant: whole cloth objects are toggled instead of renderers.
 	/// </summary>
 	[PunRPC]
-	public void SetCloth(int[] ids, string[] PlayerCustoms)
+	public void SetCloth(int[] ids, string[] customs)
 	{
 		LastCloth = ids;
-		PlayerCustom[] playerCustoms = this.PlayerCustoms;
-		foreach (PlayerCustom playerCustom in playerCustoms)
+		foreach (PlayerCustom playerCustom in PlayerCustoms)
 		{
-			bool flag = false;
-			string[] array = PlayerCustoms;
-			foreach (string text in array)
+			bool shown = false;
+			foreach (string custom in customs)
 			{
-				if (text == playerCustom.Name)
+				if (custom == playerCustom.Name)
 				{
-					bool flag2 = true;
+					bool hairAllowed = true;
 					if (playerCustom.Custom == CustomType.HairOnly)
 					{
-						int[] array2 = ids;
-						foreach (int num in array2)
+						foreach (int id in ids)
 						{
-							if (num >= 0 && num < ClothBase.Length && ClothBase[num].CantHair)
+							if (id >= 0 && id < ClothBase.Length && ClothBase[id].CantHair)
 							{
-								flag2 = false;
+								hairAllowed = false;
 								break;
 							}
 						}
 					}
-					if (flag2)
+					if (hairAllowed)
 					{
-						flag = true;
+						shown = true;
 					}
 					break;
 				}
 			}
-			playerCustom.Object.SetActive(flag);
+			playerCustom.Object.SetActive(shown);
 		}
 		for (int j = 0; j < ClothBase.Length; j++)
 		{
 			bool active = false;
-			int[] array3 = ids;
-			foreach (int num2 in array3)
+			foreach (int id in ids)
 			{
-				if (num2 == j)
+				if (id == j)
 				{
 					active = true;
 					break;
@@ -174,16 +165,15 @@ public class ClothSync : MonoBehaviour
 		}
 	}
 
-	public void setCloth(int[] ids, string[] PlayerCustoms)
+	public void setCloth(int[] ids, string[] customs)
 	{
 		LastCloth = ids;
 		for (int i = 0; i < ClothBase.Length; i++)
 		{
 			bool active = false;
-			int[] array = ids;
-			foreach (int num in array)
+			foreach (int id in ids)
 			{
-				if (num == i)
+				if (id == i)
 				{
 					active = true;
 					break;
@@ -191,36 +181,33 @@ public class ClothSync : MonoBehaviour
 			}
 			ClothBase[i].AllObject.SetActive(active);
 		}
-		PlayerCustom[] playerCustoms = this.PlayerCustoms;
-		foreach (PlayerCustom playerCustom in playerCustoms)
+		foreach (PlayerCustom playerCustom in PlayerCustoms)
 		{
-			bool flag = false;
-			string[] array2 = PlayerCustoms;
-			foreach (string text in array2)
+			bool shown = false;
+			foreach (string custom in customs)
 			{
-				if (text == playerCustom.Name)
+				if (custom == playerCustom.Name)
 				{
-					bool flag2 = true;
+					bool hairAllowed = true;
 					if (playerCustom.Custom == CustomType.HairOnly)
 					{
-						int[] array3 = ids;
-						foreach (int num2 in array3)
+						foreach (int id in ids)
 						{
-							if (num2 >= 0 && num2 < ClothBase.Length && ClothBase[num2].CantHair)
+							if (id >= 0 && id < ClothBase.Length && ClothBase[id].CantHair)
 							{
-								flag2 = false;
+								hairAllowed = false;
 								break;
 							}
 						}
 					}
-					if (flag2)
+					if (hairAllowed)
 					{
-						flag = true;
+						shown = true;
 					}
 					break;
 				}
 			}
-			playerCustom.Object.SetActive(flag);
+			playerCustom.Object.SetActive(shown);
 		}
 	}
 
@@ -233,10 +220,9 @@ public class ClothSync : MonoBehaviour
 		for (int i = 0; i < ClothBase.Length; i++)
 		{
 			bool active = false;
-			int[] array = ids;
-			foreach (int num in array)
+			foreach (int id in ids)
 			{
-				if (num == i)
+				if (id == i)
 				{
 					active = true;
 					break;
@@ -249,60 +235,56 @@ public class ClothSync : MonoBehaviour
 	/// <summary>
 	/// Local bake. In third person the mesh is parented to this object, otherwise to Parrent.
 	/// </summary>
-	public void SetLastClothAndBake(int[] ids, string[] PlayerCustoms)
+	public void SetLastClothAndBake(int[] ids, string[] customs)
 	{
 		LastCloth = ids;
-		List<GameObject> list = new List<GameObject>(0);
-		PlayerCustom[] playerCustoms = this.PlayerCustoms;
-		foreach (PlayerCustom playerCustom in playerCustoms)
+		List<GameObject> toBake = new List<GameObject>(0);
+		foreach (PlayerCustom playerCustom in PlayerCustoms)
 		{
-			bool flag = false;
-			string[] array = PlayerCustoms;
-			foreach (string text in array)
+			bool shown = false;
+			foreach (string custom in customs)
 			{
-				if (text == playerCustom.Name)
+				if (custom == playerCustom.Name)
 				{
-					bool flag2 = true;
+					bool hairAllowed = true;
 					if (playerCustom.Custom == CustomType.HairOnly)
 					{
-						int[] array2 = ids;
-						foreach (int num in array2)
+						foreach (int id in ids)
 						{
-							if (num >= 0 && num < ClothBase.Length && ClothBase[num].CantHair)
+							if (id >= 0 && id < ClothBase.Length && ClothBase[id].CantHair)
 							{
-								flag2 = false;
+								hairAllowed = false;
 								break;
 							}
 						}
 					}
-					if (flag2)
+					if (hairAllowed)
 					{
-						flag = true;
+						shown = true;
 					}
 					break;
 				}
 			}
-			playerCustom.Object.SetActive(flag);
+			playerCustom.Object.SetActive(shown);
 		}
 		for (int j = 0; j < ClothBase.Length; j++)
 		{
-			bool flag3 = false;
-			int[] array3 = ids;
-			foreach (int num2 in array3)
+			bool worn = false;
+			foreach (int id in ids)
 			{
-				if (num2 == j)
+				if (id == j)
 				{
-					flag3 = true;
-					list.Add(ClothBase[num2].AllObject);
+					worn = true;
+					toBake.Add(ClothBase[id].AllObject);
 					break;
 				}
 			}
-			ClothBase[j].Renderer.enabled = flag3;
+			ClothBase[j].Renderer.enabled = worn;
 		}
-		tryobjects = list.ToArray();
-		Baker.AddDeleteGameObjects(tryobjects, OldObjects, true);
+		newObjects = toBake.ToArray();
+		Baker.AddDeleteGameObjects(newObjects, OldObjects, true);
 		Baker.Apply();
-		Transform transform = Baker.meshCombiner.resultSceneObject.transform;
+		Transform result = Baker.meshCombiner.resultSceneObject.transform;
 		// Falls back to the global Switcher when none is assigned.
 		if (!switcher)
 		{
@@ -310,18 +292,18 @@ public class ClothSync : MonoBehaviour
 		}
 		if (switcher.See == SeePack.Third)
 		{
-			TheParrent = base.transform;
+			bakeParent = base.transform;
 		}
 		else
 		{
-			TheParrent = Parrent;
+			bakeParent = Parrent;
 		}
-		transform.SetParent(TheParrent);
-		transform.localPosition = zero;
-		transform.localRotation = identity;
-		SkinnedMeshRenderer component = Baker.meshCombiner.targetRenderer.GetComponent<SkinnedMeshRenderer>();
-		component.updateWhenOffscreen = true;
-		component.transform.parent.parent = AllCloths;
-		OldObjects = tryobjects;
+		result.SetParent(bakeParent);
+		result.localPosition = zero;
+		result.localRotation = identity;
+		SkinnedMeshRenderer skinned = Baker.meshCombiner.targetRenderer.GetComponent<SkinnedMeshRenderer>();
+		skinned.updateWhenOffscreen = true;
+		skinned.transform.parent.parent = AllCloths;
+		OldObjects = newObjects;
 	}
 }

@@ -50,8 +50,8 @@ public class SaveSystem : MonoBehaviour
 		if(PlayerPrefs.HasKey("Fuel")){
 			// The old PlayerPrefs fuel is stored as int.MaxValue minus the amount; it is moved
 			// into the protected save once and the key removed.
-			float AE = int.MaxValue - PlayerPrefs.GetFloat("Fuel", 2.1474835e+09f);
-			GarantedSave.Fuel = new SafeFloat(AE);
+			float fuel = int.MaxValue - PlayerPrefs.GetFloat("Fuel", 2.1474835e+09f);
+			GarantedSave.Fuel = new SafeFloat(fuel);
 			PlayerPrefs.DeleteKey("Fuel");
 			SaveGaranted();
 		}
@@ -65,8 +65,8 @@ public class SaveSystem : MonoBehaviour
 		if(PlayerPrefs.HasKey("Coins")){
 			// The old coin value is XORed with 123; for example, a stored 915 gives 1000, moved
 			// once like fuel.
-			int EWWE = PlayerPrefs.GetInt("Coins", 915) ^ 123;
-			GarantedSave.Coins = new SafeInt(EWWE);
+			int coins = PlayerPrefs.GetInt("Coins", 915) ^ 123;
+			GarantedSave.Coins = new SafeInt(coins);
 			PlayerPrefs.DeleteKey("Coins");
 			SaveGaranted();
 		}
@@ -86,22 +86,22 @@ public class SaveSystem : MonoBehaviour
 				}else{
 					// A new game gets a random starter outfit; shirt 4 and pants 4 are never
 					// picked.
-					int RAEWE = Random.Range(1, 22);
-					if(RAEWE == 4){
-						RAEWE--;
+					int outfitNumber = Random.Range(1, 22);
+					if(outfitNumber == 4){
+						outfitNumber--;
 					}
-					SI.Cloths[1].Name = "Shirt" + RAEWE;
+					SI.Cloths[1].Name = "Shirt" + outfitNumber;
 					SI.Cloths[1].howMuch = 1;
 					SI.Cloths[1].maxHowMuch = 1;
 					SI.Cloths[1].Health = 100;
 					SI.Cloths[1].ItemType = ItemType.Shirt;
 					SI.Cloths[1].Nulled = false;
 
-					RAEWE = Random.Range(1, 6);
-					if(RAEWE == 4){
-						RAEWE++;
+					outfitNumber = Random.Range(1, 6);
+					if(outfitNumber == 4){
+						outfitNumber++;
 					}
-					SI.Cloths[2].Name = "Pants" + RAEWE;
+					SI.Cloths[2].Name = "Pants" + outfitNumber;
 					SI.Cloths[2].howMuch = 1;
 					SI.Cloths[2].maxHowMuch = 1;
 					SI.Cloths[2].Health = 100;
@@ -194,10 +194,10 @@ public class SaveSystem : MonoBehaviour
 		}
 		HasLastSave = true;
 		// Pushes the loaded outfit straight into a menu model that is already in the scene.
-		MenuModel User = FindObjectOfType<MenuModel> ();
-		if (User) {
-			User.Cloths = SI.Cloths;
-			User.Items = SI.Items;
+		MenuModel menuModel = FindObjectOfType<MenuModel> ();
+		if (menuModel) {
+			menuModel.Cloths = SI.Cloths;
+			menuModel.Items = SI.Items;
 		}
 	}
 	static byte[] CompressFileLZMA(byte[] bt){

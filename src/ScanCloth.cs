@@ -18,22 +18,22 @@ public class ScanCloth
 	static string[] PlayerCustoms;
 	static Inventory inv;
 
-	public void Start(ref Item NullItem, ref ClothBase[] Base, ref Cell[] _Cells, PhotonView view, ClothSync s, string[] PlayerCustom, Inventory Inv)
+	public void Start(ref Item NullItem, ref ClothBase[] Base, ref Cell[] cells, PhotonView view, ClothSync sync, string[] playerCustoms, Inventory Inv)
 	{
 		LastIds = new int[0];
 
 		inNetwork = Virtual.InNetwork();
 		nullItem = NullItem;
 		_Base = Base;
-		Cells = _Cells;
+		Cells = cells;
 		View = view;
-		Sync = s;
-		PlayerCustoms = PlayerCustom;
+		Sync = sync;
+		PlayerCustoms = playerCustoms;
 		inv = Inv;
 
-		foreach (var i in _Base)
+		foreach (var cloth in _Base)
 		{
-			i.AllObject.SetActive(false);
+			cloth.AllObject.SetActive(false);
 		}
 	}
 
@@ -44,38 +44,38 @@ public class ScanCloth
 	public void Scan(Item[] Items)
 	{
 		items = Items;
-		Item curItem1 = null;
-		List<int> q = new List<int>(0);
+		Item item = null;
+		List<int> worn = new List<int>(0);
 
-		int c; ClothBase bas; int i;
+		int clothId; ClothBase cloth; int i;
 
-		for (c = 0; c < _Base.Length; c++)
+		for (clothId = 0; clothId < _Base.Length; clothId++)
 		{
-			bas = _Base[c];
+			cloth = _Base[clothId];
 
 			for (i = 0; i < Items.Length; i++)
 			{
-				curItem1 = Items[i];
+				item = Items[i];
 
-				if (!curItem1.Nulled && curItem1.Name == bas.Name)
+				if (!item.Nulled && item.Name == cloth.Name)
 				{
-					Cells[i].Image.sprite = bas.Icon;
+					Cells[i].Image.sprite = cloth.Icon;
 					Cells[i].Image.enabled = true;
 
-					q.Add(c);
+					worn.Add(clothId);
 					break;
 				}
 			}
 		}
 
 
-		int[] mq = q.ToArray();
+		int[] clothIds = worn.ToArray();
 
 		for (int m = 0; m < Items.Length; m++)
 		{
-			curItem1 = Items[m];
+			item = Items[m];
 
-			if (curItem1.Nulled)
+			if (item.Nulled)
 			{
 				Cells[m].Image.enabled = true;
 				Cells[m].Image.sprite = Cells[m].StandartSprite;
@@ -83,53 +83,53 @@ public class ScanCloth
 		}
 
 
-		if (!FastCompare(LastIds, mq) || (inNetwork && LastSyncTime - 1f < Time.timeSinceLevelLoad))
+		if (!FastCompare(LastIds, clothIds) || (inNetwork && LastSyncTime - 1f < Time.timeSinceLevelLoad))
 		{
 			LastSyncTime = Time.timeSinceLevelLoad + 25f;
 
 			if (inNetwork)
 			{
-				View.RPC("SyncCloth", PhotonTargets.All, mq, PlayerCustoms);
+				View.RPC("SyncCloth", PhotonTargets.All, clothIds, PlayerCustoms);
 			}
 			else
 			{
-				Sync.SetLastClothAndBake(mq, PlayerCustoms);
+				Sync.SetLastClothAndBake(clothIds, PlayerCustoms);
 			}
 
-			LastIds = mq;
+			LastIds = clothIds;
 		}
 	}
 
-	public void LocalSwitch(SeePack spack, InputType input)
+	public void LocalSwitch(SeePack see, InputType input)
 	{
 		if (input == InputType.Up)
 		{
-			if (spack == SeePack.First)
+			if (see == SeePack.First)
 			{
-				Item curItem1 = null;
+				Item item = null;
 				List<int> toSync = new List<int>(0);
-				List<int> q = new List<int>(0);
-				int c; ClothBase bas; int i;
+				List<int> worn = new List<int>(0);
+				int clothId; ClothBase cloth; int i;
 
-				for (c = 0; c < _Base.Length; c++)
+				for (clothId = 0; clothId < _Base.Length; clothId++)
 				{
-					bas = _Base[c];
+					cloth = _Base[clothId];
 
 					for (i = 0; i < items.Length; i++)
 					{
-						curItem1 = items[i];
-						if (!curItem1.Nulled && curItem1.Name == bas.Name)
+						item = items[i];
+						if (!item.Nulled && item.Name == cloth.Name)
 						{
-							if(curItem1.ItemType == ItemType.Plant || curItem1.ItemType == ItemType.Shoe)
+							if(item.ItemType == ItemType.Plant || item.ItemType == ItemType.Shoe)
 							{
-								Cells[i].Image.sprite = bas.Icon;
+								Cells[i].Image.sprite = cloth.Icon;
 								Cells[i].Image.enabled = true;
 
-								toSync.Add(c);
-								q.Add(c);
+								toSync.Add(clothId);
+								worn.Add(clothId);
 							}else
 							{
-								q.Add(c);
+								worn.Add(clothId);
 							}
 
 							break;
@@ -137,61 +137,61 @@ public class ScanCloth
 					}
 				}
 
-				int[] mq = toSync.ToArray();
+				int[] syncIds = toSync.ToArray();
 
 				for (int m = 0; m < items.Length; m++)
 				{
-					curItem1 = items[m];
+					item = items[m];
 
-					if (curItem1.Nulled)
+					if (item.Nulled)
 					{
 						Cells[m].Image.enabled = true;
 						Cells[m].Image.sprite = Cells[m].StandartSprite;
 					}
 				}
-				inv.LastCloth = q.ToArray();
-				Sync.SetLastClothAndBake(mq, PlayerCustoms);
+				inv.LastCloth = worn.ToArray();
+				Sync.SetLastClothAndBake(syncIds, PlayerCustoms);
 			}
 			else
 			{
-				Item curItem1 = null;
-				List<int> q = new List<int>(0);
+				Item item = null;
+				List<int> worn = new List<int>(0);
 
-				int c; ClothBase bas; int i;
+				int clothId; ClothBase cloth; int i;
 
-				for (c = 0; c < _Base.Length; c++)
+				for (clothId = 0; clothId < _Base.Length; clothId++)
 				{
-					bas = _Base[c];
+					cloth = _Base[clothId];
 
 					for (i = 0; i < items.Length; i++)
 					{
-						curItem1 = items[i];
+						item = items[i];
 
-						if (!curItem1.Nulled && curItem1.Name == bas.Name)
+						if (!item.Nulled && item.Name == cloth.Name)
 						{
-							Cells[i].Image.sprite = bas.Icon;
+							Cells[i].Image.sprite = cloth.Icon;
 							Cells[i].Image.enabled = true;
 
-							q.Add(c);
+							worn.Add(clothId);
 							break;
 						}
 					}
 				}
 
-				int[] mq = q.ToArray();
+				int[] clothIds = worn.ToArray();
 
 				for (int m = 0; m < items.Length; m++)
 				{
-					curItem1 = items[m];
+					item = items[m];
 
-					if (curItem1.Nulled)
+					if (item.Nulled)
 					{
 						Cells[m].Image.enabled = true;
 						Cells[m].Image.sprite = Cells[m].StandartSprite;
 					}
 				}
-				inv.LastCloth = mq;
-				Sync.SetLastClothAndBake(mq, PlayerCustoms);
+				inv.LastCloth = clothIds;
+				Sync.SetLastClothAndBake(clothIds, PlayerCustoms);
 			}
 		}
 	}
@@ -199,9 +199,9 @@ public class ScanCloth
 
 	private static bool FastCompare(int[] one, int[] two)
 	{
-		int i = 0;
-		int f = one.Length;
-		if (f == two.Length)
+		int matched = 0;
+		int count = one.Length;
+		if (count == two.Length)
 		{
 			foreach (var a in one)
 			{
@@ -209,7 +209,7 @@ public class ScanCloth
 				{
 					if (a == b)
 					{
-						i++;
+						matched++;
 						break;
 					}
 				}
@@ -221,7 +221,7 @@ public class ScanCloth
 		}
 
 
-		if (i == f)
+		if (matched == count)
 		{
 			return true;
 		}

@@ -82,11 +82,11 @@ public class ScanItem
 
 	private static Sprite Find(string Name)
 	{
-		foreach (var i in _Base)
+		foreach (var itemBase in _Base)
 		{
-			if (i.Name == Name)
+			if (itemBase.Name == Name)
 			{
-				return i.Icon;
+				return itemBase.Icon;
 			}
 		}
 

@@ -146,9 +146,9 @@ public class DestroyedTree
    }
    public void AddID(int id)
    {
-		var B = new System.Collections.Generic.List<int>(ids);
-		B.Add(id);
-		ids = B.ToArray();
+		var idList = new System.Collections.Generic.List<int>(ids);
+		idList.Add(id);
+		ids = idList.ToArray();
 	}
 }
 [System.Serializable][ProtoContract]
@@ -161,9 +161,9 @@ public class PlayerBuild
 	[ProtoMember(3)]
 	public Quate rotation;
 	public PlayerBuild(){}
-	public PlayerBuild(string n, Vector3 position, Quaternion rotation)
+	public PlayerBuild(string nameInBase, Vector3 position, Quaternion rotation)
 	{
-		NameInBase = n;
+		NameInBase = nameInBase;
 		this.position = new Vect3(position);
 		this.rotation = new Quate(rotation);
 	}
@@ -177,12 +177,12 @@ public class PlayerAllBuilds
 	{
 		Builds = new PlayerBuild[0];
 	}
-	public void AddBuild(string n, Vector3 position, Quaternion rotation)
+	public void AddBuild(string nameInBase, Vector3 position, Quaternion rotation)
 	{
-		PlayerBuild P = new PlayerBuild(n,position,rotation);
-		var B = new System.Collections.Generic.List<PlayerBuild>(Builds);
-		B.Add(P);
-		Builds = B.ToArray();
+		PlayerBuild build = new PlayerBuild(nameInBase,position,rotation);
+		var buildList = new System.Collections.Generic.List<PlayerBuild>(Builds);
+		buildList.Add(build);
+		Builds = buildList.ToArray();
 	}
 }
 [System.Serializable][ProtoContract]
