@@ -36,17 +36,17 @@ public class MenuModel : MonoBehaviour {
 		}
 		if (Cloths.Length > 0) {
 			clothes.Clear ();
-			int curCl = 0;
+			int clothId = 0;
 			// Gathers the indices of ClothBase entries that match a worn, non-nulled cloth, in
 			// ClothBase order.
-			foreach (ClothBase l in  Clother.ClothBase) {
-				foreach (Item g in Cloths) {
-					if (l.Name == g.Name && !g.Nulled) {
-						clothes.Add (curCl);
+			foreach (ClothBase cloth in  Clother.ClothBase) {
+				foreach (Item worn in Cloths) {
+					if (cloth.Name == worn.Name && !worn.Nulled) {
+						clothes.Add (clothId);
 						break;
 					}
 				}
-				curCl++;
+				clothId++;
 			}
 			Clother.setClothMenu (clothes.ToArray ());
 		}
@@ -72,9 +72,9 @@ public class MenuModel : MonoBehaviour {
 	}
 
 	public ItemBase FindItemBase (string name){
-		foreach(ItemBase IITT in ItemBase){
-			if(IITT.Name == name){
-				return IITT;
+		foreach(ItemBase itemBase in ItemBase){
+			if(itemBase.Name == name){
+				return itemBase;
 			}
 		}
 		return null;

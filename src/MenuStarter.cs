@@ -8,10 +8,10 @@ public class MenuStarter : MonoBehaviour {
 	public AudioClip[] Clips;
 	void Start () {
 		MenuSType Selected = null;
-		int Random = UnityEngine.Random.Range(0,Menu.Length);
+		int chosen = UnityEngine.Random.Range(0,Menu.Length);
 		for (int i = 0; i < Menu.Length;i++){
 			Selected = Menu[i];
-			if (i != Random){
+			if (i != chosen){
 				Selected.Background.SetActive(false);
 			}else{
 				Selected.Background.SetActive(true);

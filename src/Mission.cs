@@ -22,9 +22,9 @@ public class Mission
 	{
 	}
 
-	public Mission(string n, MissionBank Bank)
+	public Mission(string name, MissionBank Bank)
 	{
 		MyBank = Bank;
-		Name = n;
+		Name = name;
 	}
 }

@@ -34,21 +34,20 @@ public class MissionBank
 	/// </summary>
 	public string GetKey()
 	{
-		string text = string.Empty;
-		ItemKey[] keys = Keys;
-		foreach (ItemKey itemKey in keys)
+		string key = string.Empty;
+		foreach (ItemKey itemKey in Keys)
 		{
 			if (itemKey.StoreType == StoreType.GooglePlay && itemKey.GameType == GameType.Free)
 			{
-				text = itemKey.Key;
+				key = itemKey.Key;
 				break;
 			}
 		}
-		if (text == string.Empty)
+		if (key == string.Empty)
 		{
 			Debug.LogError("KeyEmpty");
-			text = Keys[0].Key;
+			key = Keys[0].Key;
 		}
-		return text;
+		return key;
 	}
 }

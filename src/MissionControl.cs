@@ -67,22 +67,22 @@ public class MissionControl : MonoBehaviour {
     {
         if (MissionNaw.Count > 0)
         {
-            int n = 0;
-            for (int q = 0; q < 3; q++)
+            int endedCount = 0;
+            for (int i = 0; i < 3; i++)
             {
-                if (MissionNaw[q].Ended && !MissionNaw[q].CoinGeted)
+                if (MissionNaw[i].Ended && !MissionNaw[i].CoinGeted)
                 {
-                    MissionNaw[q].CoinGeted = true;
+                    MissionNaw[i].CoinGeted = true;
                     Save.SI.MissionNaw = MissionNaw.ToArray();
-                    Save.GarantedSave.Coins += MissionNaw[q].MyBank.Coins;
+                    Save.GarantedSave.Coins += MissionNaw[i].MyBank.Coins;
                     Save.Save();
                 }
-                if (MissionNaw[q].Ended)
+                if (MissionNaw[i].Ended)
                 {
-                    n++;
+                    endedCount++;
                 }
             }
-            if (n == MissionNaw.Count)
+            if (endedCount == MissionNaw.Count)
             {
                 AddMission();
             }
@@ -130,13 +130,13 @@ public class MissionControl : MonoBehaviour {
 
     public void MissionEndByGo()
     {
-        MissionBank reday = null;
+        MissionBank endedBank = null;
         foreach (var item in MissionNaw)
         {
             if (item.MyBank.MissionType == MissionType.GoNearTo && Player != null && Vector3.Distance(Player.position,item.MyBank.GoHere.position) < item.MyBank.MaxDist)
             {
                 item.Ended = true;
-                reday = GetBankByKey(item.Name);
+                endedBank = GetBankByKey(item.Name);
             }
         }
         GetCoins();
@@ -151,20 +151,20 @@ public class MissionControl : MonoBehaviour {
     }
     void NoUpdate()
     {
-        MissionBank abracadabra = null;
-        Mission mis = null;
-        MissionCell loc = null;
+        MissionBank bank = null;
+        Mission mission = null;
+        MissionCell cell = null;
 
         if (MissionNaw.Count > 0)
         {
             for (int i = 0; i < 3; i++)
             {
-                mis = MissionNaw[i];
-                loc = MissionCells[i];
-                loc.Name.text = GetBankByName(mis.Name).Translate.LastText;
-                loc.Coins.text = "" + GetBankByName(mis.Name).Coins;
-                abracadabra = GetBankByName(mis.Name);
-                loc.Ended.enabled = mis.Ended;
+                mission = MissionNaw[i];
+                cell = MissionCells[i];
+                cell.Name.text = GetBankByName(mission.Name).Translate.LastText;
+                cell.Coins.text = "" + GetBankByName(mission.Name).Coins;
+                bank = GetBankByName(mission.Name);
+                cell.Ended.enabled = mission.Ended;
             }
         }
         Invoke("NoUpdate", 1);
@@ -172,15 +172,15 @@ public class MissionControl : MonoBehaviour {
 
     void AddMission()
     {
-        bool All = true;
+        bool allEnded = true;
         if (MissionNaw.Count > 0)
         {
             foreach (var item in MissionNaw)
             {
                 if (!item.Ended)
-                    All = false;
+                    allEnded = false;
             }
-            if (All)
+            if (allEnded)
             {
                 MissionEnded.AddRange(MissionNaw.ToArray());
                 MissionNaw.Clear();
@@ -188,41 +188,41 @@ public class MissionControl : MonoBehaviour {
 
         }
 
-        if (MissionNaw.Count == 0 || All)
+        if (MissionNaw.Count == 0 || allEnded)
         {
             // With fewer than three missions left that have not ended, the ended ones are dealt again.
             if (MissionEnded.Count + 3 > MissionList.Length)
                 MissionEnded.Clear();
             for (int i = 0; i < 3; i++)
             {
-                bool incirckle = false;
-                while (!incirckle)
+                bool dealt = false;
+                while (!dealt)
                 {
-                    bool Unknown = false;
-                    MissionBank unknow = MissionList[Random.Range(0, MissionList.Length)];
+                    bool taken = false;
+                    MissionBank candidate = MissionList[Random.Range(0, MissionList.Length)];
                     if (MissionEnded.Count > 0 || MissionNaw.Count > 0)
                     {
                         foreach (var item in MissionEnded)
                         {
-                            if (item.Name == unknow.Name)
+                            if (item.Name == candidate.Name)
                             {
-                                Unknown = true;
+                                taken = true;
                                 break;
                             }
                         }
                         foreach (var item in MissionNaw)
                         {
-                            if (item.Name == unknow.Name)
+                            if (item.Name == candidate.Name)
                             {
-                                Unknown = true;
+                                taken = true;
                                 break;
                             }
                         }
                     }
-                    if (!Unknown)
+                    if (!taken)
                     {
-                        incirckle = true;
-                        MissionNaw.Add(new Mission(unknow.Name, GetBankByName(unknow.Name)));
+                        dealt = true;
+                        MissionNaw.Add(new Mission(candidate.Name, GetBankByName(candidate.Name)));
                     }
                 }
             }
@@ -241,11 +241,11 @@ public class MissionControl : MonoBehaviour {
         }
         return new MissionBank("Null",0);
     }
-    MissionBank GetBankByKey(string name)
+    MissionBank GetBankByKey(string key)
     {
         foreach (var item in MissionList)
         {
-            if (item.Key == name)
+            if (item.Key == key)
             {
                 return item;
             }
