@@ -112,45 +112,45 @@ public class CraftBook : MonoBehaviour {
     CraftItem ItemInCraft;
     float endCraft, startCraft, endCraftT, length;
     public CraftInfo ICraft;
-    int howMuchCraft2;
+    int howMuchInCraft;
     public SetCraftInfo SInfo;
     int nothing;
     public void StartCraft() {
             ItemInCraft = Pages[setPage].CraftItems[setedID];
     }
     public void TryCraft() {
-        int i = 0, h = 0;
-        float t = 0;
+        int ready = 0, need = 0;
+        float now = 0;
         // A slot counts as satisfied when it needs nothing or the carried amount covers need times
         // quantity; all six must pass.
         for (int j = 0; j < curItem.HaveForCraft.Length; j++) {
-            h = curItem.HowNeedForCraft[j];
-            if (h == 0)
-                i++;
-            else if (h * howMuchCraft <= curItem.HaveForCraft[j])
-                i++;
+            need = curItem.HowNeedForCraft[j];
+            if (need == 0)
+                ready++;
+            else if (need * howMuchCraft <= curItem.HaveForCraft[j])
+                ready++;
         }
-        if (i == 6)
+        if (ready == 6)
         {
             string ItemN = string.Empty;
-            int HaveItem = 0;
+            int NeedItem = 0;
             for (int j = 0; j < curItem.NeedForCraft.Length; j++) {
                 ItemN = curItem.NeedForCraft[j];
-                HaveItem = curItem.HowNeedForCraft[j];
-                if (HaveItem > 0 && ItemN != string.Empty) {
+                NeedItem = curItem.HowNeedForCraft[j];
+                if (NeedItem > 0 && ItemN != string.Empty) {
 					// Ingredients are removed at the start, so the finished items arrive later
 					// even if the player moves on.
-					inv.Minus(ItemN, HaveItem * howMuchCraft);
+					inv.Minus(ItemN, NeedItem * howMuchCraft);
 				}
 			}
             ItemInCraft = curItem;
-            t = Time.timeSinceLevelLoad;
-            startCraft = t;
-            endCraft = t + curItem.CraftLength;
+            now = Time.timeSinceLevelLoad;
+            startCraft = now;
+            endCraft = now + curItem.CraftLength;
             length = 1 / curItem.CraftLength;
             // The quantity is copied so that editing howMuchCraft during the craft does not change
             // what gets delivered.
-            howMuchCraft2 = howMuchCraft;
+            howMuchInCraft = howMuchCraft;
             CraftNaw = true;
             inv.curCraft = "CraftNaw";
             inv.curInv = "Inventory";
@@ -170,7 +170,7 @@ public class CraftBook : MonoBehaviour {
         // own Item instance is never put into the inventory.
         yield return new WaitForSeconds(ItemInCraft.CraftLength);
         {
-            inv.AddItem((Item)ItemInCraft.craftItem.Clone(), howMuchCraft2);
+            inv.AddItem((Item)ItemInCraft.craftItem.Clone(), howMuchInCraft);
             CraftNaw = false;
             inv.curCraft = "Craft";
         }

@@ -595,58 +595,58 @@ public class Inventory : MonoBehaviour
     {
         StartCoroutine(addItem1(it, howMuch));
     }
-    public void AddItem(string it, int howMuch)
+    public void AddItem(string name, int howMuch)
     {
-        StartCoroutine(addItem2(it, howMuch));
+        StartCoroutine(addItem2(name, howMuch));
     }
-    public void AddItem(string it, int howMuch, float Health)
+    public void AddItem(string name, int howMuch, float Health)
     {
-        Item I = FindItem(it);
-        if (I.ItemType == ItemType.Head)
+        Item item = FindItem(name);
+        if (item.ItemType == ItemType.Head)
         {
-            SpearHeadSyncer.AddItem(I);
+            SpearHeadSyncer.AddItem(item);
         }
         else
         {
-            StartCoroutine(addItem3(it, howMuch, Health));
+            StartCoroutine(addItem3(name, howMuch, Health));
         }
     }
-    IEnumerator addItem(Item It)
+    IEnumerator addItem(Item newItem)
     {
         bool added = false;
-        if (It.howMuch == 0)
+        if (newItem.howMuch == 0)
         {
-            It.howMuch = 1;
+            newItem.howMuch = 1;
         }
-        if (It.Health == 0)
+        if (newItem.Health == 0)
         {
-            It.Health = 100;
+            newItem.Health = 100;
         }
         while (!added)
         {
             for (int i = 0; i < Items.Length; i++)
             {
-                Item it = Items[i];
-                if (it.Nulled)
+                Item slot = Items[i];
+                if (slot.Nulled)
                 {
-                    Items[i] = (Item)It.Clone();
+                    Items[i] = (Item)newItem.Clone();
                     added = true;
                     break;
                 
                 }
-                else if (It.CanStack && it.Name == It.Name && It.maxHowMuch > it.howMuch)
+                else if (newItem.CanStack && slot.Name == newItem.Name && newItem.maxHowMuch > slot.howMuch)
                 {
-                    if (it.howMuch + It.howMuch < It.maxHowMuch)
+                    if (slot.howMuch + newItem.howMuch < newItem.maxHowMuch)
                     {
-                        Items[i].howMuch += It.howMuch;
+                        Items[i].howMuch += newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        int raz = it.howMuch + It.howMuch - It.maxHowMuch;
-                        It.howMuch = raz;
-                        Items[i].howMuch = It.maxHowMuch;
+                        int overflow = slot.howMuch + newItem.howMuch - newItem.maxHowMuch;
+                        newItem.howMuch = overflow;
+                        Items[i].howMuch = newItem.maxHowMuch;
                     }
                 }
             }
@@ -655,55 +655,55 @@ public class Inventory : MonoBehaviour
     }
     IEnumerator addItem2(string ItName,int howMuch)
     {
-        Item It = FindItem(ItName);
+        Item newItem = FindItem(ItName);
         bool added = false;
-        Item it = new Item();
-        if (It.howMuch == 0)
+        Item slot = new Item();
+        if (newItem.howMuch == 0)
         {
-            It.howMuch = 1;
+            newItem.howMuch = 1;
         }
-        if (It.maxHowMuch == 0)
+        if (newItem.maxHowMuch == 0)
         {
-            It.maxHowMuch = 1;
+            newItem.maxHowMuch = 1;
         }
-        if (It.Health == 0)
+        if (newItem.Health == 0)
         {
-            It.Health = 100;
+            newItem.Health = 100;
         }
-        It.howMuch = It.howMuch * howMuch;
+        newItem.howMuch = newItem.howMuch * howMuch;
         while (!added)
         {
             for (int i = 0; i < Items.Length; i++)
             {
-                it = Items[i];
-                if (it.Nulled)
+                slot = Items[i];
+                if (slot.Nulled)
                 {
-                    Items[i] = (Item)It.Clone();
-                    if (It.howMuch <= It.maxHowMuch)
+                    Items[i] = (Item)newItem.Clone();
+                    if (newItem.howMuch <= newItem.maxHowMuch)
                     {
-                        Items[i].howMuch = It.howMuch;
+                        Items[i].howMuch = newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        Items[i].howMuch = It.maxHowMuch;
-                        It.howMuch -= It.maxHowMuch;
+                        Items[i].howMuch = newItem.maxHowMuch;
+                        newItem.howMuch -= newItem.maxHowMuch;
                     }
                 }
-                else if (it.Name == It.Name && It.CanStack)
+                else if (slot.Name == newItem.Name && newItem.CanStack)
                 {
-                    if (it.howMuch + It.howMuch < It.maxHowMuch)
+                    if (slot.howMuch + newItem.howMuch < newItem.maxHowMuch)
                     {
-                        Items[i].howMuch += It.howMuch;
+                        Items[i].howMuch += newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        int raz = it.howMuch + It.howMuch - It.maxHowMuch;
-                        It.howMuch = raz;
-                        Items[i].howMuch = It.maxHowMuch;
+                        int overflow = slot.howMuch + newItem.howMuch - newItem.maxHowMuch;
+                        newItem.howMuch = overflow;
+                        Items[i].howMuch = newItem.maxHowMuch;
                     }
                 }
             }
@@ -712,56 +712,56 @@ public class Inventory : MonoBehaviour
     }
     IEnumerator addItem3(string ItName, int howMuch,float Health)
     {
-        Item It = FindItem(ItName);
-        It.howMuch = howMuch;
-        It.Health = Health;
+        Item newItem = FindItem(ItName);
+        newItem.howMuch = howMuch;
+        newItem.Health = Health;
         bool added = false;
-        Item it = new Item();
-        if (It.howMuch == 0)
+        Item slot = new Item();
+        if (newItem.howMuch == 0)
         {
-            It.howMuch = 1;
+            newItem.howMuch = 1;
         }
-        if (It.maxHowMuch == 0)
+        if (newItem.maxHowMuch == 0)
         {
-            It.maxHowMuch = 1;
+            newItem.maxHowMuch = 1;
         }
-        if (It.Health == 0)
+        if (newItem.Health == 0)
         {
-            It.Health = 100;
+            newItem.Health = 100;
         }
         while (!added)
         {
             for (int i = 0; i < Items.Length; i++)
             {
-                it = Items[i];
-                if (it.Nulled)
+                slot = Items[i];
+                if (slot.Nulled)
                 {
-                    Items[i] = (Item)It.Clone();
-                    if (It.howMuch <= It.maxHowMuch)
+                    Items[i] = (Item)newItem.Clone();
+                    if (newItem.howMuch <= newItem.maxHowMuch)
                     {
-                        Items[i].howMuch = It.howMuch;
+                        Items[i].howMuch = newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        Items[i].howMuch = It.maxHowMuch;
-                        It.howMuch -= It.maxHowMuch;
+                        Items[i].howMuch = newItem.maxHowMuch;
+                        newItem.howMuch -= newItem.maxHowMuch;
                     }
                 }
-                else if (It.CanStack && it.Name == It.Name  && It.maxHowMuch > it.howMuch)
+                else if (newItem.CanStack && slot.Name == newItem.Name  && newItem.maxHowMuch > slot.howMuch)
                 {
-                    if (it.howMuch + It.howMuch < It.maxHowMuch)
+                    if (slot.howMuch + newItem.howMuch < newItem.maxHowMuch)
                     {
-                        Items[i].howMuch += It.howMuch;
+                        Items[i].howMuch += newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        int raz = it.howMuch + It.howMuch - It.maxHowMuch;
-                        It.howMuch = raz;
-                        Items[i].howMuch = It.maxHowMuch;
+                        int overflow = slot.howMuch + newItem.howMuch - newItem.maxHowMuch;
+                        newItem.howMuch = overflow;
+                        Items[i].howMuch = newItem.maxHowMuch;
                     }
                 }
             }
@@ -770,76 +770,76 @@ public class Inventory : MonoBehaviour
     }
     public Item FindItem(string name)
     {
-        foreach (ItemBase It in ItemBase)
+        foreach (ItemBase itemBase in ItemBase)
         {
-            if(It.Name == name)
+            if(itemBase.Name == name)
             {
-                return (Item)It;
+                return (Item)itemBase;
             }
         }
         return null;
     }
     public ItemBase FindItemBase(string name)
     {
-        foreach (ItemBase It in ItemBase)
+        foreach (ItemBase itemBase in ItemBase)
         {
-            if (It.Name == name)
+            if (itemBase.Name == name)
             {
-                return It;
+                return itemBase;
             }
         }
         return null;
     }
-    IEnumerator addItem1(Item It, int howMuch)
+    IEnumerator addItem1(Item newItem, int howMuch)
     {
         bool added = false;
-        if (It.howMuch <= 0)
+        if (newItem.howMuch <= 0)
         {
-            It.howMuch = 1;
+            newItem.howMuch = 1;
         }
-        if (It.maxHowMuch <= 0)
+        if (newItem.maxHowMuch <= 0)
         {
-            It.maxHowMuch = 1;
+            newItem.maxHowMuch = 1;
         }
-        if (It.Health <= 0)
+        if (newItem.Health <= 0)
         {
-            It.Health = 100;
+            newItem.Health = 100;
         }
-        It.howMuch = It.howMuch * howMuch;
+        newItem.howMuch = newItem.howMuch * howMuch;
         while (!added)
         {
             for (int i = 0; i < Items.Length; i++)
             {
-                Item it = Items[i];
+                Item slot = Items[i];
 
-                if (it.Nulled)
+                if (slot.Nulled)
                 {
-                    Items[i] = (Item)It.Clone();
-                    if (It.howMuch <= It.maxHowMuch)
+                    Items[i] = (Item)newItem.Clone();
+                    if (newItem.howMuch <= newItem.maxHowMuch)
                     {
-                        Items[i].howMuch = It.howMuch;
+                        Items[i].howMuch = newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        Items[i].howMuch = It.maxHowMuch;
-                        It.howMuch -= It.maxHowMuch;
+                        Items[i].howMuch = newItem.maxHowMuch;
+                        newItem.howMuch -= newItem.maxHowMuch;
                     }
                 }
-                else if (it.Name == It.Name && It.CanStack)
+                else if (slot.Name == newItem.Name && newItem.CanStack)
                 {
-                    if (it.howMuch + It.howMuch < It.maxHowMuch)
+                    if (slot.howMuch + newItem.howMuch < newItem.maxHowMuch)
                     {
-                        Items[i].howMuch += It.howMuch;
+                        Items[i].howMuch += newItem.howMuch;
                         added = true;
                         break;
                     }
                     else
                     {
-                        int raz = it.howMuch + It.howMuch - It.maxHowMuch;
-                        It.howMuch = raz;
-                        Items[i].howMuch = It.maxHowMuch;
+                        int overflow = slot.howMuch + newItem.howMuch - newItem.maxHowMuch;
+                        newItem.howMuch = overflow;
+                        Items[i].howMuch = newItem.maxHowMuch;
                     }
                 }
             }

@@ -30,13 +30,13 @@ public class ItemGet : MonoBehaviour
 		{
 			if (Physics.Raycast(Switch.CurCam.ScreenPointToRay(Input.mousePosition), out hit, 15f, Mask))
 			{
-				Collider h = hit.collider;
+				Collider target = hit.collider;
 
-				if (h.CompareTag("Item") && inv.FindEmpty() > -1)
+				if (target.CompareTag("Item") && inv.FindEmpty() > -1)
 				{
-					ItemInfer inf = h.GetComponent<ItemInfer>();
+					ItemInfer info = target.GetComponent<ItemInfer>();
 
-					Item item = (Item)inv.FindItemBase(inf.Name);
+					Item item = (Item)inv.FindItemBase(info.Name);
 
 					if (item.ItemType == ItemType.Fuel)
 					{
@@ -48,26 +48,26 @@ public class ItemGet : MonoBehaviour
 					}
 					else
 					{
-						inv.AddItem(inf.Name, inf.howMuch, inf.Health);
-						inv.MissionControl.MissionEndByKey(inf.Name);
+						inv.AddItem(info.Name, info.howMuch, info.Health);
+						inv.MissionControl.MissionEndByKey(info.Name);
 					}
 
 					
 			
-					if (h.GetComponent<PhotonView>() && Virtual.inNetwork)
+					if (target.GetComponent<PhotonView>() && Virtual.inNetwork)
 					{
 						if (!PhotonNetwork.isMasterClient)
 						{
-							h.GetComponent<PhotonView>().RPC("DoDestroy", PhotonTargets.MasterClient);
+							target.GetComponent<PhotonView>().RPC("DoDestroy", PhotonTargets.MasterClient);
 						}
 						else
 						{
-							Virtual.Destroy(h.gameObject);
+							Virtual.Destroy(target.gameObject);
 						}
 					}
 					else
 					{
-						Destroy(h.gameObject);
+						Destroy(target.gameObject);
 					}
 
 				}

@@ -11,7 +11,7 @@ public class ItemPoser : MonoBehaviour {
     GameObject[] items;
     GameObject[] home;
     WaitForSeconds wait = new WaitForSeconds(2);
-    WaitForSeconds wait2 = new WaitForSeconds(1);
+    WaitForSeconds pollWait = new WaitForSeconds(1);
     static volatile bool End = false;
     void Start()
     {
@@ -51,14 +51,14 @@ public class ItemPoser : MonoBehaviour {
                 
                 // Positions are copied into a new array so the worker never touches the Items list
                 // that is cleared on the next pass.
-                ItemDistanceCount IDC = new ItemDistanceCount(Player.position, Items.ToArray(), Counted);
+                ItemDistanceCount counter = new ItemDistanceCount(Player.position, Items.ToArray(), Counted);
                 ThreadPool.QueueUserWorkItem(delegate(object s)
                                 {
-                                    IDC.Start();
+                                    counter.Start();
                                 }, null);
                 while (!End)
                 {
-                    yield return wait2;
+                    yield return pollWait;
                 }
                 End = false;
                 ItemsDist = SItemsDist;
@@ -70,9 +70,9 @@ public class ItemPoser : MonoBehaviour {
     /// Called on the worker thread; SItemsDist is assigned before End is set so the coroutine reads
     /// finished results.
     /// </summary>
-    static void Counted(float[] IDist)
+    static void Counted(float[] distances)
     {
-        SItemsDist = IDist;
+        SItemsDist = distances;
         End = true;
     }
 }
@@ -81,21 +81,21 @@ public class ItemDistanceCount
 {
     Vector3 Player;
     Vector3[] Item;
-    DistCounted Callme;
-    public ItemDistanceCount(Vector3 Player, Vector3[] Item, DistCounted Callme)
+    DistCounted callback;
+    public ItemDistanceCount(Vector3 Player, Vector3[] Item, DistCounted callback)
     {
         this.Player = Player;
         this.Item = Item;
-        this.Callme = Callme;
+        this.callback = callback;
     }
     public void Start()
     {
-        List<float> Fl = new List<float>(0);
-        foreach (Vector3 v3 in Item)
+        List<float> distances = new List<float>(0);
+        foreach (Vector3 position in Item)
         {
-            Fl.Add(Distance(v3 - Player));
+            distances.Add(Distance(position - Player));
         }
-        Callme(Fl.ToArray());
+        callback(distances.ToArray());
     }
     /// <summary>
     /// Squared distance on the horizontal plane only; for an offset of (3, 5, 4) this gives 25, not

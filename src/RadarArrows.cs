@@ -80,13 +80,13 @@ public class RadarArrows : MonoBehaviour
 
 			GameObject[] Mobs = GameObject.FindGameObjectsWithTag(FindTag);
                 
-			List<Vector3> Mob = new List<Vector3>(0);
+			List<Vector3> positions = new List<Vector3>(0);
 
 			foreach(GameObject mob in Mobs)
 			{
-				Mob.Add(mob.transform.position);
+				positions.Add(mob.transform.position);
 			}
-			objects = Mob.ToArray();
+			objects = positions.ToArray();
 			break;
 		}
 		Invoke("AutoUpdate", Wait);
@@ -105,8 +105,8 @@ public class RadarArrows : MonoBehaviour
     float y;
     float z;
     Rect rt;
-    Vector3 ob;
-    float cdist;
+    Vector3 target;
+    float targetDist;
     void OnGUI()
 	{
 		// OnGUI runs for several events each frame, so arrows are drawn only on Repaint.
@@ -116,12 +116,12 @@ public class RadarArrows : MonoBehaviour
 			{
                 for (int i = 0; i < objects.Length && i < dist.Length; i++)
                 {
-                    cdist = dist[i];
-                    ob = objects[i];
+                    targetDist = dist[i];
+                    target = objects[i];
 
-                    if (Distance > cdist)
+                    if (Distance > targetDist)
                     {
-                        pos = cam.WorldToViewportPoint(ob);
+                        pos = cam.WorldToViewportPoint(target);
 
                         x = pos.x;
                         y = pos.y;
@@ -151,8 +151,8 @@ public class RadarArrows : MonoBehaviour
 			{
 				for (int i = 0; i < objects.Length; i++)
 				{
-						ob = objects[i];
-						pos = cam.WorldToViewportPoint(ob);
+						target = objects[i];
+						pos = cam.WorldToViewportPoint(target);
 					
 					x = pos.x;
 					y = pos.y;

@@ -8,7 +8,7 @@ public class SaveTOPNG : MonoBehaviour {
         public RenderTexture texture;
         public bool screenshot;
         public string Name;
-        private string Name1;
+        private string fileName;
         public bool RandomID;
         public bool AddcurId;
         public string AddFolder;
@@ -53,21 +53,21 @@ public class SaveTOPNG : MonoBehaviour {
 		        	Directory.CreateDirectory(Application.dataPath+"/Rendered/");
 		        }
 		        if(RandomID){
-		        	Name1 = Name+Random.Range(0,255);
+		        	fileName = Name+Random.Range(0,255);
 		        }
 		        else{
-		        	Name1 = Name;
+		        	fileName = Name;
 		        }
 		        if(AddcurId){
-		        	Name1 = Name1+" ("+curId+")";
+		        	fileName = fileName+" ("+curId+")";
 		        }
 		        if(AddFolder != string.Empty){
-		       		File.WriteAllBytes(Application.dataPath + "/Rendered/"+AddFolder+"/"+Name1+".png", bytes);
+		       		File.WriteAllBytes(Application.dataPath + "/Rendered/"+AddFolder+"/"+fileName+".png", bytes);
 		        }
 		        else{
-		 	        File.WriteAllBytes(Application.dataPath + "/Rendered/"+Name1+".png", bytes);
+		 	        File.WriteAllBytes(Application.dataPath + "/Rendered/"+fileName+".png", bytes);
 		        }       
- 		        Debug.Log(""+Application.dataPath + "/Rendered/"+AddFolder+"/"+Name1+".png");
+ 		        Debug.Log(""+Application.dataPath + "/Rendered/"+AddFolder+"/"+fileName+".png");
 		        // Bumping the counter after each write keeps AddcurId file names unique within a
 		        // session, e.g. "Shot (1)", "Shot (2)".
 		        curId++;

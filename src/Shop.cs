@@ -13,7 +13,7 @@ public class Shop : MonoBehaviour {
     #endregion
 
     #region CacheVariables
-    private Vector3 h;
+    private Vector3 listSize;
     private Vector3 one = Vector3.one;
     #endregion
     #region CacheComponents
@@ -347,13 +347,13 @@ public class Shop : MonoBehaviour {
                 Destroy(r.Spawned);
             }
             ReadyItems.Clear();
-            h = ChildHere.sizeDelta;
-            h.y = 0;
+            listSize = ChildHere.sizeDelta;
+            listSize.y = 0;
 
         }
-        int n2 = 0;
-        int n = 0;
-        RectTransform ForCache;
+        int itemId = 0;
+        int row = 0;
+        RectTransform rect;
         Vector3 pos = new Vector3(0, 0);
         string NeedKey = string.Empty;
         foreach (var item in Items)
@@ -369,7 +369,7 @@ public class Shop : MonoBehaviour {
                 {
                     if (item.Category == ct || ct == Category.All)
                     {
-                        ReadyItem rt = new ReadyItem();
+                        ReadyItem ready = new ReadyItem();
                         ItemReady.Icon.sprite = item.Icon;
                         ItemReady.Name.text = item.Name;
                         ItemReady.Price.text = "" + item.Price;
@@ -397,8 +397,8 @@ public class Shop : MonoBehaviour {
                             ItemReady.Coins.enabled = false;
                             ItemReady.Price.text = FreeText.LastText;
                         }
-                        ReadyBuyKey2.id = n2;
-                        ReadyBuyKey.id = n2;
+                        ReadyBuyKey2.id = itemId;
+                        ReadyBuyKey.id = itemId;
                         if (item.BuyKey == ShopBuyKeyType.Buy)
                         {
                             ItemReady.BuyKey.SetActive(true);
@@ -410,26 +410,26 @@ public class Shop : MonoBehaviour {
                             ItemReady.TakeKey.SetActive(true);
                         }
                         var Spawned = (GameObject)Instantiate(ItemReady.All);
-                        ForCache = Spawned.GetComponent<RectTransform>();
+                        rect = Spawned.GetComponent<RectTransform>();
                         Spawned.transform.SetParent(ChildHere.transform);
-                        pos.y = -50 - 100 * n;
+                        pos.y = -50 - 100 * row;
                         pos.z = 0;
-                        ForCache.localScale = one;
-                        ForCache.anchoredPosition3D = pos;
-                        ForCache.rotation = ChildHere.rotation;
-                        rt.Keys = item.Keys;
-                        rt.Name = item.Name;
-                        rt.Spawned = Spawned;
-                        ReadyItems.Add(rt);
-                        n++;
+                        rect.localScale = one;
+                        rect.anchoredPosition3D = pos;
+                        rect.rotation = ChildHere.rotation;
+                        ready.Keys = item.Keys;
+                        ready.Name = item.Name;
+                        ready.Spawned = Spawned;
+                        ReadyItems.Add(ready);
+                        row++;
                     }
                 }
             }
-            n2++;
+            itemId++;
         }
-        h = ChildHere.sizeDelta;
-        h.y = 100 * n;
-        ChildHere.sizeDelta = h;
+        listSize = ChildHere.sizeDelta;
+        listSize.y = 100 * row;
+        ChildHere.sizeDelta = listSize;
     }
 
     void LateUpdate()
@@ -524,9 +524,9 @@ public class ItemInShop
     public ItemInShop(ItemBase item)
     {
         Name = item.ShowName;
-        List<ItemKey> te = new List<ItemKey>(0);
-        te.Add(new ItemKey(GameType.None, StoreType.None, item.Name));
-        Keys = te.ToArray();
+        List<ItemKey> keys = new List<ItemKey>(0);
+        keys.Add(new ItemKey(GameType.None, StoreType.None, item.Name));
+        Keys = keys.ToArray();
         Price = 100;
         Icon = item.Icon;
         BuyType = BuyItemType.Coins;

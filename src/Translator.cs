@@ -9,7 +9,7 @@ public class Translator : MonoBehaviour
     //використовуємо для збереження обєкта з теком UnityEngine
     private Text Txt;
     //використовуємо для збереження текотового обєкта
-    private TextMesh Txt2;
+    private TextMesh textMesh;
     //створюємо публічний обєкт
     public GameObject HereText;
 
@@ -118,13 +118,13 @@ public class Translator : MonoBehaviour
         if (!HereText)
         {
             Txt = this.GetComponent<Text>();
-            Txt2 = this.GetComponent<TextMesh>();
+            textMesh = this.GetComponent<TextMesh>();
             
         }
         else
         {
             Txt = HereText.GetComponent<Text>();
-            Txt2 = HereText.GetComponent<TextMesh>();
+            textMesh = HereText.GetComponent<TextMesh>();
         }
         if (UseAutoUpdate)
             AutoUpdate1();
@@ -145,8 +145,8 @@ public class Translator : MonoBehaviour
                         if (Txt)
                             Txt.text = "" + Text[i];
                         else
-                        if (Txt2)
-                            Txt2.text = "" + Text[i];
+                        if (textMesh)
+                            textMesh.text = "" + Text[i];
                     LastText = Text[i];
                     OldLang = Current;
                     break;
@@ -168,8 +168,8 @@ public class Translator : MonoBehaviour
                         if (Txt)
                             Txt.text = "" + Text[i];
                         else
-                        if (Txt2)
-                            Txt2.text = "" + Text[i];
+                        if (textMesh)
+                            textMesh.text = "" + Text[i];
                     LastText = Text[i];
                     OldLang = Current;
                     break;
