@@ -523,7 +523,7 @@ public class Inventory : MonoBehaviour
         {
             go = StandartObject;
         }
-        GameObject spawned = (GameObject)Instantiate(go, pos, rot);
+        GameObject spawned = Instantiate(go, pos, rot);
         ItemInfer info = spawned.GetComponent<ItemInfer>();
         info.howMuch = howMuch;
         info.Name = ObjectName;
@@ -551,12 +551,12 @@ public class Inventory : MonoBehaviour
         }
         return nullItem.Icon;
     }
-    public void Delete(int id, SelectWhere wh)
+    public void Delete(int id, SelectWhere where)
     {
-        if (wh == SelectWhere.Inventory)
+        if (where == SelectWhere.Inventory)
         {
-            ItemBase b = FindItemBase(Items[id].Name);
-            SpawnItem(b.SpawnObject, (Item)Items[id].Clone());
+            ItemBase itemBase = FindItemBase(Items[id].Name);
+            SpawnItem(itemBase.SpawnObject, (Item)Items[id].Clone());
             Items[id].DeleteNext = true;
             if (id == curItemId)
             {
@@ -565,8 +565,8 @@ public class Inventory : MonoBehaviour
         }
         else
         {
-            ItemBase b = FindItemBase(Cloths[id].Name);
-            SpawnItem(b.SpawnObject,(Item)Cloths[id].Clone());
+            ItemBase itemBase = FindItemBase(Cloths[id].Name);
+            SpawnItem(itemBase.SpawnObject,(Item)Cloths[id].Clone());
             Cloths[id].DeleteNext = true;
             if (id == curItemId && SetWhere == SelectWhere.Cloth)
             {

@@ -75,10 +75,10 @@ public class SaveAntidot
 	[ProtoMember(2)]
 	public float NormalTime;
 	public SaveAntidot(){}
-	public SaveAntidot(AntiDot a)
+	public SaveAntidot(AntiDot antidot)
 	{
-		Zone = a.Zone;
-		NormalTime = a.TimeEnd - Time.timeSinceLevelLoad ;
+		Zone = antidot.Zone;
+		NormalTime = antidot.TimeEnd - Time.timeSinceLevelLoad ;
 	}
 	public AntiDot GetAntidot()
 	{

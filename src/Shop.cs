@@ -409,7 +409,7 @@ public class Shop : MonoBehaviour {
                             ItemReady.BuyKey.SetActive(false);
                             ItemReady.TakeKey.SetActive(true);
                         }
-                        var Spawned = (GameObject)Instantiate(ItemReady.All);
+                        var Spawned = Instantiate(ItemReady.All);
                         rect = Spawned.GetComponent<RectTransform>();
                         Spawned.transform.SetParent(ChildHere.transform);
                         pos.y = -50 - 100 * row;
